@@ -1,0 +1,4 @@
+using UnityEngine;
+[System.Serializable]
+[AddComponentMenu("DoNotCombineMesh")]
+public class DoNotCombineMesh : MonoBehaviour { }
