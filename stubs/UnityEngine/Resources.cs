@@ -1,0 +1,47 @@
+// Stand-in for the Unity engine's Resources: the assets of a Resources folder, read from the program's Resources
+// folder (src/Resources, copied beside the program), one JSON file an asset path. A path with no file loads null.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+        public static Object Load(string path)
+        {
+            Object asset;
+            if (loaded.TryGetValue(path, out asset) && asset)
+                return asset;
+            var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            asset = File.Exists(file) ? Serializer.ReadAsset(File.ReadAllText(file)) : null;
+            if (asset != null)
+                asset.name = Path.GetFileName(path);
+            loaded[path] = asset;
+            return asset;
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path) as T;
+        }
+
+        public static Object Load(string path, Type type)
+        {
+            var asset = Load(path);
+            return type.IsInstanceOfType(asset) ? asset : null;
+        }
+
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            return new ResourceRequest { asset = Load(path, type), isDone = true };
+        }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+}

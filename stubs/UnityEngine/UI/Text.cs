@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine's UI Text: a text on screen. The host's "show" command prints those shown now.
+namespace UnityEngine.UI
+{
+    public class Text : MonoBehaviour
+    {
+        public string text { get; set; }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+public class FuncRefTests
+{
+    [Fact]
+    public void WrapsInvokesAndCombinesCallbacks()
+    {
+        var calls = new List<string>();
+        FuncRef<int, float, string> describe = new Func<int, float, string>((count, scale) =>
+        {
+            calls.Add("describe");
+            return count + " x " + scale;
+        });
+
+        Assert.Equal("3 x 1.5", describe.Invoke(3, 1.5f));
+        // Untyped arguments are cast to the wrapper's own types: a short to int, an int to float.
+        Assert.Equal("4 x 2", describe.Invoke((short)4, 2));
+
+        var both = describe + new Func<int, float, string>((count, scale) =>
+        {
+            calls.Add("total");
+            return "total " + count * scale;
+        });
+        Assert.Equal("total 6", both.Invoke(2, 3f));
+        Assert.Equal(new[] { "describe", "describe", "describe", "total" }, calls);
+    }
+
+    struct Meters
+    {
+        public float value;
+
+        public static implicit operator float(Meters m)
+        {
+            return m.value;
+        }
+    }
+
+    [Fact]
+    public void UntypedArgumentsConvertByOperatorOrIConvertible()
+    {
+        FuncRef<float, float> twice = new Func<float, float>(x => x * 2);
+
+        Assert.Equal(5f, twice.Invoke(new object[] { new Meters { value = 2.5f } }));
+        Assert.Equal(84f, twice.Invoke(new object[] { "42" }));
+    }
+
+    [Fact]
+    public void MissingArgumentsAndFunctionsGiveDefaults()
+    {
+        FuncRef<int, int, int> add = new Func<int, int, int>((a, b) => a + b);
+        Assert.Equal(5, add.Invoke(new object[] { 5 }));
+        Assert.Equal(0, add.Invoke());
+
+        Assert.Equal(0, default(FuncRef<int, int>).Invoke(new object[] { 9 }));
+        Assert.Null(default(FuncRef<string>).Invoke());
+        Assert.Equal(0, default(FuncRef).Invoke());
+        Func<int, int, int> fallback = default(FuncRef<int, int, int>);
+        Assert.Equal(0, fallback(1, 2));
+    }
+}
