@@ -6,6 +6,9 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 
+        /// <summary>The device's language, set by the host.</summary>
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
         public static bool isEditor
         {
             get { return false; }
@@ -31,6 +34,17 @@ namespace UnityEngine
         public static AsyncOperation LoadLevelAsync(string name)
         {
             return Engine.RequestScene(name);
+        }
+
+        /// <summary>Builds the named scene beside the objects already loaded.</summary>
+        public static void LoadLevelAdditive(string name)
+        {
+            Engine.RequestScene(name, true);
+        }
+
+        public static AsyncOperation LoadLevelAdditiveAsync(string name)
+        {
+            return Engine.RequestScene(name, true);
         }
 
         public static void Quit()

@@ -17,6 +17,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static int building;
         static string sceneToLoad;
+        static bool sceneAdditive;
         static AsyncOperation sceneLoading;
 
         /// <summary>The name of the scene loaded last.</summary>
@@ -31,8 +32,8 @@ namespace UnityEngine
             scenes[name] = builder;
         }
 
-        /// <summary>Drops the scene's objects (not those kept with DontDestroyOnLoad) and builds the named one.</summary>
-        public static void LoadScene(string name)
+        /// <summary>Drops the scene's objects (not those kept with DontDestroyOnLoad), unless additive, and builds the named one.</summary>
+        public static void LoadScene(string name, bool additive = false)
         {
             Action builder;
             if (!scenes.TryGetValue(name, out builder))
@@ -40,10 +41,13 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
-            foreach (var go in gameObjects.Where(g => g.transform.parent == null && !g.dontDestroyOnLoad).ToArray())
-                DestroyNow(go);
-            Scene = name;
-            Time.levelLoadTime = Time.time;
+            if (!additive)
+            {
+                foreach (var go in gameObjects.Where(g => g.transform.parent == null && !g.dontDestroyOnLoad).ToArray())
+                    DestroyNow(go);
+                Scene = name;
+                Time.levelLoadTime = Time.time;
+            }
             Build(builder);
         }
 
@@ -103,7 +107,7 @@ namespace UnityEngine
                 var operation = sceneLoading;
                 sceneToLoad = null;
                 sceneLoading = null;
-                LoadScene(name);
+                LoadScene(name, sceneAdditive);
                 operation.isDone = true;
             }
         }
@@ -152,9 +156,10 @@ namespace UnityEngine
             Input.Press(KeyCode.Mouse0, screenPosition);
         }
 
-        internal static AsyncOperation RequestScene(string name)
+        internal static AsyncOperation RequestScene(string name, bool additive = false)
         {
             sceneToLoad = name;
+            sceneAdditive = additive;
             sceneLoading = new AsyncOperation();
             return sceneLoading;
         }

@@ -10,6 +10,8 @@ using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
+#pragma warning disable SYSLIB0050 // Unity's own rules read the [Serializable] and [NonSerialized] marks.
+
 namespace UnityEngine
 {
     static class Serializer
@@ -131,6 +133,12 @@ namespace UnityEngine
 
         class UnityContractResolver : DefaultContractResolver
         {
+            protected override JsonContract CreateContract(Type objectType)
+            {
+                // An asset is read field by field even when it is also a collection.
+                return typeof(Object).IsAssignableFrom(objectType) ? CreateObjectContract(objectType) : base.CreateContract(objectType);
+            }
+
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
                 return SerializedFields(objectType).Cast<MemberInfo>().ToList();

@@ -162,6 +162,10 @@ namespace DALVERO.Core {
       try {
         while(this.routine.MoveNext()) {
           yield return this.routine.Current;
+          // A routine still running past its timeout stops, and its result fails.
+          if (this.expirationTimestamp.HasValue && Time.realtimeSinceStartup >= this.expirationTimestamp.Value) {
+            yield break;
+          }
         }
 
         if (this._result != null) {

@@ -220,8 +220,14 @@ namespace DALVERO.Core {
         /// Get The specified parameter object if it exists and succeeded. Will throw an exception in error cases.
         /// </summary>
         public virtual object GetValue(int index) {
-            // The base type carries no values, so every index is out of range.
-            throw new ArgumentOutOfRangeException("Attempted to return an asynchronous value from a parameterless AsynchronousResult");
+            // Index 0 reads Value1, and so on. The base type carries no values, so every index is
+            // out of range.
+            var value = index >= 0 && index < ParameterTypes.Length ? GetType().GetProperty("Value" + (index + 1)) : null;
+            if (value == null) {
+                throw new ArgumentOutOfRangeException("Attempted to return an asynchronous value from a parameterless AsynchronousResult");
+            }
+            ThrowIfNotSuccess();
+            return value.GetValue(this, null);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using DALVERO.SharedCore;
 using DALVERO.SharedCore.Attributes;
 using UnityEngine;
 using UnityEngine.Serialization;

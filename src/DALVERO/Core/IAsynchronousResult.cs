@@ -41,4 +41,13 @@ namespace DALVERO.Core
 		T3 Value3 { get; }
 		T4 Value4 { get; }
 	}
+
+	public interface IAsynchronousResult<out T1, out T2, out T3, out T4, out T5> : IEnumerator, IAsynchronousResult
+	{
+		T1 Value1 { get; }
+		T2 Value2 { get; }
+		T3 Value3 { get; }
+		T4 Value4 { get; }
+		T5 Value5 { get; }
+	}
 }

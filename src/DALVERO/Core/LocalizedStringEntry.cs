@@ -135,9 +135,8 @@ namespace DALVERO.Core
 					return value_;
 				case TextFormatOverride.CapitalizeEveryLetter:
 					return (value_.ToUpper());
-				// Title case that leaves listed minor words lower-case. Splitting drops the
-				// separators, so "the end-game" becomes "TheEndGame" with no spaces or hyphen. The
-				// first and last words get no special treatment.
+				// Title case that leaves listed minor words lower-case, except the first and the
+				// last word. The separators stay, so "the end-game" becomes "The End-Game".
 				case TextFormatOverride.CapitalizeFirstLastAndImportantWords:
 				{
 					StringBuilder result = new StringBuilder(value_.Length);
@@ -145,6 +144,7 @@ namespace DALVERO.Core
 					if(value_.Length > 0)
 					{
 						string[] words = value_.Split(new char[]{' ', ',', '.', '"', '\'', '|', '-', '_', '(', ')'});
+						int separatorIdx = 0;
 						if(words != null)
 						{
 							for(int wordsIdx = 0; wordsIdx < words.Length; wordsIdx++)
@@ -156,7 +156,7 @@ namespace DALVERO.Core
 									// A word counts as important unless its lower-cased form
 									// matches an entry in the minor-word set. Matching is
 									// case-sensitive, so "The" would still be capitalized.
-									if(IsStringImportant(words[wordsIdx], language_))
+									if(wordsIdx == 0 || wordsIdx == words.Length - 1 || IsStringImportant(words[wordsIdx], language_))
 									{
 										for(int i = 0; i < words[wordsIdx].Length; i++)
 										{
@@ -166,6 +166,10 @@ namespace DALVERO.Core
 									}
 									else
 										result.Append(words[wordsIdx].ToLower());
+
+									separatorIdx += words[wordsIdx].Length;
+									if(separatorIdx < value_.Length)
+										result.Append(value_[separatorIdx++]);
 								}
 							}
 						}

@@ -10,7 +10,7 @@ namespace DALVERO.Generated
 	/// </summary>
     [System.SerializableAttribute()]
 	public class _SoundEntry_CollectionWrapper : _SoundEntry_CollectionWrapperHierarchy
-			,System.Collections.IEnumerable, System.Collections.Generic.IEnumerable<global::DALVERO.Generated.SoundEntry>
+			,System.Collections.IEnumerable, System.Collections.Generic.IEnumerable<global::SoundEntry>
     {
 		/// <summary>
 		/// The array is listed one element at a time in the inspector, with no child indent.
@@ -61,7 +61,7 @@ namespace DALVERO.Generated
 		/// <summary>
 		/// Array order is kept; nulls in the array are still yielded here.
 		/// </summary>
-		public	System.Collections.Generic.IEnumerator<DALVERO.Generated.SoundEntry> GetEnumerator()
+		public	System.Collections.Generic.IEnumerator<global::SoundEntry> GetEnumerator()
 		{
 			var ret = this.data.GetEnumerator();
 			while (ret.MoveNext())

@@ -10,7 +10,7 @@ namespace DALVERO.Generated
 	/// </summary>
     [System.SerializableAttribute()]
 	public class _SoundEntry_SingleWrapper : _SoundEntry_SingleWrapperHierarchy
-			,System.Collections.IEnumerable, System.Collections.Generic.IEnumerable<global::DALVERO.Generated.SoundEntry>
+			,System.Collections.IEnumerable, System.Collections.Generic.IEnumerable<global::SoundEntry>
     {
 		[InspectorLabelDisplay(false, true)]
 		public SoundEntry data;
@@ -47,7 +47,7 @@ namespace DALVERO.Generated
 		/// <summary>
 		/// Yields exactly one item, null included.
 		/// </summary>
-		public	System.Collections.Generic.IEnumerator<DALVERO.Generated.SoundEntry> GetEnumerator()
+		public	System.Collections.Generic.IEnumerator<global::SoundEntry> GetEnumerator()
 		{
 			yield return this.data;
 		}

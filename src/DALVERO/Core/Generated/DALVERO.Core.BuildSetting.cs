@@ -5,6 +5,14 @@ namespace DALVERO.Core.Generated
     using System.Collections.Generic;
     using DALVERO.SharedCore.Attributes;
     /// <summary>
+    /// An empty per-type base for the single BuildSetting wrapper.
+    /// </summary>
+    [System.Serializable]
+            public abstract class _BuildSetting_SingleWrapperHierarchy : SingleUnityWrapper
+            {
+            }
+
+    /// <summary>
     /// Holds one BuildSetting. GetData returns it as is, and the enumerators always yield exactly
     /// one item, even when data is null.
     /// </summary>
