@@ -18,6 +18,16 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
+
+        public Vector2 size
+        {
+            get { return new Vector2(width, height); }
+        }
+
+        public Vector2 center
+        {
+            get { return new Vector2(x + width / 2, y + height / 2); }
+        }
     }
 
     [Serializable]

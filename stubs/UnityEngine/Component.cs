@@ -45,24 +45,34 @@ namespace UnityEngine
             return gameObject.GetComponents(type);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
+        {
+            return gameObject.GetComponentInChildren<T>();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
         {
             return gameObject.GetComponentInChildren<T>(includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        public Component GetComponentInChildren(Type type)
         {
-            return gameObject.GetComponentInChildren(type, includeInactive);
+            return gameObject.GetComponentInChildren(type);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
+        {
+            return gameObject.GetComponentsInChildren<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        public Component[] GetComponentsInChildren(Type type)
         {
-            return gameObject.GetComponentsInChildren(type, includeInactive);
+            return gameObject.GetComponentsInChildren(type);
         }
 
         public T GetComponentInParent<T>()

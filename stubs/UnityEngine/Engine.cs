@@ -16,6 +16,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static int building;
+        static int buildingAsset;
         static string sceneToLoad;
         static bool sceneAdditive;
         static AsyncOperation sceneLoading;
@@ -74,6 +75,31 @@ namespace UnityEngine
             foreach (var component in built)
                 if (component && component.gameObject.activeInHierarchy)
                     Wake(component);
+        }
+
+        /// <summary>
+        /// Builds an asset such as a prefab, found by Resources.Load under its path: its objects belong to no scene,
+        /// get no messages, and Instantiate copies them.
+        /// </summary>
+        public static GameObject AddPrefab(string path, Action<GameObject> build)
+        {
+            buildingAsset++;
+            try
+            {
+                var root = new GameObject(System.IO.Path.GetFileName(path));
+                build(root);
+                Resources.Add(path, root);
+                return root;
+            }
+            finally
+            {
+                buildingAsset--;
+            }
+        }
+
+        internal static bool BuildingAsset
+        {
+            get { return buildingAsset > 0; }
         }
 
         /// <summary>One frame: time, input, Start, Update, coroutines, LateUpdate, end of frame.</summary>
@@ -143,6 +169,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
+            Resources.Reset();
         }
 
         public static void PressKey(KeyCode key)
@@ -196,6 +223,8 @@ namespace UnityEngine
 
         internal static void Added(Component component)
         {
+            if (component.gameObject.isAsset)
+                return;
             if (building > 0)
                 toWake.Add(component);
             else if (component.gameObject.activeInHierarchy)
@@ -215,6 +244,8 @@ namespace UnityEngine
         /// <summary>Sends OnEnable or OnDisable where an object's activity in the hierarchy changed.</summary>
         internal static void RefreshActive(GameObject root)
         {
+            if (root.isAsset)
+                return;
             foreach (var t in root.transform.SelfAndDescendants().ToArray())
             {
                 var go = t.gameObject;

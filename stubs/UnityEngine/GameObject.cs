@@ -12,6 +12,8 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool dontDestroyOnLoad;
         internal bool wasActiveInHierarchy;
+        /// <summary>Part of an asset such as a prefab: in no scene, and sent no messages.</summary>
+        internal readonly bool isAsset;
         bool active = true;
 
         public GameObject() : this("New Game Object")
@@ -22,7 +24,9 @@ namespace UnityEngine
         {
             this.name = name;
             components.Add(new Transform { gameObject = this });
-            Engine.Register(this);
+            isAsset = Engine.BuildingAsset;
+            if (!isAsset)
+                Engine.Register(this);
         }
 
         public GameObject(string name, params Type[] components) : this(name)

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Resources: the assets of a Resources folder, read from the program's Resources
-// folder (src/Resources, copied beside the program), one JSON file an asset path. A path with no file loads null.
+// folder (src/Resources, copied beside the program), one JSON file an asset path, and the prefabs that the host
+// builds in code. A path with neither loads null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,16 @@ namespace UnityEngine
                 asset.name = Path.GetFileName(path);
             loaded[path] = asset;
             return asset;
+        }
+
+        internal static void Add(string path, Object asset)
+        {
+            loaded[path] = asset;
+        }
+
+        internal static void Reset()
+        {
+            loaded.Clear();
         }
 
         public static T Load<T>(string path) where T : Object

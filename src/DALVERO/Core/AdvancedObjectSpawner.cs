@@ -51,7 +51,7 @@ namespace DALVERO.Core
 				
 				for(int j=0; j<this._basicSettings.RowCount; ++j)
 				{
-					objects[i].Add(this._children[i * this._basicSettings.RowCount + j].Key.GetComponent<OBJ>());
+					objects[i].Add(this._children[j * this._basicSettings.ColumnCount + i].Key.GetComponent<OBJ>());
 				}
 			}
 			

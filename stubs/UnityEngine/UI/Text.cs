@@ -3,6 +3,7 @@ namespace UnityEngine.UI
 {
     public class Text : MonoBehaviour
     {
+        [field: SerializeField]
         public string text { get; set; }
     }
 }
