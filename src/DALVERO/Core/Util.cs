@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using DALVERO.Core;
+using DALVERO.SharedCore;
 
-namespace DALVERO.SharedCore
+namespace DALVERO.Core
 {
     public static class Util
     {
