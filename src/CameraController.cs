@@ -103,14 +103,14 @@ public class CameraController : MonoBehaviour
         // Runs before the early return, so screen setup happens even in a scene without
         // LevelLogic.
         MergeScreenManager.Initialize();
-        if (DALVERO.LevelLogic.instance == null)
+        if (LevelLogic.instance == null)
         {
             // Without LevelLogic the serialized mode is kept, and Start applies it once the UI
             // buttons have been found.
             return;
         }
-        mode = DALVERO.LevelLogic.instance.mode;
-        reverseControls = DALVERO.LevelLogic.instance.reverseControls;
+        mode = LevelLogic.instance.mode;
+        reverseControls = LevelLogic.instance.reverseControls;
 
         SetMode(mode);
 
@@ -125,7 +125,7 @@ public class CameraController : MonoBehaviour
         blinkPlanes = player.blinkCam.GetComponentsInChildren<MeshRenderer>();
         peekStickButton = Progression.instance.uiRef.transform.Find("Canvas/Peek Stick").GetComponent<UnityEngine.UI.Button>();
         optionsButton = Progression.instance.uiRef.transform.Find("Canvas/Options Button").GetComponent<UnityEngine.UI.Button>();
-        if (DALVERO.LevelLogic.instance == null)
+        if (LevelLogic.instance == null)
         {
             // Only on this path is SetMode deferred until now. By this point peekStickButton and
             // optionsButton exist, so SetMode can toggle them.

@@ -130,13 +130,13 @@ public class ReticleFiller : MonoBehaviour {
 
         // In touch mode, and in non-VR levels without a camera controller, the reticle only shows
         // while the button is held and follows the pointer.
-        if (cc && cc.mode == CameraController.Mode.TouchMode) {
+        if (cc && cc.mode == CameraController.Mode.TouchOnly) {
             draw = Input.GetMouseButton(0);
             center = false;
         } else if (ll && ll.mode != CameraController.Mode.VR) {
             draw = Input.GetMouseButton(0);
             center = false;
-        } else if (cc && cc.mode != CameraController.Mode.TouchMode && Progression.instance.IsVictory()) {
+        } else if (cc && cc.mode != CameraController.Mode.TouchOnly && Progression.instance.IsVictory()) {
             draw = false;
         }
 
