@@ -122,7 +122,10 @@ namespace Prolog {
                 // delayBetweenTyping plus 5 seconds after the last line begins, whether or not
                 // typing has finished.
                 if (finishTimer > 5.0f) {
-                    continueAction();
+                    // Called once: the action may show the screen again with a new one.
+                    var action = continueAction;
+                    continueAction = null;
+                    action();
                 }
                 finishTimer += Time.deltaTime;
             }

@@ -9,7 +9,7 @@ namespace DALVERO.Core
         /// <summary>
         /// The entry a ref points at, from the EntryManager; it must be there.
         /// </summary>
-        public static T As<T>(ManagedEntryRef entryRef) where T : ManagedEntry
+        public static T As<T>(this ManagedEntryRef entryRef) where T : ManagedEntry
         {
             return EntryManager.instance.Get<T>(entryRef);
         }
