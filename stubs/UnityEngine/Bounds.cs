@@ -28,6 +28,12 @@ namespace UnityEngine
         {
             get { return new Vector2(x + width / 2, y + height / 2); }
         }
+
+        /// <summary>True when the point lies within the rectangle, its lower edges included.</summary>
+        public bool Contains(Vector2 point)
+        {
+            return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
+        }
     }
 
     [Serializable]
@@ -47,6 +53,15 @@ namespace UnityEngine
             get { return size * 0.5f; }
             set { size = value * 2; }
         }
+
+        /// <summary>The point of the box nearest to the given one (the point itself when inside).</summary>
+        public Vector3 ClosestPoint(Vector3 point)
+        {
+            var min = center - extents;
+            var max = center + extents;
+            return new Vector3(Mathf.Clamp(point.x, min.x, max.x), Mathf.Clamp(point.y, min.y, max.y),
+                Mathf.Clamp(point.z, min.z, max.z));
+        }
     }
 
     [Serializable]
@@ -63,6 +78,16 @@ namespace UnityEngine
             this.y = y;
             this.z = z;
             this.w = w;
+        }
+
+        public static implicit operator Vector4(Vector3 v)
+        {
+            return new Vector4(v.x, v.y, v.z, 0f);
+        }
+
+        public static implicit operator Vector4(Vector2 v)
+        {
+            return new Vector4(v.x, v.y, 0f, 0f);
         }
     }
 }

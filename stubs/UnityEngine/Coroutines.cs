@@ -37,6 +37,9 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
 
+        /// <summary>While false, a scene being loaded waits before it replaces the current one.</summary>
+        public bool allowSceneActivation { get; set; } = true;
+
         public float progress
         {
             get { return isDone ? 1f : 0f; }

@@ -127,7 +127,7 @@ namespace UnityEngine
                 if (pending.Key)
                     DestroyNow(pending.Key);
             }
-            if (sceneToLoad != null)
+            if (sceneToLoad != null && sceneLoading.allowSceneActivation)
             {
                 var name = sceneToLoad;
                 var operation = sceneLoading;
@@ -175,6 +175,18 @@ namespace UnityEngine
         public static void PressKey(KeyCode key)
         {
             Input.Press(key, null);
+        }
+
+        /// <summary>The phone's rotation in space, as its gyroscope reports it.</summary>
+        public static void SetGyroAttitude(Quaternion attitude)
+        {
+            Input.gyro.attitude = attitude;
+        }
+
+        /// <summary>The screen's pixels per inch.</summary>
+        public static void SetScreenDpi(float dpi)
+        {
+            Screen.dpi = dpi;
         }
 
         /// <summary>A touch (and a left click) at a point of the screen, down next frame and up the frame after.</summary>

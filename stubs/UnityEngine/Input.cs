@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine's Input: the keys, mouse buttons and touches that the host feeds in. A press is
-// down in the next frame and up in the frame after.
+// Stand-in for the Unity engine's Input: the keys, mouse buttons, touches and gyroscope attitude that the host feeds
+// in. A press is down in the next frame and up in the frame after. Axes and buttons are those of Unity's default
+// input settings, read from the keys and the mouse.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,8 +16,48 @@ namespace UnityEngine
         static Touch[] touchesNow = new Touch[0];
         static Vector2? queuedTouch;
         static Vector2? touchHeld;
+        static Vector3 lastMousePosition;
+        static Vector2 mouseDelta;
+        static readonly Dictionary<string, float> smoothed = new Dictionary<string, float>();
+
+        /// <summary>Unity's default buttons, each with the keys that press it.</summary>
+        static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>
+        {
+            { "Fire1", new[] { KeyCode.LeftControl, KeyCode.Mouse0 } },
+            { "Fire2", new[] { KeyCode.LeftAlt, KeyCode.Mouse1 } },
+            { "Fire3", new[] { KeyCode.LeftShift, KeyCode.Mouse2 } },
+            { "Jump", new[] { KeyCode.Space } },
+            { "Submit", new[] { KeyCode.Return, KeyCode.Space } },
+            { "Cancel", new[] { KeyCode.Escape } }
+        };
+
+        /// <summary>Unity's default key axes: the negative keys, then the positive ones.</summary>
+        static readonly Dictionary<string, KeyCode[][]> keyAxes = new Dictionary<string, KeyCode[][]>
+        {
+            { "Horizontal", new[] { new[] { KeyCode.LeftArrow, KeyCode.A }, new[] { KeyCode.RightArrow, KeyCode.D } } },
+            { "Vertical", new[] { new[] { KeyCode.DownArrow, KeyCode.S }, new[] { KeyCode.UpArrow, KeyCode.W } } }
+        };
 
         public static Vector3 mousePosition { get; internal set; }
+
+        public static Gyroscope gyro { get; } = new Gyroscope();
+
+        /// <summary>The characters typed this frame.</summary>
+        public static string inputString
+        {
+            get
+            {
+                var typed = "";
+                foreach (var key in down)
+                    if (key == KeyCode.Return)
+                        typed += "\n";
+                    else if (key == KeyCode.Backspace)
+                        typed += "\b";
+                    else if ((int)key >= 32 && (int)key < 127)
+                        typed += (char)key;
+                return typed;
+            }
+        }
 
         internal static void Press(KeyCode key, Vector2? touch)
         {
@@ -43,6 +85,21 @@ namespace UnityEngine
             if (queuedTouch != null)
                 touchesNow = new[] { new Touch { position = queuedTouch.Value, phase = TouchPhase.Began } };
             queuedTouch = null;
+            mouseDelta = mousePosition - lastMousePosition;
+            lastMousePosition = mousePosition;
+            // Key axes move toward their keys at 3 units a second, fall back to 0 as fast, and snap over 0.
+            foreach (var axis in keyAxes.Keys)
+            {
+                var target = GetAxisRaw(axis);
+                float value;
+                smoothed.TryGetValue(axis, out value);
+                if (target != 0 && Math.Sign(target) != Math.Sign(value))
+                    value = 0;
+                var step = 3f * Time.deltaTime;
+                smoothed[axis] = target == 0
+                    ? Math.Sign(value) * Mathf.Max(Mathf.Abs(value) - step, 0)
+                    : Mathf.Clamp(value + Math.Sign(target) * step, -1, 1);
+            }
         }
 
         internal static void Reset()
@@ -53,7 +110,61 @@ namespace UnityEngine
             queued.Clear();
             touchesNow = new Touch[0];
             queuedTouch = touchHeld = null;
-            mousePosition = Vector3.zero;
+            mousePosition = lastMousePosition = Vector3.zero;
+            mouseDelta = Vector2.zero;
+            smoothed.Clear();
+            gyro.enabled = false;
+            gyro.attitude = Quaternion.identity;
+        }
+
+        /// <summary>An axis of the input settings, smoothed as Unity smooths key axes.</summary>
+        public static float GetAxis(string axisName)
+        {
+            float value;
+            if (smoothed.TryGetValue(axisName, out value))
+                return value;
+            return GetAxisRaw(axisName);
+        }
+
+        /// <summary>An axis of the input settings, unsmoothed: -1, 0 or 1 for keys, mouse motion for the mouse.</summary>
+        public static float GetAxisRaw(string axisName)
+        {
+            KeyCode[][] keys;
+            if (keyAxes.TryGetValue(axisName, out keys))
+                return (keys[1].Any(GetKey) ? 1f : 0f) - (keys[0].Any(GetKey) ? 1f : 0f);
+            switch (axisName)
+            {
+                case "Mouse X":
+                    return mouseDelta.x * 0.1f;
+                case "Mouse Y":
+                    return mouseDelta.y * 0.1f;
+                case "Mouse ScrollWheel":
+                    return 0f; // The host's mouse has no wheel.
+            }
+            throw new ArgumentException("Input Axis " + axisName + " is not setup.");
+        }
+
+        public static bool GetButton(string buttonName)
+        {
+            return ButtonKeys(buttonName).Any(GetKey);
+        }
+
+        public static bool GetButtonDown(string buttonName)
+        {
+            return ButtonKeys(buttonName).Any(GetKeyDown);
+        }
+
+        public static bool GetButtonUp(string buttonName)
+        {
+            return ButtonKeys(buttonName).Any(GetKeyUp);
+        }
+
+        static KeyCode[] ButtonKeys(string buttonName)
+        {
+            KeyCode[] keys;
+            if (!buttons.TryGetValue(buttonName, out keys))
+                throw new ArgumentException("Input Button " + buttonName + " is not setup.");
+            return keys;
         }
 
         public static bool GetKey(KeyCode key)
@@ -102,10 +213,27 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The phone's gyroscope: its attitude, which the host sets, is reported while it is enabled.</summary>
+    public sealed class Gyroscope
+    {
+        Quaternion attitudeField = Quaternion.identity;
+
+        public bool enabled { get; set; }
+
+        /// <summary>The phone's rotation in space (right-handed, as the device reports it).</summary>
+        public Quaternion attitude
+        {
+            get { return enabled ? attitudeField : Quaternion.identity; }
+            internal set { attitudeField = value; }
+        }
+    }
+
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
+        /// <summary>How far the touch moved since the last frame.</summary>
+        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -121,9 +249,13 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
+        Backspace = 8,
+        Return = 13,
+        Escape = 27,
         Space = 32,
         Alpha1 = 49,
         BackQuote = 96,
+        A = 97,
         D = 100,
         I = 105,
         N = 110,
@@ -134,8 +266,10 @@ namespace UnityEngine
         DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276,
+        LeftShift = 304,
         LeftControl = 306,
         RightAlt = 307,
+        LeftAlt = 308,
         Mouse0 = 323,
         Mouse1 = 324,
         Mouse2 = 325

@@ -15,6 +15,9 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
+        /// <summary>How the editor shows the object; no effect in the player.</summary>
+        public HideFlags hideFlags { get; set; }
+
         public int GetInstanceID()
         {
             return instanceId;
@@ -72,6 +75,11 @@ namespace UnityEngine
                 Engine.DestroyNow(obj);
         }
 
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            DestroyImmediate(obj);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -107,5 +115,12 @@ namespace UnityEngine
             return Engine.FindLive(typeof(T)).Cast<T>().ToArray();
         }
 
+    }
+
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInInspector = 2
     }
 }

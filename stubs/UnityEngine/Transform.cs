@@ -102,6 +102,12 @@ namespace UnityEngine
             return current;
         }
 
+        /// <summary>The old name of Find.</summary>
+        public Transform FindChild(string name)
+        {
+            return Find(name);
+        }
+
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
@@ -189,6 +195,20 @@ namespace UnityEngine
                 localRotation = localRotation * Quaternion.Euler(eulers);
             else
                 rotation = Quaternion.Euler(eulers) * rotation;
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
+        }
+
+        /// <summary>Turns by angle degrees about the axis, taken in this transform's own space or the world's.</summary>
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
+        {
+            if (relativeTo == Space.Self)
+                localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+            else
+                rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
 
         public void LookAt(Transform target)

@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine's animation parts: the Animator, which keeps the parameters, triggers and state the
+// code gives it and hands them back (no clips are played), the controller asset it runs, and the AnimationEvent that
+// clips pass to the methods they call.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+
+        [field: SerializeField]
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        /// <summary>How fast the states play: 1 is normal, 0 holds them.</summary>
+        public float speed { get; set; } = 1f;
+
+        /// <summary>The state last played on each layer.</summary>
+        readonly Dictionary<int, string> states = new Dictionary<int, string>();
+
+        public void SetBool(string name, bool value)
+        {
+            parameters[name] = value;
+        }
+
+        public bool GetBool(string name)
+        {
+            object value;
+            return parameters.TryGetValue(name, out value) && value is bool && (bool)value;
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            parameters[name] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            object value;
+            return parameters.TryGetValue(name, out value) && value is float ? (float)value : 0f;
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            parameters[name] = value;
+        }
+
+        public int GetInteger(string name)
+        {
+            object value;
+            return parameters.TryGetValue(name, out value) && value is int ? (int)value : 0;
+        }
+
+        /// <summary>A trigger stays set until a transition uses it; with no state machine here it stays set.</summary>
+        public void SetTrigger(string name)
+        {
+            parameters[name] = true;
+        }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            states[layer] = stateName;
+        }
+    }
+
+    /// <summary>The state machine asset an Animator runs.</summary>
+    public class RuntimeAnimatorController : Object
+    {
+    }
+
+    /// <summary>What an animation clip's event passes to the method it calls.</summary>
+    public sealed class AnimationEvent
+    {
+        public string stringParameter { get; set; } = "";
+    }
+}

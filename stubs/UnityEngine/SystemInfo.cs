@@ -1,0 +1,22 @@
+// Stand-in for the Unity engine's SystemInfo: what the player's phone reports about itself.
+namespace UnityEngine
+{
+    public static class SystemInfo
+    {
+        public static bool supportsGyroscope
+        {
+            get { return true; }
+        }
+
+        public static string deviceModel
+        {
+            get { return "Phone"; }
+        }
+
+        /// <summary>The memory in megabytes.</summary>
+        public static int systemMemorySize
+        {
+            get { return 3072; }
+        }
+    }
+}
