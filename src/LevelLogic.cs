@@ -11,6 +11,7 @@ public class LevelLogic : MonoBehaviour
 
     public CameraController.Mode mode = CameraController.Mode.VR;
     public bool reverseControls;
+    public int night;
 
     /// <summary>
     /// The scene of the house, where the nights are played.
@@ -45,9 +46,17 @@ public class LevelLogic : MonoBehaviour
     }
 
     /// <summary>
+    /// Menu message: the night to play, counted from 0.
+    /// </summary>
+    void SetNight(int selection)
+    {
+        night = selection;
+    }
+
+    /// <summary>
     /// Menu message: starts play at the chosen night in the house.
     /// </summary>
-    void Play(int night)
+    void Play()
     {
         Progression.night = night;
         LevelUtil.LoadLevel(levelScene);
