@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine's Application: the platform the host sets, quitting, and the level loads, which the
-// engine carries out at the end of the frame with the builder the host registered for that scene name.
+// engine carries out at the end of the frame with the builder the host registered for that scene name; the folder
+// for the player's files (under the system temp folder) and the camera and microphone permissions, which the player
+// grants when asked.
 namespace UnityEngine
 {
     public static class Application
@@ -26,6 +28,33 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
+        static UserAuthorization granted;
+
+        /// <summary>A folder for the player's files that outlives the run.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GamePersistentData");
+                System.IO.Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        /// <summary>Asks the player for the permissions; the player grants them.</summary>
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
+        {
+            if ((granted & mode) != mode)
+                Debug.Log("Permission prompt: the player allows " + mode);
+            granted |= mode;
+            return new AsyncOperation { isDone = true };
+        }
+
+        public static bool HasUserAuthorization(UserAuthorization mode)
+        {
+            return (granted & mode) == mode;
+        }
+
         public static void LoadLevel(string name)
         {
             Engine.RequestScene(name);
@@ -51,6 +80,13 @@ namespace UnityEngine
         {
             Engine.QuitRequested = true;
         }
+    }
+
+    [System.Flags]
+    public enum UserAuthorization
+    {
+        WebCam = 1,
+        Microphone = 2
     }
 
     public enum RuntimePlatform
