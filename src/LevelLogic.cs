@@ -49,7 +49,7 @@ public class LevelLogic : MonoBehaviour
     /// </summary>
     void Play(int night)
     {
-        Progression.night = night;
+        Progression.startingNight = night;
         LevelUtil.LoadLevel(levelScene);
     }
 }

@@ -48,7 +48,7 @@ public class NightCondition
     public NightConditionType type = NightConditionType.TIME_IN_NIGHT;
     [InspectorHide("UseTimer")][SerializeField]float time = 0.0f;
     [InspectorHide("UseTriggerObject")][SerializeField]GameObject triggerObject = null;
-    [InspectorHide("UseMonster")][SerializeField]Monster.Type monster = Monster.Type.NONE;
+    [InspectorHide("UseMonster")][SerializeField]Monster.Type monster = Monster.Type.None;
     [InspectorHide("UseString")][SerializeField]string s = null;
     [InspectorHide("UseInt")][SerializeField]int num = 0;
     [InspectorHide("UseFloat")][SerializeField]float f = 0.0f;
@@ -227,11 +227,11 @@ public class NightCondition
                 {
                     return false;
                 }
-                if (not && monsterTyped.state == Monster.State.STALK)
+                if (not && monsterTyped.state == Monster.State.Puppet)
                 {
                     return false;
                 }
-                if (!not && monsterTyped.state != Monster.State.STALK)
+                if (!not && monsterTyped.state != Monster.State.Puppet)
                 {
                     return false;
                 }
