@@ -156,15 +156,19 @@ public class Progression : MonoBehaviour
 	/// </summary>
 	public Night GetNight()
 	{
-		if (current == null && nights != null)
+		return current != null ? current : FindNight(night);
+	}
+
+	Night FindNight(int n)
+	{
+		if (nights == null)
+			return null;
+		for (int i = 0; i < nights.Length; i++)
 		{
-			for (int i = 0; i < nights.Length; i++)
-			{
-				if (nights[i] != null && nights[i].night == night)
-					return nights[i];
-			}
+			if (nights[i] != null && nights[i].night == n)
+				return nights[i];
 		}
-		return current;
+		return null;
 	}
 
 	public bool IsPlaying()
@@ -217,8 +221,7 @@ public class Progression : MonoBehaviour
 	/// </summary>
 	void StartNight()
 	{
-		current = null;
-		current = GetNight();
+		current = FindNight(night);
 		for (int i = 0; i < nights.Length; i++)
 		{
 			if (nights[i] != null)
@@ -318,8 +321,7 @@ public class Progression : MonoBehaviour
 		if (current != null)
 			current.ExitNight();
 		night++;
-		current = null;
-		if (GetNight() == null)
+		if (FindNight(night) == null)
 		{
 			BackToMainMenu();
 			return;
