@@ -58,7 +58,7 @@ public class LevelLogic : MonoBehaviour
     /// </summary>
     void Play()
     {
-        Progression.night = night;
+        Progression.startingNight = night;
         LevelUtil.LoadLevel(levelScene);
     }
 }
