@@ -174,6 +174,13 @@ namespace UnityEngine
                 parentRect.y + parentRect.height * (m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * m_Pivot.y));
         }
 
+        /// <summary>Starts from the pose of the Transform it replaces, so its anchored position is where that one was.</summary>
+        internal override void TakeOver(Transform old)
+        {
+            base.TakeOver(old);
+            Adopt();
+        }
+
         /// <summary>Takes a local position set through the Transform (or the first one) as the anchored position.</summary>
         void Adopt()
         {

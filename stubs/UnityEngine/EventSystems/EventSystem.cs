@@ -21,7 +21,11 @@ namespace UnityEngine.EventSystems
         /// <summary>The event system enabled last.</summary>
         public static EventSystem current
         {
-            get { return systems.Count > 0 ? systems[systems.Count - 1] : null; }
+            get
+            {
+                systems.RemoveAll(s => !s);
+                return systems.Count > 0 ? systems[systems.Count - 1] : null;
+            }
         }
 
         protected override void OnEnable()
