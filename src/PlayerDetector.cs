@@ -64,7 +64,7 @@ public class PlayerDetector : MonoBehaviour {
 			return;		// Not in our vision cone.
 		}
 		// Anything below cos 9 degrees (about 0.988) is more than 9 degrees off centre.
-		if (player.IsHiding() && f < Mathf.Cos(9f * Mathf.Deg2Rad) && monster.currentNode.hidingType == PlayerNode.HidingType.Hide && !PlayerNodeController.instance.IsPlayerMoving()) {
+		if (player.IsHiding() && f < Mathf.Cos(9f * Mathf.Deg2Rad) && monster.currentNode.hidingType == MonsterNode.HidingType.Hide && !PlayerNodeController.instance.IsPlayerMoving()) {
 			// the player is to one side in the doorway, he is peeking
 			return;
 		}
