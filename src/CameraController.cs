@@ -16,7 +16,7 @@ using UnityEngine.UI;
 /// </summary>
 public class CameraController : MonoBehaviour
 {
-    public enum Mode { TouchOnly, VR, GyroFullScreen, Count };
+    public enum Mode { TouchOnly, VR, GyroFullScreen, Count, PC };
     static CameraController _instance;
     /// <summary>
     /// Lazy lookup: the first access searches the scene, and later calls reuse the cached reference

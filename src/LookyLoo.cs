@@ -802,7 +802,7 @@ public class LookyLoo : MonoBehaviour
             if (secondaryMove)
             {
                 // A run move makes noise that monsters respond to.
-                Monster.RespondToSound(transform);
+                Monster.RespondToSound(transform, 1f);
 
                 playerNode.player.PlayRunSound();
             }

@@ -5,5 +5,10 @@ namespace UnityEngine
     public static class GUI
     {
         public static Color color { get; set; } = Color.white;
+
+        /// <summary>There is no screen to draw on.</summary>
+        public static void DrawTexture(Rect position, Texture image)
+        {
+        }
     }
 }

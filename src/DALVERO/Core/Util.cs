@@ -1,11 +1,34 @@
 using System.Collections.Generic;
 using System.Linq;
 using DALVERO.SharedCore;
+using UnityEngine;
 
 namespace DALVERO.Core
 {
     public static class Util
     {
+        /// <summary>
+        /// The screen's dots per inch.
+        /// </summary>
+        public static float dpi
+        {
+            get { return Screen.dpi; }
+        }
+
+        /// <summary>
+        /// The object's component of that type, added when it has none.
+        /// </summary>
+        public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component
+        {
+            var component = gameObject.GetComponent<T>();
+            return component != null ? component : gameObject.AddComponent<T>();
+        }
+
+        public static T GetOrAddComponent<T>(this Component component) where T : Component
+        {
+            return component.gameObject.GetOrAddComponent<T>();
+        }
+
         /// <summary>
         /// The entry a ref points at, from the EntryManager; it must be there.
         /// </summary>
