@@ -170,6 +170,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Resources.Reset();
+            AndroidJavaObject.deviceLocale = null;
         }
 
         public static void PressKey(KeyCode key)
@@ -181,6 +182,12 @@ namespace UnityEngine
         public static void SetGyroAttitude(Quaternion attitude)
         {
             Input.gyro.attitude = attitude;
+        }
+
+        /// <summary>The device's locale as Java reports it (e.g. "fr" and "CA"); a null language reports none.</summary>
+        public static void SetDeviceLocale(string language, string country)
+        {
+            AndroidJavaObject.deviceLocale = language == null ? null : new[] { language, country ?? "" };
         }
 
         /// <summary>The screen's pixels per inch.</summary>

@@ -9,7 +9,7 @@ namespace DALVERO.Core {
   //   provided via an IEnumerator) e.g. web requests
   public class AsyncCoroutine : IEnumerator, IAsynchronousResult {
     protected readonly MonoBehaviour target;
-    protected readonly IEnumerator routine;
+    protected internal readonly IEnumerator routine;
     protected readonly float? expirationTimestamp;
     private AsynchronousResult _result;
     private bool isCoroutineActive;
@@ -155,12 +155,13 @@ namespace DALVERO.Core {
     }
 
     /// <summary>
-    /// Continues the same enumerator, so the step already taken by PrimeRoutine is not yielded
-    /// again.
+    /// Continues the same enumerator, so the step already taken by PrimeRoutine is not run again;
+    /// what that step yielded is waited for first. Stop or Finish end it at its next step.
     /// </summary>
     protected IEnumerator _WrappedCoroutine() {
       try {
-        while(this.routine.MoveNext()) {
+        yield return this.routine.Current;
+        while(!this.isCoroutinePausing && this.routine.MoveNext()) {
           yield return this.routine.Current;
           // A routine still running past its timeout stops, and its result fails.
           if (this.expirationTimestamp.HasValue && Time.realtimeSinceStartup >= this.expirationTimestamp.Value) {
@@ -168,7 +169,7 @@ namespace DALVERO.Core {
           }
         }
 
-        if (this._result != null) {
+        if (!this.isCoroutinePausing && this._result != null) {
           this._result.Succeed();
         }
       }
@@ -199,7 +200,7 @@ namespace DALVERO.Core {
     }
 
     /// <summary>
-    /// Only sets a flag, which is read when the wrapped coroutine exits.
+    /// Only sets a flag: the wrapped coroutine ends at its next step and leaves the result as it is.
     /// </summary>
     public virtual void Stop() {
       if (this.isCoroutineActive) {

@@ -40,7 +40,7 @@ namespace DALVERO.Core {
           if (routine != null) {
             if (moveNextBeforeFinishing_.HasValue && routine is IEnumerator) {
               for (var i = 0; i < moveNextBeforeFinishing_.Value; ++i) {
-                if (!((IEnumerator)routine).MoveNext()) {
+                if (!routine.routine.MoveNext()) {
                   break;
                 }
               }

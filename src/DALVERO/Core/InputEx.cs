@@ -127,7 +127,7 @@ namespace DALVERO.Core {
 					string str = keysConsumed[i];
 					int lastOccurrenceAt = inputString.LastIndexOf(str);
 					if (lastOccurrenceAt != -1) {
-						inputString = inputString.Remove(lastOccurrenceAt);
+						inputString = inputString.Remove(lastOccurrenceAt, str.Length);
 					}
 				}
 				
@@ -151,7 +151,7 @@ namespace DALVERO.Core {
 
 		public float MouseSensitivity {
 			get { return PlayerPrefs.GetFloat("InputEx.instance.MouseSensitivity", DefaultSensitivity); }
-			set { mouseSensitivity = value * value * 30.0f; }
+			set { PlayerPrefs.SetFloat("InputEx.instance.MouseSensitivity", value); mouseSensitivity = value * value * 30.0f; }
 		}
 
 
@@ -644,7 +644,7 @@ namespace DALVERO.Core {
 			if (mouseConsumed && key == KeyCode.Mouse0) {
 				return false;
 			}
-			if (overrideKeysPressed.Contains(key)) {
+			if (overrideKeysDown.Contains(key)) {
 				return true;
 			}
 			return Input.GetKeyDown(key);

@@ -75,8 +75,7 @@ namespace DALVERO.Core
 
 		static bool isCurrentLanguageInitialized = false;
 		/// <summary>
-		/// Read lazily from the OS language on first use. A set before the first get is replaced by
-		/// the OS value on that get, because the flag is only raised in the getter.
+		/// Read lazily from the OS language on first use, unless it was set before.
 		/// </summary>
 		public static SystemLanguage CurrentLanguage
 		{
@@ -99,6 +98,7 @@ namespace DALVERO.Core
 			set
 			{
 				_currentLanguage = value;
+				isCurrentLanguageInitialized = true;
 			}
 		}
 

@@ -14,6 +14,7 @@ namespace DALVERO.Core
 
 		public float downloadProgress;
 		public bool downloadInProgress;
+		private bool downloadFailed;
 
 		[SerializeField]
 		private string baseURL = string.Empty;
@@ -75,6 +76,12 @@ namespace DALVERO.Core
 						w.StoreInEntryManager(p);
 					}
 			}
+			else
+			{
+				downloadFailed = true;
+				if( logger.IsErrorEnabled )
+					logger.Error("Error downloading managed entry:" + downloader.error);
+			}
 		}
 
 		private IEnumerator Download(string baseURL, string[] filenames, DownloadCompletedCallback completedCallback)
@@ -89,6 +96,7 @@ namespace DALVERO.Core
 
 			downloadInProgress = true;
 			downloadProgress = 0;
+			downloadFailed = false;
 
 			for (int i = 0; i < filenames.Length; ++i)
 			{
@@ -101,10 +109,13 @@ namespace DALVERO.Core
 					yield return null;
 			}
 
+			while (downloadProgress < filenames.Length)
+				yield return null;
+
 			downloadInProgress = false;
 
 			if( completedCallback != null )
-				completedCallback(true);
+				completedCallback(!downloadFailed);
 		}
 	}
 }
