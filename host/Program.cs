@@ -3,10 +3,13 @@
 // device input:
 //   wait <seconds>   runs frames for that much game time, 60 a second
 //   key <KeyCode>    presses a key (down in one frame, up in the next)
-//   tap              touches the middle of the screen (down in one frame, up in the next)
+//   tap [object]     touches the middle of the screen, or the named object where it shows on screen (down in one
+//                    frame, up in the next)
 //   look <object>    turns the head (the main camera) toward the named object
 //   show             prints the texts on screen now
 //   quit             quits; so does the end of the input
+// Start options: --split-obb makes the build one whose content comes in an expansion file (read from the folder that
+// the GAME_EXPANSION_DIR environment variable names).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -17,9 +20,9 @@ public static class Program
 {
     public const float FrameTime = 1f / 60f;
 
-    public static int Main()
+    public static int Main(string[] args)
     {
-        Start();
+        Start(args);
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null && Run(line))
         {
@@ -28,11 +31,14 @@ public static class Program
         return 0;
     }
 
-    /// <summary>Registers the scene builders and loads the first scene.</summary>
-    public static void Start()
+    /// <summary>Registers the scene builders, applies the start options and loads the first scene.</summary>
+    public static void Start(params string[] args)
     {
         Scenes.Register();
+        if (args.Contains("--split-obb"))
+            DALVERO.Core.GeneratedBuildData.instance.androidData.isSplitToObb = true;
         Engine.LoadScene(Scenes.First);
+        Engine.Frame(FrameTime);
     }
 
     /// <summary>Carries out one command; false once the program is to quit.</summary>
@@ -62,8 +68,7 @@ public static class Program
                     Console.WriteLine("key: no such key: " + argument);
                 break;
             case "tap":
-                Engine.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
-                Frames(2);
+                Tap(argument);
                 break;
             case "look":
                 Look(argument);
@@ -71,7 +76,10 @@ public static class Program
             case "show":
                 foreach (var text in Object.FindObjectsOfType<UnityEngine.UI.Text>())
                     if (text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text))
-                        Console.WriteLine("  " + text.text);
+                        Console.WriteLine("  " + text.name + ": " + text.text);
+                foreach (var text in Object.FindObjectsOfType<TextMesh>())
+                    if (!string.IsNullOrEmpty(text.text))
+                        Console.WriteLine("  " + text.name + ": " + text.text);
                 break;
             case "quit":
                 return false;
@@ -91,6 +99,28 @@ public static class Program
     {
         for (var i = 0; i < count && !Engine.QuitRequested; i++)
             Engine.Frame(FrameTime);
+    }
+
+    /// <summary>A touch at the middle of the screen, or where the named object shows on screen.</summary>
+    static void Tap(string name)
+    {
+        var point = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        if (name != "")
+        {
+            var target = GameObject.Find(name);
+            if (target == null)
+            {
+                Console.WriteLine("tap: no object named " + name);
+                return;
+            }
+            var rect = target.transform as RectTransform;
+            if (rect != null)
+                point = rect.TransformPoint(rect.rect.center);
+            else if (Camera.main != null)
+                point = Camera.main.WorldToScreenPoint(target.transform.position);
+        }
+        Engine.Tap(point);
+        Frames(2);
     }
 
     static void Look(string name)

@@ -26,7 +26,8 @@ public class LevelLogic : MonoBehaviour
     {
         if (instance != null)
             return;
-        ServiceLocator.BootstrapInitialSingletons();
+        // The first use of the ServiceLocator boots the framework.
+        _ = ServiceLocator.instance;
         var go = new GameObject("LevelLogic");
         DontDestroyOnLoad(go);
         instance = go.AddComponent<LevelLogic>();

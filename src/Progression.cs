@@ -60,6 +60,8 @@ public class Progression : MonoBehaviour
 	public bool paused;
 	[Tooltip("The level's UI, holding Canvas/Peek Stick and Canvas/Options Button")]
 	public GameObject uiRef;
+	[Tooltip("Types the victory title and texts line by line, where the level has one")]
+	public Prolog.TypewriterScreen victoryScreen;
 	[Tooltip("The dialog offered when a monster got the player")]
 	public AssetManagerRef shareYourScareDialog;
 	[Tooltip("Seconds a text stays up when its event gives none")]
@@ -362,7 +364,7 @@ public class Progression : MonoBehaviour
 
 	/// <summary>
 	/// Tonight is won: the victory events run from now, timed by stateTimer, and the victory title
-	/// and texts are shown.
+	/// and texts are shown: typed on the victory screen, else as subtitles.
 	/// </summary>
 	public void Win()
 	{
@@ -371,6 +373,11 @@ public class Progression : MonoBehaviour
 		state = State.Victory;
 		stateTimer = 0;
 		Night n = GetNight();
+		if (victoryScreen != null)
+		{
+			victoryScreen.Show(n.victoryTitle, n.victoryTexts, () => victoryScreen.Hide());
+			return;
+		}
 		ShowText(n.victoryTitle, null);
 		for (int i = 0; i < n.victoryTexts.Count; i++)
 			ShowText(n.victoryTexts[i], null);

@@ -29,8 +29,12 @@ namespace UnityEngine
             loaded[path] = asset;
         }
 
+        /// <summary>Unloads every asset: those still held elsewhere compare equal to null, and load again.</summary>
         internal static void Reset()
         {
+            foreach (var asset in loaded.Values)
+                if (asset != null)
+                    asset.destroyed = true;
             loaded.Clear();
         }
 

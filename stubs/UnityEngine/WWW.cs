@@ -55,6 +55,8 @@ namespace UnityEngine
                 return new WWW(url, cached, null);
             string error;
             var text = Read(url, out error);
+            if (error == null && AssetBundle.Read(url, text) == null)
+                error = "'" + url + "' is not a valid AssetBundle.";
             if (error == null)
                 Caching.cache[url + "#" + version] = text;
             return new WWW(url, text, error);

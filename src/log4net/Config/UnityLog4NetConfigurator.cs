@@ -3,7 +3,7 @@ using DALVERO.SharedCore.Logging;
 namespace log4net.Config
 {
     /// <summary>
-    /// Sends the game's log4net logging to the engine's console (UnityEngine.Debug), every level from Debug up. Until
+    /// Sends the game's log4net logging to the engine's console (UnityEngine.Debug), every level from Info up. Until
     /// it runs, log4net is not configured and logs nothing; a second call leaves the first configuration as it is.
     /// </summary>
     public static class UnityLog4NetConfigurator
@@ -16,6 +16,7 @@ namespace log4net.Config
             var appender = new UnityAppender { Layout = new Layout.PatternLayout("%logger{1}: %message") };
             appender.ActivateOptions();
             BasicConfigurator.Configure(repository, appender);
+            ((Repository.Hierarchy.Hierarchy)repository).Root.Level = Core.Level.Info;
         }
     }
 }
