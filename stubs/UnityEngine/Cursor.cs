@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's Cursor: the desktop mouse pointer's look and lock state, kept as the code sets them.
+// Stand-in for the Unity engine's Cursor: the desktop mouse pointer's look and lock state, kept as the code sets them;
+// a new look is printed.
 namespace UnityEngine
 {
     public enum CursorLockMode
@@ -28,6 +29,7 @@ namespace UnityEngine
         {
             Cursor.texture = texture;
             Cursor.hotspot = hotspot;
+            Debug.Log("Cursor: " + (texture == null ? "the system's arrow" : texture.name + ", hot spot at " + hotspot));
         }
     }
 }

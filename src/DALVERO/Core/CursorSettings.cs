@@ -47,7 +47,7 @@ namespace DALVERO.Core {
           this._currentSetting = newSetting;
           Cursor.SetCursor(newSetting.cursorTexture, newSetting.hotspot, CursorMode.Auto);
         }
-        else if (this._currentSetting != null) {
+        else if (newSetting == null && this._currentSetting != null) {
           this._currentSetting = null;
           Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
         }
