@@ -5,6 +5,9 @@
 //   key <KeyCode>    presses a key (down in one frame, up in the next)
 //   tap              touches the middle of the screen (down in one frame, up in the next)
 //   look <object>    turns the head (the main camera) toward the named object
+//   controller connect | press <button>... | stick <x> <y>
+//                    the headset's controller: pairs it, presses buttons together (circle, Trigger2), holds the
+//                    joystick (each axis -1 to 1)
 //   show             prints the texts on screen now
 //   quit             quits; so does the end of the input
 using System;
@@ -68,6 +71,9 @@ public static class Program
             case "look":
                 Look(argument);
                 break;
+            case "controller":
+                Controller(argument);
+                break;
             case "show":
                 foreach (var text in Object.FindObjectsOfType<UnityEngine.UI.Text>())
                     if (text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text))
@@ -103,5 +109,30 @@ public static class Program
             Console.WriteLine("look: no camera");
         else
             head.LookAt(target.transform);
+    }
+
+    /// <summary>The headset's controller: pairs it, presses buttons together (over two frames), holds the joystick.</summary>
+    static void Controller(string argument)
+    {
+        var words = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        var controller = Merge.MSDK.Instance.GetController(0);
+        float x, y;
+        if (argument == "connect")
+            Merge.MSDK.Instance.ConnectController();
+        else if (words.Length > 1 && words[0] == "press")
+        {
+            foreach (var button in words.Skip(1))
+                controller.Press(button);
+            Frames(2);
+        }
+        else if (words.Length == 3 && words[0] == "stick" &&
+                 float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) &&
+                 float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+        {
+            controller.controllerJoystickX = x;
+            controller.controllerJoystickY = y;
+        }
+        else
+            Console.WriteLine("controller: connect, press <button>..., or stick <x> <y>");
     }
 }

@@ -209,14 +209,14 @@ public class CameraController : MonoBehaviour
             VrPeek();
         }
 
+        UpdateMergeController();
+
         if (!SystemInfo.supportsGyroscope)
         {
             return;
         }
 
         UpdateRotFromGyro();
-
-        UpdateMergeController();
 
         player.headPos = activeCamera.position;
     }
@@ -241,6 +241,7 @@ public class CameraController : MonoBehaviour
             activeCamera = dualCamParent;
             dualCamParent.gameObject.SetActive(true);
             singleCamParent.gameObject.SetActive(false);
+            MergeScreenManager.Initialize();
             // Copies the pose from the rig being switched off, so the view does not jump when the
             // mode changes.
             activeCamera.position = singleCamParent.position;
@@ -398,7 +399,7 @@ public class CameraController : MonoBehaviour
             Progression.instance.Pause();
         }
 
-        if (mode == Mode.VR && MergeInput.GetSingleInputDown())
+        else if (mode == Mode.VR && MergeInput.GetSingleInputDown())
         {
             // In VR a single input acts as a tap at the screen centre, which is where the player
             // is looking.

@@ -55,12 +55,12 @@ public class MergePlayerController : MonoBehaviour {
         }
 
         // Move the player based on our "look/pivot" direction
-        this.moveDirection = new Vector3(CameraControllerPivot.forward.x * ydirection, 0f, CameraControllerPivot.forward.z * ydirection);
+        this.moveDirection = new Vector3(CameraControllerPivot.forward.x * ydirection, this.character.isGrounded ? 0f : this.moveDirection.y, CameraControllerPivot.forward.z * ydirection);
         // Pivot vectors are flattened but not normalised. A pivot pitched 45° down moves at about
         // 0.71 of full speed, and a diagonal can reach about 1.41.
         this.moveDirection += new Vector3(CameraControllerPivot.right.x * xdirection, 0f, CameraControllerPivot.right.z * xdirection);
 
-        this.character.SimpleMove(this.moveDirection * speed);
+        this.moveDirection = new Vector3(this.moveDirection.x * speed, this.moveDirection.y, this.moveDirection.z * speed);
         
         // Determine whether the player has hit the jump button
         if (this.allowJump)

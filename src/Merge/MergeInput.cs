@@ -183,7 +183,7 @@ namespace Merge
             {
                 if (Singleton<MSDK>.Instance.IsControllerConnected())
                 {
-                    if ((button == 0) && (Singleton<MSDK>.Instance.GetController(0).GetButtonUp("Circle")))
+                    if ((button == 0) && (Singleton<MSDK>.Instance.GetController(0).GetButtonUp("circle")))
                         SelectPressed = true;
                     else if ((button == 1) && (Singleton<MSDK>.Instance.GetController(0).GetButtonUp("Trigger2")))
                         SelectPressed = true;

@@ -102,7 +102,7 @@ namespace UnityEngine
             get { return buildingAsset > 0; }
         }
 
-        /// <summary>One frame: time, input, Start, Update, coroutines, LateUpdate, end of frame.</summary>
+        /// <summary>One frame: time, input, Start, Update, coroutines, LateUpdate, OnGUI, end of frame.</summary>
         public static void Frame(float seconds = 1f / 60f)
         {
             Time.Advance(seconds);
@@ -120,6 +120,9 @@ namespace UnityEngine
             foreach (var behaviour in LiveBehaviours())
                 if (behaviour.started && behaviour && behaviour.isActiveAndEnabled)
                     Messages.Send(behaviour, "LateUpdate");
+            foreach (var behaviour in LiveBehaviours())
+                if (behaviour.started && behaviour && behaviour.isActiveAndEnabled)
+                    Messages.Send(behaviour, "OnGUI");
             ResumeCoroutines(true);
             foreach (var pending in toDestroy.Where(p => p.Value <= Time.time).ToArray())
             {
@@ -169,6 +172,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
+            SystemInfo.supportsGyroscope = true;
             Resources.Reset();
         }
 
@@ -183,13 +187,22 @@ namespace UnityEngine
             Input.gyro.attitude = attitude;
         }
 
+        /// <summary>Whether the phone has a gyroscope (it has one unless the host says otherwise).</summary>
+        public static void SetGyroscope(bool present)
+        {
+            SystemInfo.supportsGyroscope = present;
+        }
+
         /// <summary>The screen's pixels per inch.</summary>
         public static void SetScreenDpi(float dpi)
         {
             Screen.dpi = dpi;
         }
 
-        /// <summary>A touch (and a left click) at a point of the screen, down next frame and up the frame after.</summary>
+        /// <summary>
+        /// A touch (and a left click) at a point of the screen, down next frame and up the frame after; taps made
+        /// before the same frame are fingers down together.
+        /// </summary>
         public static void Tap(Vector2 screenPosition)
         {
             Input.Press(KeyCode.Mouse0, screenPosition);

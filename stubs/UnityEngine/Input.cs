@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Input: the keys, mouse buttons, touches and gyroscope attitude that the host feeds
-// in. A press is down in the next frame and up in the frame after. Axes and buttons are those of Unity's default
+// in. A press is down in the next frame and up in the frame after; touches pressed together are fingers down
+// together. Axes and buttons are those of Unity's default
 // input settings, read from the keys and the mouse.
 using System;
 using System.Collections.Generic;
@@ -14,8 +15,8 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         static readonly List<KeyCode> queued = new List<KeyCode>();
         static Touch[] touchesNow = new Touch[0];
-        static Vector2? queuedTouch;
-        static Vector2? touchHeld;
+        static readonly List<Vector2> queuedTouches = new List<Vector2>();
+        static Vector2[] touchesHeld = new Vector2[0];
         static Vector3 lastMousePosition;
         static Vector2 mouseDelta;
         static readonly Dictionary<string, float> smoothed = new Dictionary<string, float>();
@@ -64,7 +65,7 @@ namespace UnityEngine
             queued.Add(key);
             if (touch != null)
             {
-                queuedTouch = touch;
+                queuedTouches.Add(touch.Value);
                 mousePosition = touch.Value;
             }
         }
@@ -78,13 +79,11 @@ namespace UnityEngine
             down.UnionWith(queued);
             held.UnionWith(queued);
             queued.Clear();
-            touchesNow = new Touch[0];
-            if (touchHeld != null)
-                touchesNow = new[] { new Touch { position = touchHeld.Value, phase = TouchPhase.Ended } };
-            touchHeld = queuedTouch;
-            if (queuedTouch != null)
-                touchesNow = new[] { new Touch { position = queuedTouch.Value, phase = TouchPhase.Began } };
-            queuedTouch = null;
+            var phase = queuedTouches.Count > 0 ? TouchPhase.Began : TouchPhase.Ended;
+            touchesNow = (queuedTouches.Count > 0 ? queuedTouches.ToArray() : touchesHeld)
+                .Select((p, i) => new Touch { fingerId = i, position = p, phase = phase }).ToArray();
+            touchesHeld = queuedTouches.ToArray();
+            queuedTouches.Clear();
             mouseDelta = mousePosition - lastMousePosition;
             lastMousePosition = mousePosition;
             // Key axes move toward their keys at 3 units a second, fall back to 0 as fast, and snap over 0.
@@ -109,7 +108,8 @@ namespace UnityEngine
             up.Clear();
             queued.Clear();
             touchesNow = new Touch[0];
-            queuedTouch = touchHeld = null;
+            queuedTouches.Clear();
+            touchesHeld = new Vector2[0];
             mousePosition = lastMousePosition = Vector3.zero;
             mouseDelta = Vector2.zero;
             smoothed.Clear();

@@ -3,10 +3,8 @@ namespace UnityEngine
 {
     public static class SystemInfo
     {
-        public static bool supportsGyroscope
-        {
-            get { return true; }
-        }
+        /// <summary>True unless the host says the phone has none.</summary>
+        public static bool supportsGyroscope { get; internal set; } = true;
 
         public static string deviceModel
         {
