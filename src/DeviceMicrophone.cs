@@ -200,7 +200,8 @@ public class DeviceMicrophone : MonoBehaviour
         clip.GetData(samples, 0);
 
         var newSamples = TrimSilence(new List<float>(samples), min, trim);
-        if (newSamples == null)
+        // An all-silent clip would trim to no samples, which no clip can hold; it is kept.
+        if (newSamples == null || newSamples.Count == 0)
         {
             return (clip);
         }

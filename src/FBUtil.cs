@@ -86,6 +86,9 @@ public class FBUtil : MonoBehaviour
 		{
 			FB.LogOut();
 			ClearCache();
+			// The next login may be someone else.
+			cachedProfile = null;
+			cachedLoginResult = null;
 		}
 	}
 
@@ -252,10 +255,11 @@ public class FBUtil : MonoBehaviour
 					else
 					{
 						// Clearing the cache makes the retry fetch permissions from the server.
-						// The retry passes true, so a second "not specified" result ends in
+						// Publish permissions need their own login call, made here while logged
+						// in; the retry passes true, so a second "not specified" result ends in
 						// `errorCallback` and the recursion stops after one retry.
 						ClearCache();
-						LoginAndDoFacebookAction(facebookAction, errorCallback, true, notSpecifiedPermissions.ToArray());
+						FB.LogInWithPublishPermissions(notSpecifiedPermissions, delegate { LoginAndDoFacebookAction(facebookAction, errorCallback, true, notSpecifiedPermissions.ToArray()); });
 					}
 				}
 			}, requiredPermissions);
@@ -371,6 +375,7 @@ public class FBUtil : MonoBehaviour
 				{
 					errorCallback(response.Error);
 				}
+				return;
 			}
 			FacebookPermissionsResponse r = Newtonsoft.Json.JsonConvert.DeserializeObject<FacebookPermissionsResponse>(response.RawResult);
 
@@ -428,6 +433,7 @@ public class FBUtil : MonoBehaviour
 				{
 					errorCallback(response.Error);
 				}
+				return;
 			}
 			FacebookProfile p = Newtonsoft.Json.JsonConvert.DeserializeObject<FacebookProfile>(response.RawResult);
 			// The raw JSON is kept so fields without a property on `FacebookProfile` stay

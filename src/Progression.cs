@@ -61,7 +61,7 @@ public class Progression : MonoBehaviour
 	[Tooltip("The level's UI, holding Canvas/Peek Stick and Canvas/Options Button")]
 	public GameObject uiRef;
 	[Tooltip("The dialog offered when a monster got the player")]
-	public AssetManagerRef shareYourScareDialog;
+	public AssetManagerRef shareYourScareDialog = new AssetManagerRef("_UI_ShareYourScareDialog");
 	[Tooltip("Seconds a text stays up when its event gives none")]
 	public float textTime = 4f;
 	[Tooltip("Seconds between the letters of a subtitle")]
@@ -84,6 +84,8 @@ public class Progression : MonoBehaviour
 	Collectible[] collectibles;
 	List<Collectible> looseCollectibles = new List<Collectible>();
 	JumpScareCam scareCam;
+	Monster.Type scareType;
+	Texture2D scareSnapshot;
 	PoolRef dialog;
 	Queue<Subtitle> subtitles = new Queue<Subtitle>();
 	Subtitle subtitle;
@@ -394,13 +396,32 @@ public class Progression : MonoBehaviour
 		state = State.JumpScare;
 		stateTimer = 0;
 		scareCam = cam;
+		scareType = type;
+		scareSnapshot = null;
 		Debug.Log(type + " got the player on night " + night);
 		if (cam != null)
+		{
 			cam.Show();
+			TakeScareSnapshot(cam.duration * 0.5f);
+		}
 	}
 
 	/// <summary>
-	/// After the scare: the night's restart text and voice, and the dialog to retry, share or leave.
+	/// The player's face halfway through the scare, from the front camera, for the share dialog.
+	/// </summary>
+	void TakeScareSnapshot(float delay)
+	{
+		DeviceCamera deviceCamera = DeviceCamera.instance;
+		deviceCamera.StartCamera(DeviceCamera_WebCamTexture.CameraPosition.FRONT, () => deviceCamera.TakeSnapshotAfterDelay(delay, snapshot =>
+		{
+			scareSnapshot = snapshot;
+			deviceCamera.StopCamera();
+		}), error => Debug.LogError(error));
+	}
+
+	/// <summary>
+	/// After the scare: the night's restart text and voice, and the dialog to retry, share or leave,
+	/// showing the snapshot of the scare when the camera took one.
 	/// </summary>
 	void Dead()
 	{
@@ -412,8 +433,16 @@ public class Progression : MonoBehaviour
 		ClearSubtitles();
 		ShowText(current.restartLoc, current.restartVO);
 		EnableUI(true);
+		DeviceCamera.instance.StopCamera();
 		if (shareYourScareDialog.IsValid)
 			dialog = PoolObject.Spawn(shareYourScareDialog, Vector3.zero, Quaternion.identity, uiRef != null ? uiRef.transform : null);
+		Prolog.ShareYourScareDialog share = dialog.GetPoolObject<Prolog.ShareYourScareDialog>();
+		if (share != null)
+		{
+			share.SetShareTarget(scareSnapshot != null ? Prolog.ShareYourScareDialog.ShareTarget.Photo : Prolog.ShareYourScareDialog.ShareTarget.Video);
+			share.SetCustomSnapshotTexture(scareSnapshot, true, scareType);
+			share.ShowMainPanel();
+		}
 	}
 
 	void DespawnDialog()

@@ -168,10 +168,10 @@ namespace Prolog
             // when they become interactable again after being greyed.
             originalButtonTextColor = button_shareToFacebookDialog.transform.FindChild("Text").GetComponent<UIText>().color;
 
-            // Captured before Reset, so it holds the state left by the previous spawn, which is
-            // NotShared on the first. Closing the Facebook dialog returns to this value.
-            originalFacebookShareState = facebookShareState;
+            // Captured after Reset, so a reused dialog does not bring back the previous spawn's
+            // state. Closing the Facebook dialog returns to this value.
 			Reset();
+            originalFacebookShareState = facebookShareState;
             ShowMainPanel();
 		}
 
@@ -474,6 +474,8 @@ namespace Prolog
 				} catch (Exception ex) {
 					Debug.LogException (ex);
 					Debug.LogError ("UploadStateEnter(): error, cannot read video, exception raised, path: " + filePath + "\n" + ex.Message);
+					facebookShareState = FacebookShareState.ShareFailed;
+					ShowSharePanel ();
 					return;
 				}
 
@@ -493,6 +495,8 @@ namespace Prolog
                 if (thumbnailTexture == null)
                 {
                     Debug.LogError("Trying to share a photo on FB, but photo is null");
+                    facebookShareState = FacebookShareState.ShareFailed;
+                    ShowSharePanel();
                     return;
                 }
 

@@ -21,6 +21,16 @@ namespace Facebook.Unity
 
         public static bool IsInitialized { get; private set; }
 
+        /// <summary>As the app first finds the service: not started, nobody logged in, only the profile allowed.</summary>
+        internal static void Reset()
+        {
+            IsInitialized = false;
+            token = null;
+            posts = 0;
+            granted.Clear();
+            granted.Add("public_profile");
+        }
+
         public static bool IsLoggedIn
         {
             get { return token != null; }

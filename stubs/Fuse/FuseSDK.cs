@@ -1,5 +1,6 @@
 // Stand-in for the Fuse ads SDK's FuseSDK: the ad service's session and its ad events. The session starts on first
-// use of the SDK and raises SessionStartReceived; from then on the SDK is connected. No ad is ever shown here.
+// use of the SDK (a handler added to SessionStartReceived, an ad preloaded) and raises SessionStartReceived; from
+// then on the SDK is connected. No ad is ever shown here.
 using System;
 using UnityEngine;
 
@@ -19,10 +20,19 @@ public static class FuseSDK
         remove { sessionStartReceived -= value; }
     }
 
-#pragma warning disable 67 // No ad is shown, so neither is raised.
+#pragma warning disable 67, 414 // No ad is shown, so neither is raised.
     public static event Action AdFailedToDisplay;
     public static event Action<int, int> AdDidShow;
-#pragma warning restore 67
+#pragma warning restore 67, 414
+
+    /// <summary>As the app first finds the SDK: no session, nobody listening.</summary>
+    internal static void Reset()
+    {
+        sessionStarted = false;
+        sessionStartReceived = null;
+        AdFailedToDisplay = null;
+        AdDidShow = null;
+    }
 
     static void StartSession()
     {
@@ -33,9 +43,9 @@ public static class FuseSDK
             sessionStartReceived();
     }
 
+    /// <summary>True once the session has started.</summary>
     public static bool Connected()
     {
-        StartSession();
         return sessionStarted;
     }
 

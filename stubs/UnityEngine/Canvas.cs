@@ -82,10 +82,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Sizes a screen-space root canvas to the screen and, shown as an overlay, lays it on the screen.</summary>
+        /// <summary>
+        /// Sizes a screen-space root canvas (one with no canvas above it, whatever holds it) to the screen and, shown
+        /// as an overlay, lays it on the screen.
+        /// </summary>
         internal void FitToScreen()
         {
-            if (fitting || mode == RenderMode.WorldSpace || transform.parent != null)
+            if (fitting || mode == RenderMode.WorldSpace || RootCanvas != this)
                 return;
             var rt = transform as RectTransform;
             if (rt == null)

@@ -152,7 +152,10 @@ namespace UnityEngine
                     Messages.Send(behaviour, message, value);
         }
 
-        /// <summary>Starts from an empty world: no objects, scenes, coroutines or input, and the clock at zero.</summary>
+        /// <summary>
+        /// Starts from an empty world: no objects, scenes, coroutines or input, the clock at zero, the cameras and
+        /// microphone as the phone first has them, and no Facebook or ads session.
+        /// </summary>
         public static void Reset()
         {
             foreach (var go in gameObjects.ToArray())
@@ -170,6 +173,11 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Resources.Reset();
+            WebCamTexture.view = null;
+            WebCamTexture.upsideDown = false;
+            Microphone.Reset();
+            Facebook.Unity.FB.Reset();
+            FuseSDK.Reset();
         }
 
         public static void PressKey(KeyCode key)
@@ -181,6 +189,19 @@ namespace UnityEngine
         public static void SetGyroAttitude(Quaternion attitude)
         {
             Input.gyro.attitude = attitude;
+        }
+
+        /// <summary>What the phone's cameras see (null: nothing), and whether the phone is held upside down.</summary>
+        public static void SetCameraView(Texture2D view, bool upsideDown = false)
+        {
+            WebCamTexture.view = view;
+            WebCamTexture.upsideDown = upsideDown;
+        }
+
+        /// <summary>A sound the phone's microphone hears from now on, one value a sample at the recording's rate.</summary>
+        public static void SoundToMicrophone(float[] samples)
+        {
+            Microphone.Hear(samples);
         }
 
         /// <summary>The screen's pixels per inch.</summary>

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's SystemInfo: what the player's phone reports about itself.
+// Stand-in for the Unity engine's SystemInfo: what the player's phone reports about itself; its model and memory are
+// set by the host.
 namespace UnityEngine
 {
     public static class SystemInfo
@@ -8,15 +9,9 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static string deviceModel
-        {
-            get { return "Phone"; }
-        }
+        public static string deviceModel { get; set; } = "Phone";
 
         /// <summary>The memory in megabytes.</summary>
-        public static int systemMemorySize
-        {
-            get { return 3072; }
-        }
+        public static int systemMemorySize { get; set; } = 3072;
     }
 }

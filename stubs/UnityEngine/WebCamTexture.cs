@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's WebCamTexture and WebCamDevice: the phone's two cameras, a front and a back one.
-// A playing camera delivers blank (black) frames of the requested size; until it plays it reports Unity's 16x16
-// placeholder size.
+// A playing camera delivers frames of the requested size: blank (black) ones, or the picture the host shows the
+// cameras (Engine.SetCameraView), turned by 180 degrees while the phone is held upside down, as a camera sensor
+// then delivers them. Until it plays it reports Unity's 16x16 placeholder size.
 namespace UnityEngine
 {
     public struct WebCamDevice
@@ -31,6 +32,12 @@ namespace UnityEngine
 
         bool playing;
 
+        /// <summary>What the cameras see, set by the host: null for nothing (black frames).</summary>
+        internal static Texture2D view;
+
+        /// <summary>Whether the phone is held upside down, set by the host.</summary>
+        internal static bool upsideDown;
+
         public static WebCamDevice[] devices
         {
             get { return new[] { new WebCamDevice("Front Camera", true), new WebCamDevice("Back Camera", false) }; }
@@ -52,10 +59,10 @@ namespace UnityEngine
             get { return playing ? requestedHeight : Placeholder; }
         }
 
-        /// <summary>How far the frames are turned, in degrees clockwise: the cameras here deliver them upright.</summary>
+        /// <summary>How far the frames are turned, in degrees clockwise: 180 while the phone is upside down.</summary>
         public int videoRotationAngle
         {
-            get { return 0; }
+            get { return upsideDown ? 180 : 0; }
         }
 
         public void Play()
@@ -84,8 +91,20 @@ namespace UnityEngine
             var count = width * height;
             if (colors == null || colors.Length != count)
                 colors = new Color32[count];
+            var seen = view != null ? view.GetPixels32() : null;
             for (var i = 0; i < count; i++)
-                colors[i] = new Color32(0, 0, 0, 255);
+            {
+                if (seen == null)
+                {
+                    colors[i] = new Color32(0, 0, 0, 255);
+                    continue;
+                }
+                // The picture scaled to the frame; a turned frame starts at the picture's other end.
+                var frame = upsideDown ? count - 1 - i : i;
+                var x = frame % width * view.width / width;
+                var y = frame / width * view.height / height;
+                colors[i] = seen[y * view.width + x];
+            }
             return colors;
         }
     }
