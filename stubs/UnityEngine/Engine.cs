@@ -155,7 +155,10 @@ namespace UnityEngine
                     Messages.Send(behaviour, message, value);
         }
 
-        /// <summary>Starts from an empty world: no objects, scenes, coroutines or input, and the clock at zero.</summary>
+        /// <summary>
+        /// Starts from an empty world: no objects, scenes, coroutines or input, the clock at zero, the cameras and
+        /// microphone as the phone first has them, and no Facebook or ads session.
+        /// </summary>
         public static void Reset()
         {
             foreach (var go in gameObjects.ToArray())
@@ -174,6 +177,11 @@ namespace UnityEngine
             Input.Reset();
             SystemInfo.supportsGyroscope = true;
             Resources.Reset();
+            WebCamTexture.view = null;
+            WebCamTexture.upsideDown = false;
+            Microphone.Reset();
+            Facebook.Unity.FB.Reset();
+            FuseSDK.Reset();
         }
 
         public static void PressKey(KeyCode key)
@@ -191,6 +199,19 @@ namespace UnityEngine
         public static void SetGyroscope(bool present)
         {
             SystemInfo.supportsGyroscope = present;
+        }
+
+        /// <summary>What the phone's cameras see (null: nothing), and whether the phone is held upside down.</summary>
+        public static void SetCameraView(Texture2D view, bool upsideDown = false)
+        {
+            WebCamTexture.view = view;
+            WebCamTexture.upsideDown = upsideDown;
+        }
+
+        /// <summary>A sound the phone's microphone hears from now on, one value a sample at the recording's rate.</summary>
+        public static void SoundToMicrophone(float[] samples)
+        {
+            Microphone.Hear(samples);
         }
 
         /// <summary>The screen's pixels per inch.</summary>
