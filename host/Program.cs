@@ -6,6 +6,9 @@
 //   tap [object]     touches the middle of the screen, or the named object where it shows on screen (down in one
 //                    frame, up in the next)
 //   look <object>    turns the head (the main camera) toward the named object
+//   drag <dx> <dy>   draws a finger across the screen from its middle by dx, dy pixels in half a second
+//   hold <object> <seconds>  holds a finger on the named object where it shows on screen, then lifts it
+//   where            prints the player's node and room in the house, and where the head is and faces
 //   show             prints the texts on screen now
 //   quit             quits; so does the end of the input
 // Start options: --split-obb makes the build one whose content comes in an expansion file (read from the folder that
@@ -37,6 +40,7 @@ public static class Program
         Scenes.Register();
         if (args.Contains("--split-obb"))
             DALVERO.Core.GeneratedBuildData.instance.androidData.isSplitToObb = true;
+        Engine.SetGyroAttitude(Quaternion.Euler(90, 0, 0)); // the phone held upright, as in the headset
         Engine.LoadScene(Scenes.First);
         Engine.Frame(FrameTime);
     }
@@ -72,6 +76,15 @@ public static class Program
                 break;
             case "look":
                 Look(argument);
+                break;
+            case "drag":
+                House.Drag(argument);
+                break;
+            case "hold":
+                House.Hold(argument);
+                break;
+            case "where":
+                House.Where();
                 break;
             case "show":
                 foreach (var text in Object.FindObjectsOfType<UnityEngine.UI.Text>())
@@ -132,6 +145,6 @@ public static class Program
         else if (head == null)
             Console.WriteLine("look: no camera");
         else
-            head.LookAt(target.transform);
+            House.Look(head, target.transform);
     }
 }

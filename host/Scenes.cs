@@ -20,6 +20,7 @@ public static class Scenes
     {
         Engine.RegisterScene(First, BuildPreloader);
         Engine.RegisterScene(Menu, BuildMenu);
+        Engine.RegisterScene(House.Scene, House.Build);
     }
 
     /// <summary>

@@ -195,6 +195,24 @@ namespace UnityEngine
             Input.Press(KeyCode.Mouse0, screenPosition);
         }
 
+        /// <summary>A finger put on the screen at a point and held there: it touches from the next frame until lifted.</summary>
+        public static void TouchDown(Vector2 screenPosition)
+        {
+            Input.FingerDown(screenPosition);
+        }
+
+        /// <summary>Moves the held finger to a point of the screen.</summary>
+        public static void TouchMove(Vector2 screenPosition)
+        {
+            Input.FingerMove(screenPosition);
+        }
+
+        /// <summary>Lifts the held finger: its touch ends next frame.</summary>
+        public static void TouchUp()
+        {
+            Input.FingerUp();
+        }
+
         internal static AsyncOperation RequestScene(string name, bool additive = false)
         {
             sceneToLoad = name;

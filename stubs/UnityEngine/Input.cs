@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Input: the keys, mouse buttons, touches and gyroscope attitude that the host feeds
-// in. A press is down in the next frame and up in the frame after. Axes and buttons are those of Unity's default
-// input settings, read from the keys and the mouse.
+// in. A press is down in the next frame and up in the frame after; a finger put on the screen stays down until
+// lifted. Axes and buttons are those of Unity's default input settings, read from the keys and the mouse.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +16,10 @@ namespace UnityEngine
         static Touch[] touchesNow = new Touch[0];
         static Vector2? queuedTouch;
         static Vector2? touchHeld;
+        static Vector2? finger;
+        static Vector2 fingerLast;
+        static bool fingerDown;
+        static bool fingerUp;
         static Vector3 lastMousePosition;
         static Vector2 mouseDelta;
         static readonly Dictionary<string, float> smoothed = new Dictionary<string, float>();
@@ -85,6 +89,8 @@ namespace UnityEngine
             if (queuedTouch != null)
                 touchesNow = new[] { new Touch { position = queuedTouch.Value, phase = TouchPhase.Began } };
             queuedTouch = null;
+            if (finger != null)
+                HoldFinger();
             mouseDelta = mousePosition - lastMousePosition;
             lastMousePosition = mousePosition;
             // Key axes move toward their keys at 3 units a second, fall back to 0 as fast, and snap over 0.
@@ -102,8 +108,53 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A finger put on the screen and held there (it stays down, the left button with it, until lifted).</summary>
+        internal static void FingerDown(Vector2 position)
+        {
+            finger = fingerLast = position;
+            fingerDown = true;
+            fingerUp = false;
+            mousePosition = position;
+        }
+
+        internal static void FingerMove(Vector2 position)
+        {
+            if (finger == null)
+                return;
+            finger = position;
+            mousePosition = position;
+        }
+
+        internal static void FingerUp()
+        {
+            fingerUp = finger != null;
+        }
+
+        /// <summary>The held finger's touch this frame: began, moved or stationary, then ended the frame it is lifted.</summary>
+        static void HoldFinger()
+        {
+            var at = finger.Value;
+            var phase = fingerDown ? TouchPhase.Began
+                : fingerUp ? TouchPhase.Ended
+                : at == fingerLast ? TouchPhase.Stationary : TouchPhase.Moved;
+            touchesNow = new[] { new Touch { position = at, deltaPosition = at - fingerLast, phase = phase } };
+            fingerLast = at;
+            if (fingerUp)
+                finger = null;
+            else
+            {
+                if (fingerDown)
+                    down.Add(KeyCode.Mouse0);
+                up.Remove(KeyCode.Mouse0);
+                held.Add(KeyCode.Mouse0);
+            }
+            fingerDown = fingerUp = false;
+        }
+
         internal static void Reset()
         {
+            finger = null;
+            fingerDown = fingerUp = false;
             held.Clear();
             down.Clear();
             up.Clear();

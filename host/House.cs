@@ -1,0 +1,443 @@
+// The house level, made in code: what Unity would load from the level's scene file. Two rooms on one floor (the hall
+// and the bedroom) with a door between them and a light switch in each, five player nodes (one a hiding place with
+// its peek box), the player's chair with its cameras, the book, three pages, a burned book, the monster nodes, Slappy
+// and a zombie, and two nights. Blank placeholders for art. Also the finger input the host gives in the level.
+using System.Collections.Generic;
+using System.Globalization;
+using DALVERO.Core;
+using DALVERO.SharedCore;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
+using Object = UnityEngine.Object;
+
+public static class House
+{
+    public const string Scene = "house";
+
+    /// <summary>Height of the head above the floor; player nodes are where the head is.</summary>
+    const float HeadHeight = 1.5f;
+
+    public static void Build()
+    {
+        // The chair comes first so its CameraController has set up its cameras before Progression starts the
+        // night; Progression comes before the nights so it polls their events before their own Update.
+        foreach (var fx in new[] { "_FX_FootPrintHover", "_FX_FootPrintActivate", "_FX_LightSwitchActivate" })
+            if (Resources.Load<GameObject>(fx) == null)
+                Engine.AddPrefab(fx, root =>
+                {
+                    root.AddComponent<PoolObject>();
+                    Placeholder("Glow", root.transform, Vector3.zero).AddComponent<MeshRenderer>().gameObject.AddComponent<Fader>();
+                });
+        var player = Chair();
+        var progression = new GameObject("Progression").AddComponent<Progression>();
+        new GameObject("Player Nodes").AddComponent<PlayerNodeController>();
+        new GameObject("Monster Nodes").AddComponent<MonsterNodeController>();
+        new GameObject("House Audio").AddComponent<HouseAudio>();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+
+        var ui = new GameObject("UI");
+        var canvas = Scenes.Canvas("Canvas");
+        canvas.SetParent(ui.transform, false);
+        UIButton("Peek Stick", canvas, new Vector2(-760, -340), new Vector2(240, 240));
+        UIButton("Options Button", canvas, new Vector2(860, 440), new Vector2(120, 120))
+            .onClick.AddListener(() => Progression.instance.Pause());
+        progression.uiRef = ui;
+        progression.victoryScreen = Scenes.TypewriterScreen(Scenes.Canvas("Victory"), 2);
+
+        // The collection manager counts the collectibles under it: every page of the house.
+        var floor = new GameObject("Ground Floor").AddComponent<Floor>();
+        floor.gameObject.AddComponent<CollectionManager>();
+        var hall = AddRoom("Hall", floor.transform);
+        var bedroom = AddRoom("Bedroom", floor.transform);
+
+        // The wall between the rooms, with the doorway in its middle; the gaze meets the door at its handle.
+        Wall("Left Wall", floor.transform, -1.8f);
+        Wall("Right Wall", floor.transform, 1.8f);
+        var door = Target("Door", floor.transform, new Vector3(0, 1, 5), new Vector3(0.2f, 0.2f, 0.1f)).AddComponent<Door>();
+        door.GetComponent<BoxCollider>().center = new Vector3(0.4f, 0, 0);
+        door.gameObject.layer = LayerMask.NameToLayer("Door");
+        door.doorAnimator = door.gameObject.AddComponent<Animator>();
+        door.doorLockedSound = "fx_door_locked";
+        door.startsOpenNights = new List<int>();
+        door.playerLockedNights = new List<int> { 1 };
+        door.monsterLockedNights = new List<int>();
+
+        var hallSwitch = Switch("Hall Switch", hall, new Vector3(2.9f, HeadHeight, 1));
+        var bedroomSwitch = Switch("Bedroom Switch", bedroom, new Vector3(-2.9f, HeadHeight, 6));
+
+        var start = Node("Hall Start", hall, new Vector3(1.5f, HeadHeight, 0));
+        var hallDoor = Node("Hall By The Door", hall, new Vector3(-0.8f, HeadHeight, 3.5f));
+        var bedroomNode = Node("Bedroom Middle", bedroom, new Vector3(0.5f, HeadHeight, 7));
+        bedroomNode.GetComponent<LookyLoo>().doorBlock = door;
+        var closet = Node("Closet", bedroom, new Vector3(2.5f, HeadHeight, 9.5f));
+        closet.hidingPlace = true;
+        closet.oneTouchHideDirection = PlayerNode.BestHideDirection.RIGHT;
+        closet.peekBox = new GameObject("Peek Box").AddComponent<BoxCollider>();
+        closet.peekBox.transform.SetParent(closet.transform, false);
+        closet.peekBox.size = new Vector3(1, 0.6f, 0.6f);
+        closet.peekBox.gameObject.layer = LayerMask.NameToLayer("HidingBox");
+        var window = Node("Window", bedroom, new Vector3(-2.5f, HeadHeight, 9.5f));
+
+        var burned = Target("Burned Book", hall.transform, new Vector3(-2, 1, 1), Vector3.one * 0.4f).AddComponent<BurnedBook>();
+        burned.vo = "vo_burned_book";
+        burned.nights = new List<int>();
+        burned.monsterDescription = new ManagedEntryRef(1207, null);
+        burned.timeForText = 3;
+        burned.timeAfterTextForBookToDisappear = 1;
+
+        var curtain = Placeholder("Curtain", bedroom.transform, new Vector3(-2.5f, 2, 10.5f));
+        var cord = Target("Curtain Cord", bedroom.transform, new Vector3(-1.5f, HeadHeight, 10.5f), Vector3.one * 0.2f);
+        cord.AddComponent<Enabler>().thing = curtain;
+
+        var pages = new[]
+        {
+            Page("Page 1", hall, new Vector3(1.5f, 1, 2)),
+            Page("Page 2", bedroom, new Vector3(-1.5f, 1, 8)),
+            Page("Page 3", bedroom, new Vector3(2.8f, 1, 6))
+        };
+
+        Link(start, hallDoor.GetComponent<LookyLoo>(), hallSwitch, burned, pages[0]);
+        Link(hallDoor, start.GetComponent<LookyLoo>(), bedroomNode.GetComponent<LookyLoo>(), door, hallSwitch, pages[0]);
+        Link(bedroomNode, hallDoor.GetComponent<LookyLoo>(), closet.GetComponent<LookyLoo>(), window.GetComponent<LookyLoo>(), door, bedroomSwitch, pages[1]);
+        Link(closet, bedroomNode.GetComponent<LookyLoo>(), pages[2]);
+        Link(window, bedroomNode.GetComponent<LookyLoo>(), cord.GetComponent<LookyLoo>(), pages[1], pages[2]);
+
+        var corner = AddMonsterNode("MN Hall Corner", hall, new Vector3(-2, 0, -1));
+        corner.spawnPoint = true;
+        var byHallSwitch = AddMonsterNode("MN Hall Switch", hall, new Vector3(2.5f, 0, 1));
+        byHallSwitch.lightSwitch = hallSwitch.GetComponent<LightSwitch>();
+        var hallSide = AddMonsterNode("MN Hall Door", hall, new Vector3(-1, 0, 4.5f));
+        hallSide.doors.Add(door);
+        var bedroomSide = AddMonsterNode("MN Bedroom Door", bedroom, new Vector3(-1, 0, 5.5f));
+        bedroomSide.doors.Add(door);
+        var byBedroomSwitch = AddMonsterNode("MN Bedroom Switch", bedroom, new Vector3(-2.5f, 0, 6));
+        byBedroomSwitch.lightSwitch = bedroomSwitch.GetComponent<LightSwitch>();
+        var bed = AddMonsterNode("MN Under The Bed", bedroom, new Vector3(-2, 0, 8));
+        bed.hidingType = MonsterNode.HidingType.BedLeft;
+        bed.animInput = "HideBed";
+        var byWindow = AddMonsterNode("MN Window", bedroom, new Vector3(-2, 0, 10));
+        byWindow.spawnPoint = true;
+        Connect(corner, byHallSwitch, hallSide);
+        Connect(byHallSwitch, hallSide);
+        Connect(hallSide, bedroomSide);
+        Connect(bedroomSide, byBedroomSwitch, bed);
+        Connect(bed, byWindow);
+        Connect(byBedroomSwitch, byWindow);
+
+        var slappy = AddMonster("Slappy", Monster.Type.Slappy, byWindow);
+        var gaze = Placeholder("Slappy Gaze", slappy.transform, new Vector3(0, 1, 0));
+        gaze.AddComponent<LookyLoo>();
+        var gate = gaze.AddComponent<InventoryGate>();
+        gate.objectToTrigger = slappy.gameObject;
+        gate.numThingsRequired = 3;
+        AddMonster("Zombie", Monster.Type.Zombie, corner);
+
+        var first = AddNight("Night 1", 0, start, 1200, 1201);
+        first.nightEvents.Add(Event("Slappy wakes with the first page",
+            Condition(NightCondition.NightConditionType.COLLECTED_ATLEAST_THIS_MANY_OF_TYPE, "s", "page", "num", 1),
+            new NightAction { type = NightAction.Type.MONSTER_SPAWN_AI_PATROL, monster = Monster.Type.Slappy, num = 1 },
+            new NightAction { type = NightAction.Type.SUBTITLE_TEXT, locString = new ManagedEntryRef(1210, null), num = 3 }));
+        first.nightEvents.Add(Event("The hall goes dark",
+            Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 120f),
+            new NightAction { type = NightAction.Type.LIGHT_OFF, room = hall },
+            new NightAction { type = NightAction.Type.SOUND_PLAY, s = "fx_thunder", obj = hallSwitch.gameObject }));
+        first.nightEvents.Add(Event("A zombie comes",
+            Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 180f),
+            new NightAction { type = NightAction.Type.MONSTER_SPAWN_AI_HUNTER_FAR, monster = Monster.Type.Zombie, num = 1 }));
+        first.victoryEvents.Add(Event("Victory",
+            Condition(NightCondition.NightConditionType.VICTORY),
+            new NightAction { type = NightAction.Type.PLAY_VO, s = "vo_victory" }));
+        var second = AddNight("Night 2", 1, start, 1208, 1209);
+        second.nightEvents.Add(Event("The door creaks open",
+            Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 30f),
+            new NightAction { type = NightAction.Type.DOOR_OPEN, obj = door.gameObject }));
+    }
+
+    /// <summary>
+    /// The player's chair: Player and CameraController, a camera for the touch and gyro modes and a headset rig with
+    /// two eye cameras, each with a reticle, the eyelid planes of the blink, the book and the subtitle panel.
+    /// </summary>
+    static Player Chair()
+    {
+        var chair = new GameObject("Player");
+        var player = chair.AddComponent<Player>();
+        var cc = chair.AddComponent<CameraController>();
+        cc.useClick = true;
+        cc.singleCamParent = Head("Head Camera", chair.transform).transform;
+        var rig = Head("Headset Rig", chair.transform);
+        cc.dualCamParent = rig.transform;
+        Placeholder("MergeCameraLeft", rig.transform, new Vector3(-0.03f, 0, 0)).AddComponent<Camera>();
+        Placeholder("MergeCameraRight", rig.transform, new Vector3(0.03f, 0, 0)).AddComponent<Camera>();
+
+        player.blinkCam = Placeholder("Blink", chair.transform, Vector3.zero);
+        Placeholder("Upper Lid", player.blinkCam.transform, new Vector3(0, 0, 10)).AddComponent<MeshRenderer>();
+        Placeholder("Lower Lid", player.blinkCam.transform, new Vector3(0, 0, -10)).AddComponent<MeshRenderer>();
+
+        var book = Placeholder("Magic Book", chair.transform, new Vector3(0, -0.5f, 0.4f)).AddComponent<MagicBook>();
+        book.liftSound = "fx_book_lift";
+        book.closeSound = "fx_book_close";
+        Placeholder("Book Model", book.transform, Vector3.zero).AddComponent<Animator>();
+
+        var uiChair = Placeholder("UI Chair", chair.transform, Vector3.zero).AddComponent<UIChair>();
+        var canvas = uiChair.gameObject.AddComponent<Canvas>();
+        canvas.renderMode = RenderMode.WorldSpace;
+        var subtitle = new GameObject("Subtitle").AddComponent<RectTransform>().gameObject.AddComponent<TextPanel>();
+        subtitle.transform.SetParent(uiChair.transform, false);
+        Scenes.Label("Subtitle Text", subtitle.transform, 0).gameObject.AddComponent<TypewriterShader>();
+        subtitle.gameObject.SetActive(false);
+        Scenes.Set(uiChair, "subtitle", subtitle);
+        return player;
+    }
+
+    /// <summary>A main camera at the chair, with its reticle and bloom.</summary>
+    static GameObject Head(string name, Transform chair)
+    {
+        var head = Placeholder(name, chair, Vector3.zero);
+        head.tag = "MainCamera";
+        head.AddComponent<Camera>();
+        head.AddComponent<Bloom>().enabled = false;
+        var reticle = Placeholder("Reticle", head.transform, Vector3.zero).AddComponent<ReticleFiller>();
+        new GameObject("Reticle Canvas").AddComponent<Canvas>().transform.SetParent(reticle.transform, false);
+        var cursor = new GameObject("Cursor").AddComponent<Image>();
+        cursor.transform.SetParent(reticle.transform, false);
+        cursor.transform.localPosition = new Vector3(0, 0, 2);
+        Scenes.Set(reticle, "cursor", cursor.transform);
+        Scenes.Set(reticle, "fillImage", cursor);
+        Scenes.Set(reticle, "fader", cursor.gameObject.AddComponent<Fader>());
+        return head;
+    }
+
+    static Button UIButton(string name, Transform canvas, Vector2 position, Vector2 size)
+    {
+        var button = new GameObject(name).AddComponent<Image>().gameObject.AddComponent<Button>();
+        button.transform.SetParent(canvas, false);
+        ((RectTransform)button.transform).anchoredPosition = position;
+        ((RectTransform)button.transform).sizeDelta = size;
+        return button;
+    }
+
+    static Room AddRoom(string name, Transform floor)
+    {
+        var room = new GameObject(name).AddComponent<Room>();
+        room.transform.SetParent(floor, false);
+        room.lamps.Add(Placeholder(name + " Lamp", room.transform, new Vector3(0, 2.8f, 0)));
+        room.lamps[0].AddComponent<MeshRenderer>();
+        return room;
+    }
+
+    static GameObject Placeholder(string name, Transform parent, Vector3 localPosition)
+    {
+        var placeholder = new GameObject(name);
+        placeholder.transform.SetParent(parent, false);
+        placeholder.transform.localPosition = localPosition;
+        return placeholder;
+    }
+
+    /// <summary>A gaze target: a box the gaze and taps find, with its LookyLoo.</summary>
+    static GameObject Target(string name, Transform parent, Vector3 position, Vector3 size)
+    {
+        var target = Placeholder(name, parent, position);
+        target.AddComponent<BoxCollider>().size = size;
+        target.AddComponent<MeshRenderer>();
+        target.AddComponent<LookyLoo>();
+        return target;
+    }
+
+    /// <summary>A wall across the house at the door's line, which hides what is behind it and muffles sound.</summary>
+    static void Wall(string name, Transform floor, float x)
+    {
+        var wall = Placeholder(name, floor, new Vector3(x, 1.5f, 5));
+        wall.AddComponent<BoxCollider>().size = new Vector3(2.4f, 3, 0.2f);
+        wall.layer = LayerMask.NameToLayer("SoundOcclusion");
+        wall.AddComponent<VolumeOccluder>();
+    }
+
+    static LookyLoo Switch(string name, Room room, Vector3 position)
+    {
+        var target = Target(name, room.transform, position, Vector3.one * 0.2f);
+        target.AddComponent<LightSwitch>().room = room;
+        return target.GetComponent<LookyLoo>();
+    }
+
+    static LookyLoo Page(string name, Room room, Vector3 position)
+    {
+        var target = Target(name, room.transform, position, new Vector3(0.3f, 0.02f, 0.4f));
+        var page = target.AddComponent<Collectible>();
+        page.activeNights = new List<int> { 0, 1 };
+        page.sfx = "fx_page";
+        page.timeToCollect = 1;
+        return target.GetComponent<LookyLoo>();
+    }
+
+    /// <summary>A spot to stand on, where the head will be; its LookyLoo moves the player there.</summary>
+    static PlayerNode Node(string name, Room room, Vector3 position)
+    {
+        var node = Placeholder(name, room.transform, position).AddComponent<PlayerNode>();
+        node.room = room;
+        node.gameObject.AddComponent<LookyLoo>();
+        return node;
+    }
+
+    static void Link(PlayerNode node, params Component[] targets)
+    {
+        foreach (var target in targets)
+            node.adjacentNodes.Add(target.GetComponent<LookyLoo>());
+    }
+
+    static MonsterNode AddMonsterNode(string name, Room room, Vector3 position)
+    {
+        var node = Placeholder(name, room.transform, position).AddComponent<MonsterNode>();
+        node.room = room;
+        node.floor = room.GetComponentInParent<Floor>();
+        return node;
+    }
+
+    static void Connect(MonsterNode node, params MonsterNode[] others)
+    {
+        node.connections.AddRange(others);
+    }
+
+    /// <summary>A monster standing on a node: its body box, head, senses and jump-scare camera.</summary>
+    static Monster AddMonster(string name, Monster.Type type, MonsterNode node)
+    {
+        var go = new GameObject(name);
+        go.transform.position = node.transform.position;
+        go.AddComponent<Animator>();
+        var body = Placeholder("Body", go.transform, new Vector3(0, 1, 0)).AddComponent<BoxCollider>();
+        body.size = new Vector3(0.6f, 2, 0.6f);
+        body.gameObject.layer = LayerMask.NameToLayer("Monster");
+        var detector = go.AddComponent<PlayerDetector>();
+        detector.head = Placeholder("Head", go.transform, new Vector3(0, 1.6f, 0)).transform;
+        var monster = go.AddComponent<Monster>();
+        monster.type = type;
+        monster.walkSpeed = 1;
+        monster.runSpeed = 2.5f;
+        monster.captureSFX = "fx_capture";
+        monster.inYourFaceCamera = Placeholder("Jump Scare", go.transform, Vector3.zero).AddComponent<JumpScareCam>();
+        monster.inYourFaceCamera.scareSound = "fx_scare_" + name.ToLowerInvariant();
+        monster.inYourFaceCamera.gameObject.SetActive(false);
+        return monster;
+    }
+
+    static Night AddNight(string name, int number, PlayerNode start, int chapter, int intro)
+    {
+        var night = new GameObject(name).AddComponent<Night>();
+        night.night = number;
+        night.pagesToWin = 3;
+        night.startingPlayerNode = start;
+        night.chapterTextRef = new ManagedEntryRef(chapter, null);
+        night.introTextRef = new ManagedEntryRef(intro, null);
+        night.introVO = "vo_intro_" + (number + 1);
+        night.bookCompleteLoc = new ManagedEntryRef(1202, null);
+        night.bookCompleteVO = "vo_book_complete";
+        night.restartLoc = new ManagedEntryRef(1203, null);
+        night.restartVO = "vo_restart";
+        night.victoryTitle = new ManagedEntryRef(1204, null);
+        night.victoryTexts = new List<ManagedEntryRef> { new ManagedEntryRef(1205, null), new ManagedEntryRef(1206, null) };
+        night.nightEvents = new List<NightEvent>();
+        night.victoryEvents = new List<NightEvent>();
+        return night;
+    }
+
+    static NightEvent Event(string name, NightCondition condition, params NightAction[] actions)
+    {
+        var e = new NightEvent { name = name };
+        e.conditions.Add(condition);
+        e.actions.AddRange(actions);
+        return e;
+    }
+
+    /// <summary>A condition of the type with its serialized fields set, given as name and value pairs.</summary>
+    static NightCondition Condition(NightCondition.NightConditionType type, params object[] fields)
+    {
+        var condition = new NightCondition { type = type };
+        for (var i = 0; i + 1 < fields.Length; i += 2)
+            Scenes.Set(condition, (string)fields[i], fields[i + 1]);
+        return condition;
+    }
+
+    /// <summary>
+    /// Turns the head toward the target. In the gyro modes the phone is turned: held upright and tilted to the
+    /// target's pitch, with the view re-centred on the target as the game re-centres it when resumed.
+    /// </summary>
+    public static void Look(Transform head, Transform target)
+    {
+        head.LookAt(target);
+        var cc = CameraController.instance;
+        if (cc == null || cc.mode == CameraController.Mode.TouchOnly)
+            return;
+        var pitch = head.eulerAngles.x > 180 ? head.eulerAngles.x - 360 : head.eulerAngles.x;
+        Engine.SetGyroAttitude(Quaternion.Euler(90 - pitch, 0, 0));
+        cc.RotateCamera(Vector3.zero);
+    }
+
+    /// <summary>"where": the node the player stands on, its room, and where the head is.</summary>
+    public static void Where()
+    {
+        var nodes = PlayerNodeController.instance;
+        var cc = CameraController.instance;
+        if (nodes == null || cc == null)
+        {
+            System.Console.WriteLine("where: not in the house");
+            return;
+        }
+        var node = nodes.currentNode;
+        System.Console.WriteLine("  at " + (node != null ? node.name + " (" + node.room.name + ")" : "no node")
+            + (FindObjectOfPlayer().IsMoving() ? ", moving" : "") + "; head at " + Camera.main.transform.position
+            + " facing " + Camera.main.transform.forward);
+    }
+
+    static Player FindObjectOfPlayer()
+    {
+        return Object.FindObjectOfType<Player>();
+    }
+
+    /// <summary>"drag dx dy": a finger drawn across the screen from its middle by dx, dy pixels in half a second.</summary>
+    public static void Drag(string argument)
+    {
+        var words = argument.Split(' ');
+        float dx, dy;
+        if (words.Length != 2 || !float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+            || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+        {
+            System.Console.WriteLine("drag: give the pixels across and up, e.g. drag 300 0");
+            return;
+        }
+        var from = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Engine.TouchDown(from);
+        Engine.Frame();
+        for (var i = 1; i <= 30; i++)
+        {
+            Engine.TouchMove(from + new Vector2(dx, dy) * (i / 30f));
+            Engine.Frame();
+        }
+        Engine.TouchUp();
+        Engine.Frame();
+    }
+
+    /// <summary>"hold object seconds": a finger held on the named object where it shows on screen, then lifted.</summary>
+    public static void Hold(string argument)
+    {
+        var split = argument.LastIndexOf(' ');
+        float seconds;
+        if (split < 0 || !float.TryParse(argument.Substring(split + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+        {
+            System.Console.WriteLine("hold: give an object and seconds, e.g. hold Peek Stick 1");
+            return;
+        }
+        var target = GameObject.Find(argument.Substring(0, split));
+        if (target == null)
+        {
+            System.Console.WriteLine("hold: no object named " + argument.Substring(0, split));
+            return;
+        }
+        var rect = target.transform as RectTransform;
+        Engine.TouchDown(rect != null ? (Vector2)rect.TransformPoint(rect.rect.center)
+            : (Vector2)Camera.main.WorldToScreenPoint(target.transform.position));
+        Program.Wait(seconds);
+        Engine.TouchUp();
+        Engine.Frame();
+    }
+}
