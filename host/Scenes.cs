@@ -21,6 +21,7 @@ public static class Scenes
         Engine.RegisterScene(First, BuildPreloader);
         Engine.RegisterScene(Menu, BuildMenu);
         ShareDialogPrefab.Register();
+        Engine.RegisterScene(House.Scene, House.Build);
     }
 
     /// <summary>
