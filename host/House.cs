@@ -156,8 +156,8 @@ public static class House
     }
 
     /// <summary>
-    /// The player's chair: Player and CameraController, a camera for the touch and gyro modes and a headset rig with
-    /// two eye cameras, each with a reticle, the eyelid planes of the blink, the book and the subtitle panel.
+    /// The player's chair: Player and CameraController, a camera for the touch and gyro modes and the headset rig
+    /// (host/Headset.cs), each with a reticle, the eyelid planes of the blink, the book and the subtitle panel.
     /// </summary>
     static Player Chair()
     {
@@ -166,10 +166,8 @@ public static class House
         var cc = chair.AddComponent<CameraController>();
         cc.useClick = true;
         cc.singleCamParent = Head("Head Camera", chair.transform).transform;
-        var rig = Head("Headset Rig", chair.transform);
-        cc.dualCamParent = rig.transform;
-        Placeholder("MergeCameraLeft", rig.transform, new Vector3(-0.03f, 0, 0)).AddComponent<Camera>();
-        Placeholder("MergeCameraRight", rig.transform, new Vector3(0.03f, 0, 0)).AddComponent<Camera>();
+        cc.dualCamParent = Headset.BuildRig(chair.transform);
+        Viewpoint(cc.dualCamParent.Find("CameraRaycast").gameObject);
 
         player.blinkCam = Placeholder("Blink", chair.transform, Vector3.zero);
         Placeholder("Upper Lid", player.blinkCam.transform, new Vector3(0, 0, 10)).AddComponent<MeshRenderer>();
@@ -197,6 +195,12 @@ public static class House
         var head = Placeholder(name, chair, Vector3.zero);
         head.tag = "MainCamera";
         head.AddComponent<Camera>();
+        return Viewpoint(head);
+    }
+
+    /// <summary>The reticle and bloom of a camera the player sees through.</summary>
+    static GameObject Viewpoint(GameObject head)
+    {
         head.AddComponent<Bloom>().enabled = false;
         var reticle = Placeholder("Reticle", head.transform, Vector3.zero).AddComponent<ReticleFiller>();
         new GameObject("Reticle Canvas").AddComponent<Canvas>().transform.SetParent(reticle.transform, false);

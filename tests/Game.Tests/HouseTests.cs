@@ -91,7 +91,7 @@ public class HouseTests
         Monster.DestroyList();
         EnterFromMenu("Headset");
         Assert.Equal(CameraController.Mode.VR, CameraController.instance.mode);
-        Assert.Equal("Headset Rig", Camera.main.name);
+        Assert.Equal("CameraRaycast", Camera.main.name);
         Assert.False(GameObject.Find("Head Camera"));
         Engine.SetGyroAttitude(Quaternion.Euler(90, 0, 0));
         CameraController.instance.ResetForwardDirection();
