@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using DALVERO.Core;
 using DALVERO.SharedCore;
+using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -35,6 +36,12 @@ public static class House
         new GameObject("Player Nodes").AddComponent<PlayerNodeController>();
         new GameObject("Monster Nodes").AddComponent<MonsterNodeController>();
         new GameObject("House Audio").AddComponent<HouseAudio>();
+        // The house's sound groups, which Master Audio plays by name (blank: the sounds are art).
+        var sounds = new GameObject("Sound Groups").AddComponent<DynamicSoundGroupCreator>();
+        foreach (var group in new[] { "fx_book_close", "fx_book_lift", "fx_capture", "fx_door_locked", "fx_light_switch",
+                     "fx_page", "fx_scare_slappy", "fx_scare_zombie", "fx_thunder", "vo_book_complete", "vo_burned_book",
+                     "vo_intro_1", "vo_intro_2", "vo_restart", "vo_victory" })
+            new GameObject(group).transform.SetParent(sounds.transform, false);
         new GameObject("EventSystem").AddComponent<EventSystem>();
 
         var ui = new GameObject("UI");
@@ -368,8 +375,10 @@ public static class House
     /// </summary>
     public static void Look(Transform head, Transform target)
     {
-        head.LookAt(target);
         var cc = CameraController.instance;
+        if (cc != null)
+            head = cc.mode == CameraController.Mode.VR ? cc.dualCamParent : cc.singleCamParent;
+        head.LookAt(target);
         if (cc == null || cc.mode == CameraController.Mode.TouchOnly)
             return;
         var pitch = head.eulerAngles.x > 180 ? head.eulerAngles.x - 360 : head.eulerAngles.x;
