@@ -20,6 +20,8 @@ public static class Scenes
     {
         Engine.RegisterScene(First, BuildPreloader);
         Engine.RegisterScene(Menu, BuildMenu);
+        ShareDialogPrefab.Register();
+        Engine.RegisterScene(House.Scene, House.Build);
     }
 
     /// <summary>

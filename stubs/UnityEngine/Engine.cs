@@ -102,7 +102,7 @@ namespace UnityEngine
             get { return buildingAsset > 0; }
         }
 
-        /// <summary>One frame: time, input, Start, Update, coroutines, LateUpdate, end of frame.</summary>
+        /// <summary>One frame: time, input, Start, Update, coroutines, LateUpdate, OnGUI, end of frame.</summary>
         public static void Frame(float seconds = 1f / 60f)
         {
             Time.Advance(seconds);
@@ -120,6 +120,9 @@ namespace UnityEngine
             foreach (var behaviour in LiveBehaviours())
                 if (behaviour.started && behaviour && behaviour.isActiveAndEnabled)
                     Messages.Send(behaviour, "LateUpdate");
+            foreach (var behaviour in LiveBehaviours())
+                if (behaviour.started && behaviour && behaviour.isActiveAndEnabled)
+                    Messages.Send(behaviour, "OnGUI");
             ResumeCoroutines(true);
             foreach (var pending in toDestroy.Where(p => p.Value <= Time.time).ToArray())
             {
@@ -152,7 +155,10 @@ namespace UnityEngine
                     Messages.Send(behaviour, message, value);
         }
 
-        /// <summary>Starts from an empty world: no objects, scenes, coroutines or input, and the clock at zero.</summary>
+        /// <summary>
+        /// Starts from an empty world: no objects, scenes, coroutines or input, the clock at zero, the cameras and
+        /// microphone as the phone first has them, and no Facebook or ads session.
+        /// </summary>
         public static void Reset()
         {
             foreach (var go in gameObjects.ToArray())
@@ -169,7 +175,13 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
+            SystemInfo.supportsGyroscope = true;
             Resources.Reset();
+            WebCamTexture.view = null;
+            WebCamTexture.upsideDown = false;
+            Microphone.Reset();
+            Facebook.Unity.FB.Reset();
+            FuseSDK.Reset();
             AndroidJavaObject.deviceLocale = null;
         }
 
@@ -184,6 +196,25 @@ namespace UnityEngine
             Input.gyro.attitude = attitude;
         }
 
+        /// <summary>Whether the phone has a gyroscope (it has one unless the host says otherwise).</summary>
+        public static void SetGyroscope(bool present)
+        {
+            SystemInfo.supportsGyroscope = present;
+        }
+
+        /// <summary>What the phone's cameras see (null: nothing), and whether the phone is held upside down.</summary>
+        public static void SetCameraView(Texture2D view, bool upsideDown = false)
+        {
+            WebCamTexture.view = view;
+            WebCamTexture.upsideDown = upsideDown;
+        }
+
+        /// <summary>A sound the phone's microphone hears from now on, one value a sample at the recording's rate.</summary>
+        public static void SoundToMicrophone(float[] samples)
+        {
+            Microphone.Hear(samples);
+        }
+
         /// <summary>The device's locale as Java reports it (e.g. "fr" and "CA"); a null language reports none.</summary>
         public static void SetDeviceLocale(string language, string country)
         {
@@ -196,10 +227,31 @@ namespace UnityEngine
             Screen.dpi = dpi;
         }
 
-        /// <summary>A touch (and a left click) at a point of the screen, down next frame and up the frame after.</summary>
+        /// <summary>
+        /// A touch (and a left click) at a point of the screen, down next frame and up the frame after; taps made
+        /// before the same frame are fingers down together.
+        /// </summary>
         public static void Tap(Vector2 screenPosition)
         {
             Input.Press(KeyCode.Mouse0, screenPosition);
+        }
+
+        /// <summary>A finger put on the screen at a point and held there: it touches from the next frame until lifted.</summary>
+        public static void TouchDown(Vector2 screenPosition)
+        {
+            Input.FingerDown(screenPosition);
+        }
+
+        /// <summary>Moves the held finger to a point of the screen.</summary>
+        public static void TouchMove(Vector2 screenPosition)
+        {
+            Input.FingerMove(screenPosition);
+        }
+
+        /// <summary>Lifts the held finger: its touch ends next frame.</summary>
+        public static void TouchUp()
+        {
+            Input.FingerUp();
         }
 
         internal static AsyncOperation RequestScene(string name, bool additive = false)

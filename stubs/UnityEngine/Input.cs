@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Input: the keys, mouse buttons, touches and gyroscope attitude that the host feeds
-// in. A press is down in the next frame and up in the frame after. Axes and buttons are those of Unity's default
-// input settings, read from the keys and the mouse.
+// in. A press is down in the next frame and up in the frame after; touches pressed together are fingers down
+// together; a finger put on the screen stays down until lifted. Axes and buttons are those of Unity's default input
+// settings, read from the keys and the mouse.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,8 +15,12 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         static readonly List<KeyCode> queued = new List<KeyCode>();
         static Touch[] touchesNow = new Touch[0];
-        static Vector2? queuedTouch;
-        static Vector2? touchHeld;
+        static readonly List<Vector2> queuedTouches = new List<Vector2>();
+        static Vector2[] touchesHeld = new Vector2[0];
+        static Vector2? finger;
+        static Vector2 fingerLast;
+        static bool fingerDown;
+        static bool fingerUp;
         static Vector3 lastMousePosition;
         static Vector2 mouseDelta;
         static readonly Dictionary<string, float> smoothed = new Dictionary<string, float>();
@@ -64,7 +69,7 @@ namespace UnityEngine
             queued.Add(key);
             if (touch != null)
             {
-                queuedTouch = touch;
+                queuedTouches.Add(touch.Value);
                 mousePosition = touch.Value;
             }
         }
@@ -78,13 +83,13 @@ namespace UnityEngine
             down.UnionWith(queued);
             held.UnionWith(queued);
             queued.Clear();
-            touchesNow = new Touch[0];
-            if (touchHeld != null)
-                touchesNow = new[] { new Touch { position = touchHeld.Value, phase = TouchPhase.Ended } };
-            touchHeld = queuedTouch;
-            if (queuedTouch != null)
-                touchesNow = new[] { new Touch { position = queuedTouch.Value, phase = TouchPhase.Began } };
-            queuedTouch = null;
+            var phase = queuedTouches.Count > 0 ? TouchPhase.Began : TouchPhase.Ended;
+            touchesNow = (queuedTouches.Count > 0 ? queuedTouches.ToArray() : touchesHeld)
+                .Select((p, i) => new Touch { fingerId = i, position = p, phase = phase }).ToArray();
+            touchesHeld = queuedTouches.ToArray();
+            queuedTouches.Clear();
+            if (finger != null)
+                HoldFinger();
             mouseDelta = mousePosition - lastMousePosition;
             lastMousePosition = mousePosition;
             // Key axes move toward their keys at 3 units a second, fall back to 0 as fast, and snap over 0.
@@ -102,14 +107,60 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A finger put on the screen and held there (it stays down, the left button with it, until lifted).</summary>
+        internal static void FingerDown(Vector2 position)
+        {
+            finger = fingerLast = position;
+            fingerDown = true;
+            fingerUp = false;
+            mousePosition = position;
+        }
+
+        internal static void FingerMove(Vector2 position)
+        {
+            if (finger == null)
+                return;
+            finger = position;
+            mousePosition = position;
+        }
+
+        internal static void FingerUp()
+        {
+            fingerUp = finger != null;
+        }
+
+        /// <summary>The held finger's touch this frame: began, moved or stationary, then ended the frame it is lifted.</summary>
+        static void HoldFinger()
+        {
+            var at = finger.Value;
+            var phase = fingerDown ? TouchPhase.Began
+                : fingerUp ? TouchPhase.Ended
+                : at == fingerLast ? TouchPhase.Stationary : TouchPhase.Moved;
+            touchesNow = new[] { new Touch { position = at, deltaPosition = at - fingerLast, phase = phase } };
+            fingerLast = at;
+            if (fingerUp)
+                finger = null;
+            else
+            {
+                if (fingerDown)
+                    down.Add(KeyCode.Mouse0);
+                up.Remove(KeyCode.Mouse0);
+                held.Add(KeyCode.Mouse0);
+            }
+            fingerDown = fingerUp = false;
+        }
+
         internal static void Reset()
         {
+            finger = null;
+            fingerDown = fingerUp = false;
             held.Clear();
             down.Clear();
             up.Clear();
             queued.Clear();
             touchesNow = new Touch[0];
-            queuedTouch = touchHeld = null;
+            queuedTouches.Clear();
+            touchesHeld = new Vector2[0];
             mousePosition = lastMousePosition = Vector3.zero;
             mouseDelta = Vector2.zero;
             smoothed.Clear();

@@ -10,7 +10,7 @@ public class ManagedEntryDownloaderTests
         ""$type"": ""DALVERO.Core.Generated._LocalizedStringEntry_CollectionWrapper, Game"",
         ""data"": [
             { ""id"": 1001, ""internalName"": ""Example_Play"", ""English"": ""Begin"" },
-            { ""id"": 1201, ""internalName"": ""Example_Scream"", ""English"": ""Scream"" }
+            { ""id"": 9901, ""internalName"": ""Example_Scream"", ""English"": ""Scream"" }
         ] } }";
 
     readonly string baseUrl = Path.Combine(Path.GetTempPath(), "GameEntryDownload") + "/";
@@ -42,7 +42,7 @@ public class ManagedEntryDownloaderTests
         Engine.Frame();
 
         Assert.True(success);
-        Assert.Equal("Scream", Entry(1201).English);
+        Assert.Equal("Scream", Entry(9901).English);
         Assert.Equal("Begin", Entry(1001).English);
     }
 
@@ -59,7 +59,7 @@ public class ManagedEntryDownloaderTests
             Assert.False(success);
             Assert.False(downloader.downloadInProgress);
             Assert.Contains("Error downloading managed entry:Couldn't open file", console.Text);
-            Assert.Null(Entry(1201));
+            Assert.Null(Entry(9901));
         }
     }
 }
