@@ -7,3 +7,11 @@ namespace DALVERO.Analytics
 namespace DALVERO.SharedCore.Screens
 {
 }
+
+namespace DALVERO.Core.Attributes
+{
+}
+
+namespace DALVERO.Log
+{
+}

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's Mesh: vertex data kept as given, and the box around the vertices. (Its colors32
-// comes with the Color32 type.)
+// Stand-in for the Unity engine's Mesh: vertex data kept as given, and the box around the vertices.
 namespace UnityEngine
 {
     public sealed class Mesh : Object
@@ -31,6 +30,8 @@ namespace UnityEngine
         public Vector2[] uv { get; set; } = new Vector2[0];
         [field: SerializeField]
         public int[] triangles { get; set; } = new int[0];
+        [field: SerializeField]
+        public Color32[] colors32 { get; set; } = new Color32[0];
 
         [field: SerializeField]
         public Bounds bounds { get; set; }
@@ -42,6 +43,7 @@ namespace UnityEngine
             tangents = new Vector4[0];
             uv = new Vector2[0];
             triangles = new int[0];
+            colors32 = new Color32[0];
             bounds = default(Bounds);
         }
 

@@ -170,6 +170,22 @@ namespace UnityEngine
             Set(nameID, value);
         }
 
+        public void SetTexture(int nameID, Texture value)
+        {
+            Set(nameID, value);
+        }
+
+        /// <summary>The texture of its _MainTex property.</summary>
+        public Texture mainTexture
+        {
+            get
+            {
+                var property = properties.Find(p => p.id == mainTexId);
+                return property == null ? null : property.value as Texture;
+            }
+            set { Set(mainTexId, value); }
+        }
+
         public void EnableKeyword(string keyword)
         {
             if (!keywords.Contains(keyword))

@@ -34,6 +34,36 @@ namespace UnityEngine
             loaded.Clear();
         }
 
+        /// <summary>Every object of the type that exists now: the assets loaded, the prefabs' parts and the scenes' objects, inactive ones too.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (var asset in loaded.Values)
+            {
+                var prefab = asset as GameObject;
+                if (prefab)
+                    Collect(prefab, found);
+                else if (asset is T && asset)
+                    found.Add((T)asset);
+            }
+            foreach (var go in Engine.LiveGameObjects())
+                if (go.transform.parent == null)
+                    Collect(go, found);
+            return found.ToArray();
+        }
+
+        static void Collect<T>(GameObject root, List<T> found) where T : Object
+        {
+            foreach (var t in root.transform.SelfAndDescendants())
+            {
+                if (t.gameObject is T)
+                    found.Add(t.gameObject as T);
+                foreach (var component in t.gameObject.GetComponents<Component>())
+                    if (component is T)
+                        found.Add(component as T);
+            }
+        }
+
         public static T Load<T>(string path) where T : Object
         {
             return Load(path) as T;

@@ -2,6 +2,7 @@ using System;
 using DALVERO.Core.UI;
 using DALVERO.SharedCore;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace DALVERO.Core
 {
@@ -109,6 +110,20 @@ namespace DALVERO.Core
 		{
 		}
 		#endregion
+
+		/// <summary>
+		/// Gives the object the data it shows; a subclass that shows data keeps it.
+		/// </summary>
+		public virtual void SetData(object data_)
+		{
+		}
+
+		/// <summary>
+		/// What a click with that button does; a subclass that can be clicked runs it.
+		/// </summary>
+		public virtual void SetClickEvent(Action event_, PointerEventData.InputButton inputButton_ = PointerEventData.InputButton.Left)
+		{
+		}
 
 		public void SetLocalOrAnchoredPosition(Vector3 pos)
 		{

@@ -27,6 +27,11 @@ namespace DALVERO.Core
 			return child.GetPoolObject<ELEM>();
 		}
 
+		public PoolObject Spawn(bool respawn)
+		{
+			return Spawn<PoolObject>(respawn);
+		}
+
 		public T Spawn<T>(bool respawn) where T : PoolObject
 		{
 			return Spawn<T>(ElementPrefab, respawn);

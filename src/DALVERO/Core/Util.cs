@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using DALVERO.SharedCore;
 using UnityEngine;
+using UnityEngine.UI;
+using DALVERO.Core.UI;
 
 namespace DALVERO.Core
 {
@@ -13,6 +15,140 @@ namespace DALVERO.Core
         public static float dpi
         {
             get { return Screen.dpi; }
+        }
+
+        /// <summary>
+        /// Where a rectangle sits in its parent: anchors at a corner, the middle, along an edge, or over all of it.
+        /// </summary>
+        public enum AnchorPreset
+        {
+            TopLeft,
+            TopRight,
+            MiddleCenter,
+            TopStretchX,
+            BottomStretchX,
+            FullStretchXY
+        }
+
+        /// <summary>
+        /// Puts the rectangle under the parent (keeping its local pose) with the preset's anchors, its pivot in the
+        /// middle, at the anchors with no size beyond them.
+        /// </summary>
+        public static void ResetAnchors(RectTransform rectTransform, Transform parent, AnchorPreset preset)
+        {
+            rectTransform.SetParent(parent, false);
+            switch (preset)
+            {
+                case AnchorPreset.TopLeft:
+                    rectTransform.anchorMin = rectTransform.anchorMax = new Vector2(0, 1);
+                    break;
+                case AnchorPreset.TopRight:
+                    rectTransform.anchorMin = rectTransform.anchorMax = new Vector2(1, 1);
+                    break;
+                case AnchorPreset.MiddleCenter:
+                    rectTransform.anchorMin = rectTransform.anchorMax = new Vector2(0.5f, 0.5f);
+                    break;
+                case AnchorPreset.TopStretchX:
+                    rectTransform.anchorMin = new Vector2(0, 1);
+                    rectTransform.anchorMax = new Vector2(1, 1);
+                    break;
+                case AnchorPreset.BottomStretchX:
+                    rectTransform.anchorMin = new Vector2(0, 0);
+                    rectTransform.anchorMax = new Vector2(1, 0);
+                    break;
+                case AnchorPreset.FullStretchXY:
+                    rectTransform.anchorMin = new Vector2(0, 0);
+                    rectTransform.anchorMax = new Vector2(1, 1);
+                    break;
+            }
+            rectTransform.pivot = new Vector2(0.5f, 0.5f);
+            rectTransform.sizeDelta = Vector2.zero;
+            rectTransform.anchoredPosition = Vector2.zero;
+        }
+
+        /// <summary>
+        /// Back to its parent's origin, unrotated, at scale 1.
+        /// </summary>
+        public static void ResetTransform(this Transform transform)
+        {
+            transform.localPosition = Vector3.zero;
+            transform.localRotation = Quaternion.identity;
+            transform.localScale = Vector3.one;
+        }
+
+        /// <summary>
+        /// At its anchors, unrotated, at scale 1.
+        /// </summary>
+        public static void ResetTransform(this RectTransform rectTransform)
+        {
+            rectTransform.anchoredPosition3D = Vector3.zero;
+            rectTransform.localRotation = Quaternion.identity;
+            rectTransform.localScale = Vector3.one;
+        }
+
+        /// <summary>
+        /// Gives the text a shadow and an outline (those of a UIText, which its style sets).
+        /// </summary>
+        public static void AddShadowAndOutline(Text text)
+        {
+            var shadow = text.gameObject.AddComponent<Shadow>();
+            var outline = text.gameObject.AddComponent<Outline>();
+            var uiText = text as UIText;
+            if (uiText != null)
+            {
+                uiText.shadow = shadow;
+                uiText.outline = outline;
+            }
+        }
+
+        public static void SetNavigationMode(Selectable selectable, Navigation.Mode mode)
+        {
+            var navigation = selectable.navigation;
+            navigation.mode = mode;
+            selectable.navigation = navigation;
+        }
+
+        /// <summary>
+        /// True in the editor outside play mode; never here.
+        /// </summary>
+        public static bool IsEditing()
+        {
+            return false;
+        }
+
+        public static int Max(int a, int b)
+        {
+            return a > b ? a : b;
+        }
+
+        public static float Max(float a, float b)
+        {
+            return a > b ? a : b;
+        }
+
+        public static float Min(float a, float b)
+        {
+            return a < b ? a : b;
+        }
+
+        public static int Clamp(int value, int min, int max)
+        {
+            return value < min ? min : (value > max ? max : value);
+        }
+
+        public static float Clamp(float value, float min, float max)
+        {
+            return value < min ? min : (value > max ? max : value);
+        }
+
+        public static Vector2 Abs(Vector2 v)
+        {
+            return new Vector2(Mathf.Abs(v.x), Mathf.Abs(v.y));
+        }
+
+        public static Vector3 ZeroZ(this Vector3 v)
+        {
+            return new Vector3(v.x, v.y, 0);
         }
 
         /// <summary>
@@ -35,6 +171,14 @@ namespace DALVERO.Core
         public static T As<T>(this ManagedEntryRef entryRef) where T : ManagedEntry
         {
             return EntryManager.instance.Get<T>(entryRef);
+        }
+
+        /// <summary>
+        /// The asset a ref names, from the AssetManager; null for the empty ref or an asset that is not there.
+        /// </summary>
+        public static T As<T>(this AssetManagerRef assetRef) where T : UnityEngine.Object
+        {
+            return assetRef.IsValid ? AssetManager.instance.Get<T>(assetRef) : null;
         }
 
         /// <summary>

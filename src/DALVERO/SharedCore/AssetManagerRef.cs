@@ -33,6 +33,29 @@ namespace DALVERO.SharedCore
             get { return !string.IsNullOrEmpty(name); }
         }
 
+        /// <summary>
+        /// Refs to the same name are equal; the empty ref equals any other empty one.
+        /// </summary>
+        public static bool operator ==(AssetManagerRef a, AssetManagerRef b)
+        {
+            return string.IsNullOrEmpty(a.name) ? string.IsNullOrEmpty(b.name) : a.name == b.name;
+        }
+
+        public static bool operator !=(AssetManagerRef a, AssetManagerRef b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is AssetManagerRef && this == (AssetManagerRef)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return string.IsNullOrEmpty(name) ? 0 : name.GetHashCode();
+        }
+
         public override string ToString()
         {
             return name;

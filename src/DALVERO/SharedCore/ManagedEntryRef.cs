@@ -58,6 +58,16 @@ namespace DALVERO.SharedCore
             return id;
         }
 
+        public static bool operator ==(ManagedEntryRef a, ManagedEntryRef b)
+        {
+            return a.Equals(b);
+        }
+
+        public static bool operator !=(ManagedEntryRef a, ManagedEntryRef b)
+        {
+            return !a.Equals(b);
+        }
+
         public override string ToString()
         {
             return string.IsNullOrEmpty(name) ? "#" + id : name + " #" + id;

@@ -511,7 +511,7 @@ namespace DALVERO.Core.UI
                     }
                     else
                     {
-                        this._GotoPanel<DebugMenu_Panel_Console>();
+                        _GotoPanel<DebugMenu_Panel_Console>();
                     }
                 }
                 else
@@ -522,7 +522,7 @@ namespace DALVERO.Core.UI
                     }
                     else
                     {
-                        this._GotoPanel<DebugMenu_Panel_Main>();
+                        _GotoPanel<DebugMenu_Panel_Main>();
                     }
                 }
             }

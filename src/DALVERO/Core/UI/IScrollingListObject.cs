@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace DALVERO.Core.UI
 {
-	public interface IScrollingListObject
+	public interface IScrollingListObject : IPoolObject, _ISetDataBase
 	{
 		/// <summary>
 		/// Same signature as IPoolObject.Extents, so one property implements both.

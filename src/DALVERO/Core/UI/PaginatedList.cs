@@ -554,6 +554,9 @@ namespace DALVERO.Core.UI
 
     #region Internal Data
 
+    [NonSerialized]
+    protected object _itemEntries;
+
     protected List<object> _data
     {
       get
@@ -1188,7 +1191,7 @@ namespace DALVERO.Core.UI
       if (typeof(ISetTooltip).IsAssignableFrom(element_.GetType()))
       {
         ISetTooltip st = (ISetTooltip)element_;
-        st.Tooltip = _tooltipFunc(data_);
+        st.Tooltip = _tooltipFunc.Invoke(data_);
       }
 
       if(Event_OnSetElementData != null)

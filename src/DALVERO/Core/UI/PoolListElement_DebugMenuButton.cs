@@ -35,7 +35,7 @@ namespace DALVERO.Core.UI
             Util.ResetAnchors(this._poolObject.GetOrAddComponent<RectTransform>(), this.transform, Util.AnchorPreset.FullStretchXY);
             this.RefreshClickEvents();
             this.RefreshTooltips();
-            this._poolObject.SetData(this.vr);
+            this._poolObject.SetData(this._data);
         }
 
         public override void Despawn()

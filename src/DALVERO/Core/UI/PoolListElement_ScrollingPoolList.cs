@@ -18,8 +18,8 @@ public class PoolListElement_ScrollingPoolList : BaseScrollingPoolListElement, I
     /// Typed view over the base data field; the cast throws if the base holds a different list
     /// type.
     /// </summary>
-    protected IList<IListElement> _data { get => (IList<IListElement>)_baseData; set => _baseData = value; } 
-    protected ScrollingPoolList _poolObject { get => _basePoolObject as ScrollingPoolList;  set => _basePoolObject = value; }
+    protected IList<IListElement> _data { get => (IList<IListElement>)base._data; set => base._data = value; } 
+    protected ScrollingPoolList _poolObject { get => _listObject as ScrollingPoolList;  set => _listObject = value; }
     protected PoolObjectExtents _extents;
 
     #region BaseScrollingPoolListElement Overrides
@@ -202,7 +202,7 @@ public class PoolListElement_ScrollingPoolList : BaseScrollingPoolListElement, I
 
         // Sums half-extents along the scroll axis and keeps the largest across it; the sizes are
         // doubled afterwards.
-        if (ScrollingPoolList.ScrollDirection == ScrollingPoolList.ScrollDirectionType.Vertical)
+        if (ScrollingPoolList.ScrollDirection == ScrollingPoolList.ScrollingDirection.Vertical)
         {
             for (int i = 0; i < Data.Count; i++)
             {

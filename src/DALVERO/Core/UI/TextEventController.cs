@@ -66,9 +66,9 @@ namespace DALVERO.Core.UI {
 			if( textObj != null ) {
 				// Tries a reference by id first, then falls back to scanning entries for a
 				// matching id.
-				var str = EntryManager.instance.Get< DALVERO.Core.UI.LocalizedStringEntry >( new DALVERO.SharedCore.ManagedEntryRef( value, "" ) );
+				var str = EntryManager.instance.Get< DALVERO.Core.LocalizedStringEntry >( new DALVERO.SharedCore.ManagedEntryRef( value, "" ) );
 				if( str == null ) {
-					str = EntryManager.instance.Get< DALVERO.Core.UI.LocalizedStringEntry >( ( e ) => { return e.id == value; } );
+					str = EntryManager.instance.Get< DALVERO.Core.LocalizedStringEntry >( ( e ) => { return e.id == value; } );
 				}
 
 				if( str != null ) {
@@ -85,7 +85,7 @@ namespace DALVERO.Core.UI {
 		public void Set_LocalizedString( string value ) {
 			var textObj = GetComponent<UnityEngine.UI.Text>();
 			if( textObj != null ) {
-				DALVERO.Core.UI.LocalizedStringEntry ls = DALVERO.Core.UI.LocalizedStringEntry.FindLocalized( value );
+				DALVERO.Core.LocalizedStringEntry ls = DALVERO.Core.LocalizedStringEntry.FindLocalized( value );
 				if( ls != null ) {
 					if( textObj is DALVERO.Core.UI.UIText ) {
 						((DALVERO.Core.UI.UIText)textObj).localizedString = new DALVERO.SharedCore.ManagedEntryRef( ls );

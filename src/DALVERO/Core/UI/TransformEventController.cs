@@ -207,19 +207,19 @@ namespace DALVERO.Core.UI {
 		/// Falls back to the key itself when no entry matches, and to an empty string for null.
 		/// </summary>
 		public void SetLocalizedTextString( string localizedString_ ) {
-			DALVERO.Core.UI.LocalizedStringEntry ls = DALVERO.Core.UI.LocalizedStringEntry.FindLocalized( localizedString_ );
+			DALVERO.Core.LocalizedStringEntry ls = DALVERO.Core.LocalizedStringEntry.FindLocalized( localizedString_ );
 			string lsString = ( ls != null ) ? ls.ToString() : ( ( localizedString_ != null ) ? localizedString_ : string.Empty );
 			SetTextString( lsString );
 		}
 
 		public void SetLocalizedTextString_OnFirstChild( string localizedString_ ) {
-			DALVERO.Core.UI.LocalizedStringEntry ls = DALVERO.Core.UI.LocalizedStringEntry.FindLocalized( localizedString_ );
+			DALVERO.Core.LocalizedStringEntry ls = DALVERO.Core.LocalizedStringEntry.FindLocalized( localizedString_ );
 			string lsString = ( ls != null ) ? ls.ToString() : ( ( localizedString_ != null ) ? localizedString_ : string.Empty );
 			SetTextString_OnFirstChild( lsString );
 		}
 
 		public void SetLocalizedTextString_OnAllChildren( string localizedString_ ) {
-			DALVERO.Core.UI.LocalizedStringEntry ls = DALVERO.Core.UI.LocalizedStringEntry.FindLocalized( localizedString_ );
+			DALVERO.Core.LocalizedStringEntry ls = DALVERO.Core.LocalizedStringEntry.FindLocalized( localizedString_ );
 			string lsString = ( ls != null ) ? ls.ToString() : ( ( localizedString_ != null ) ? localizedString_ : string.Empty );
 			SetTextString_OnAllChildren( lsString );
 		}

@@ -364,7 +364,7 @@ namespace DALVERO.Core.UI.Internal
         {
           arr.SetValue( _TryParse( strs_[ i ], elemType ), i );
         }
-        return (T)(Object)arr;
+        return (T)(object)arr;
       }
       throw new ArgumentException( "Failure to parse array of type (" + typeof( T ).Name + ")" );
     }
