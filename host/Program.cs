@@ -7,6 +7,9 @@
 //   look <object>    turns the head (the main camera) toward the named object
 //   show             prints the texts on screen now
 //   quit             quits; so does the end of the input
+//   keys <KeyCode>.. presses the keys together, e.g. keys LeftControl BackQuote
+//   type <line>      types the line on the keyboard and presses Return
+//   click <text>     clicks the text on screen that reads so (click right <text>: with the right button)
 using System;
 using System.Globalization;
 using System.Linq;
@@ -75,6 +78,22 @@ public static class Program
                 break;
             case "quit":
                 return false;
+            case "keys":
+                if (UiInput.Keys(argument))
+                    Frames(2);
+                else
+                    Console.WriteLine("keys: not keys: " + argument);
+                break;
+            case "type":
+                UiInput.Type(argument);
+                Frames(2);
+                break;
+            case "click":
+                if (UiInput.Click(argument))
+                    Frames(2);
+                else
+                    Console.WriteLine("click: no text on screen reads " + argument);
+                break;
             default:
                 Console.WriteLine("unknown command: " + line);
                 break;

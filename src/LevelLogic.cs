@@ -19,8 +19,8 @@ public class LevelLogic : MonoBehaviour
     public string levelScene = "house";
 
     /// <summary>
-    /// Sets up what must exist before the menu: the framework, then this object, kept across scenes. Later calls do
-    /// nothing.
+    /// Sets up what must exist before the menu: the framework, then this object, kept across scenes, and the debug
+    /// menu. Later calls do nothing.
     /// </summary>
     public static void InitializeSystem()
     {
@@ -30,6 +30,7 @@ public class LevelLogic : MonoBehaviour
         var go = new GameObject("LevelLogic");
         DontDestroyOnLoad(go);
         instance = go.AddComponent<LevelLogic>();
+        DALVERO.Core.UI.DebugMenu.Create();
     }
 
     public void SetReverseTouch(bool reverse)

@@ -97,6 +97,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Makes an asset such as a style found by Resources.Load under its path, as a Resources folder would.</summary>
+        public static void AddAsset(string path, Object asset)
+        {
+            asset.name = System.IO.Path.GetFileName(path);
+            Resources.Add(path, asset);
+        }
+
         internal static bool BuildingAsset
         {
             get { return buildingAsset > 0; }
@@ -175,6 +182,36 @@ namespace UnityEngine
         public static void PressKey(KeyCode key)
         {
             Input.Press(key, null);
+        }
+
+        /// <summary>Holds a key (or a mouse button, Mouse0 and on) down from the next frame, or lets it go.</summary>
+        public static void HoldKey(KeyCode key, bool hold)
+        {
+            Input.Hold(key, hold);
+        }
+
+        /// <summary>Types text on the keyboard in the next frame; "\n" is Return.</summary>
+        public static void Type(string text)
+        {
+            Input.Type(text);
+        }
+
+        /// <summary>Moves the mouse pointer to a point of the screen.</summary>
+        public static void MoveMouse(Vector2 screenPosition)
+        {
+            Input.mousePosition = screenPosition;
+        }
+
+        /// <summary>A click of a mouse button (0 left, 1 right, 2 middle) at a point of the screen, down next frame and up the frame after.</summary>
+        public static void Click(Vector2 screenPosition, int button)
+        {
+            if (button == 0)
+                Tap(screenPosition);
+            else
+            {
+                Input.mousePosition = screenPosition;
+                Input.Press(KeyCode.Mouse0 + button, null);
+            }
         }
 
         /// <summary>The phone's rotation in space, as its gyroscope reports it.</summary>

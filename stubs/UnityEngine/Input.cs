@@ -13,6 +13,9 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         static readonly List<KeyCode> queued = new List<KeyCode>();
+        static readonly HashSet<KeyCode> holding = new HashSet<KeyCode>();
+        static string queuedText = "";
+        static string typedText = "";
         static Touch[] touchesNow = new Touch[0];
         static Vector2? queuedTouch;
         static Vector2? touchHeld;
@@ -47,7 +50,7 @@ namespace UnityEngine
         {
             get
             {
-                var typed = "";
+                var typed = typedText;
                 foreach (var key in down)
                     if (key == KeyCode.Return)
                         typed += "\n";
@@ -69,15 +72,35 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A key (or mouse button) held down from the next frame until it is let go.</summary>
+        internal static void Hold(KeyCode key, bool hold)
+        {
+            if (hold)
+                holding.Add(key);
+            else
+                holding.Remove(key);
+        }
+
+        /// <summary>Text typed on the keyboard, all in the next frame ("\n" for Return).</summary>
+        internal static void Type(string text)
+        {
+            queuedText += text;
+        }
+
         internal static void NewFrame()
         {
+            var wasHeld = new HashSet<KeyCode>(held);
             down.Clear();
             up.Clear();
-            up.UnionWith(held);
             held.Clear();
-            down.UnionWith(queued);
             held.UnionWith(queued);
+            held.UnionWith(holding);
+            down.UnionWith(queued);
+            down.UnionWith(holding.Where(k => !wasHeld.Contains(k)));
+            up.UnionWith(wasHeld.Where(k => !held.Contains(k)));
             queued.Clear();
+            typedText = queuedText;
+            queuedText = "";
             touchesNow = new Touch[0];
             if (touchHeld != null)
                 touchesNow = new[] { new Touch { position = touchHeld.Value, phase = TouchPhase.Ended } };
@@ -108,6 +131,8 @@ namespace UnityEngine
             down.Clear();
             up.Clear();
             queued.Clear();
+            holding.Clear();
+            queuedText = typedText = "";
             touchesNow = new Touch[0];
             queuedTouch = touchHeld = null;
             mousePosition = lastMousePosition = Vector3.zero;

@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's EventSystem: each frame it lets an input module on its object turn input into
 // events (the one that asks to be active, else the first), finds what lies under a screen point through the
 // canvases' GraphicRaycasters, and keeps the selected object. With no input module on its object it hands the
-// mouse pointer's enter, exit, down, up and click to the objects under it itself, as the engine's standalone
-// module would, so taps reach the UI.
+// mouse pointer's enter, exit, down, up and click (of each of its buttons) to the objects under it itself, as the
+// engine's standalone module would, so taps and clicks reach the UI.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
@@ -17,6 +17,7 @@ namespace UnityEngine.EventSystems
         GameObject selected;
         bool selecting;
         PointerEventData mousePointer;
+        readonly GameObject[] pressedBy = new GameObject[3];
 
         /// <summary>The event system enabled last.</summary>
         public static EventSystem current
@@ -118,7 +119,7 @@ namespace UnityEngine.EventSystems
                 ProcessMouse();
         }
 
-        /// <summary>The left mouse button's events, for an event system with no input module.</summary>
+        /// <summary>The mouse's events, for an event system with no input module.</summary>
         void ProcessMouse()
         {
             if (mousePointer == null)
@@ -128,33 +129,40 @@ namespace UnityEngine.EventSystems
             Vector2 position = Input.mousePosition;
             pointer.delta = position - pointer.position;
             pointer.position = position;
-            pointer.button = PointerEventData.InputButton.Left;
             var results = new List<RaycastResult>();
             RaycastAll(pointer, results);
             pointer.pointerCurrentRaycast = BaseInputModule.FindFirstRaycast(results);
             var over = pointer.pointerCurrentRaycast.gameObject;
             BaseInputModule.ExitAndEnter(pointer, over);
 
-            if (Input.GetMouseButtonDown(0))
+            for (var button = 0; button < pressedBy.Length; button++)
             {
-                if (ExecuteEvents.GetEventHandler<ISelectHandler>(over) != selected)
-                    SetSelectedGameObject(null);
-                pointer.pointerPress = ExecuteEvents.ExecuteHierarchy(over, pointer, ExecuteEvents.pointerDownHandler)
-                                       ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
-                pointer.rawPointerPress = over;
-            }
-            if (Input.GetMouseButtonUp(0))
-            {
-                var press = pointer.pointerPress;
-                if (press != null)
+                pointer.button = (PointerEventData.InputButton)button;
+                pointer.pointerPress = pressedBy[button];
+                if (Input.GetMouseButtonDown(button))
                 {
-                    ExecuteEvents.Execute(press, pointer, ExecuteEvents.pointerUpHandler);
-                    if (press == ExecuteEvents.GetEventHandler<IPointerClickHandler>(over))
-                        ExecuteEvents.Execute(press, pointer, ExecuteEvents.pointerClickHandler);
+                    if (button == 0 && ExecuteEvents.GetEventHandler<ISelectHandler>(over) != selected)
+                        SetSelectedGameObject(null);
+                    pointer.pointerPress = ExecuteEvents.ExecuteHierarchy(over, pointer, ExecuteEvents.pointerDownHandler)
+                                           ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
+                    pointer.rawPointerPress = over;
                 }
-                pointer.pointerPress = null;
-                pointer.rawPointerPress = null;
+                if (Input.GetMouseButtonUp(button))
+                {
+                    var press = pointer.pointerPress;
+                    if (press != null)
+                    {
+                        ExecuteEvents.Execute(press, pointer, ExecuteEvents.pointerUpHandler);
+                        if (press == ExecuteEvents.GetEventHandler<IPointerClickHandler>(over))
+                            ExecuteEvents.Execute(press, pointer, ExecuteEvents.pointerClickHandler);
+                    }
+                    pointer.pointerPress = null;
+                    pointer.rawPointerPress = null;
+                }
+                pressedBy[button] = pointer.pointerPress;
             }
+            pointer.button = PointerEventData.InputButton.Left;
+            pointer.pointerPress = pressedBy[0];
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's UI InputField: an editable text. Its text shows in its text component (the
 // placeholder shows while it is empty); ActivateInputField gives it the keyboard focus, and losing the focus
-// (deselected or disabled) ends the edit, which runs the onEndEdit listeners with the text. Keys typed on a
-// keyboard do not reach it here: code sets its text.
+// (deselected or disabled) ends the edit, which runs the onEndEdit listeners with the text. While it has the focus,
+// the characters typed on the keyboard go into it: Backspace takes the last one off and Return ends the edit.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -104,6 +104,27 @@ namespace UnityEngine.UI
             focused = false;
             UpdateLabel();
             m_OnEndEdit.Invoke(m_Text);
+        }
+
+        protected virtual void LateUpdate()
+        {
+            if (!focused)
+                return;
+            foreach (var c in Input.inputString)
+            {
+                if (c == '\n' || c == '\r')
+                {
+                    DeactivateInputField();
+                    return;
+                }
+                if (c == '\b')
+                {
+                    if (m_Text.Length > 0)
+                        text = m_Text.Substring(0, m_Text.Length - 1);
+                }
+                else
+                    text = m_Text + c;
+            }
         }
 
         public override void OnDeselect(BaseEventData eventData)

@@ -434,6 +434,7 @@ namespace DALVERO.Core.UI
             var rt = instance.gameObject.AddComponent<RectTransform>();
             Util.ResetAnchors(rt, canvas_.transform, Util.AnchorPreset.FullStretchXY);
             instance._Initialize(canvas_, canvas_.worldCamera);
+            instance._parentCanvas = canvas_;
             // DontDestroyOnLoad only works on root objects, and this object is parented to the
             // canvas. Persistence across scenes comes from the canvas, which Create(Camera) marks
             // as well.

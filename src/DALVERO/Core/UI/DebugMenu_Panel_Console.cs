@@ -471,6 +471,8 @@ namespace DALVERO.Core.UI
 				if(_inputCachePosition >= _inputCache.Count)
 					_inputCachePosition = _inputCache.Count - 1;
 				
+				//emptied first: disabling the field ends its edit, which would submit the line shown
+				_inputField.text = String.Empty;
 				//this nasty looking hack is done to prevent the up arrow press to add a "\n" to the input field
 				_inputField.enabled = false;
 				_inputField.enabled = true;
@@ -485,6 +487,8 @@ namespace DALVERO.Core.UI
 				if(_inputCachePosition < 0)
 					_inputCachePosition = 0;
 				
+				//emptied first: disabling the field ends its edit, which would submit the line shown
+				_inputField.text = String.Empty;
 				//this nasty looking hack is done to prevent the down arrow press to add a "\n" to the input field
 				_inputField.enabled = false;
 				_inputField.enabled = true;

@@ -52,8 +52,7 @@ namespace DALVERO.Core.UI
 				Util.ResetTransform( rectTransform );
 			}
 			
-			// The new button goes before the last element of the list, not at the end.
-			_optionsList.Insert( _optionsList.ElementCount - 1, button );
+			_optionsList.Insert( _optionsList.ElementCount, button );
 		}
 	}
 }

@@ -42,9 +42,7 @@ namespace DALVERO.Core.UI
         {
             if (this._poolObject != null)
             {
-                // This destroys only the component, and the "MenuButton" GameObject stays in the
-                // hierarchy.
-                GameObject.Destroy(this._poolObject);
+                GameObject.Destroy(this._poolObject.gameObject);
                 this._poolObject = null;
             }
         }

@@ -72,9 +72,9 @@ namespace DALVERO.Core.UI {
 				}
 
 				if( str != null ) {
-					// UIText receives the entry reference rather than a fixed string.
+					// UIText receives the entry reference with its text rather than a fixed string.
 					if( textObj is DALVERO.Core.UI.UIText ) {
-						((DALVERO.Core.UI.UIText)textObj).localizedString = new DALVERO.SharedCore.ManagedEntryRef( str );
+						((DALVERO.Core.UI.UIText)textObj).SetLocalizedText( str );
 					} else {
 						textObj.text = str.ToString();
 					}
@@ -88,7 +88,7 @@ namespace DALVERO.Core.UI {
 				DALVERO.Core.LocalizedStringEntry ls = DALVERO.Core.LocalizedStringEntry.FindLocalized( value );
 				if( ls != null ) {
 					if( textObj is DALVERO.Core.UI.UIText ) {
-						((DALVERO.Core.UI.UIText)textObj).localizedString = new DALVERO.SharedCore.ManagedEntryRef( ls );
+						((DALVERO.Core.UI.UIText)textObj).SetLocalizedText( ls );
 					} else {
 						textObj.text = ls.ToString();
 					}

@@ -43,6 +43,9 @@ namespace DALVERO.Core.UI
 		{
 			if (Default == null)
 				Default = this;
+			// The tooltip shows under the pointer, so it must not take the pointer from the control it describes.
+			if (_text != null)
+				_text.raycastTarget = false;
 			Refresh();
 		}
 

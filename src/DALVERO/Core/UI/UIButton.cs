@@ -598,6 +598,7 @@ namespace DALVERO.Core.UI
 	                for( int i = 0; i < childrenText.Count; ++i )
 	                {
 	                    childrenText[i].customFontStyle = hoverStyles[i];
+	                    childrenText[i].ApplyStyle();
 	                }
 	            }
             }
@@ -634,19 +635,21 @@ namespace DALVERO.Core.UI
                     for( int i = 0; i < childrenText.Count; ++i )
                     {
                         childrenText[i].customFontStyle = activeStyles[i];
+                        childrenText[i].ApplyStyle();
                     }
                 }
             }
 
-            // Only the left button arms dragging. The start point comes from InputEx, while Update
-            // uses canvas-local coordinates, so the two need to share a space for the threshold to
-            // mean anything.
+            // Only the left button arms dragging. The start point is taken in the parent canvas's
+            // local space, as Update takes the pointer, so the threshold is measured in one space.
             if ( eventData.button == PointerEventData.InputButton.Left )
             {
                 _isDown = true;
                 if( _enableDragging )
                 {
-                    _startDragPos = InputEx.instance.MousePosition;
+                    Vector2 startPoint;
+                    RectTransformUtility.ScreenPointToLocalPointInRectangle(ParentCanvas.transform as RectTransform, InputEx.instance.MousePosition, ParentCanvas.worldCamera, out startPoint);
+                    _startDragPos = startPoint;
                 }
             }
 
@@ -665,6 +668,7 @@ namespace DALVERO.Core.UI
 	                for( int i = 0; i < childrenText.Count; ++i )
 	                {
 	                    childrenText[i].ResetStyle();
+	                    childrenText[i].ApplyStyle();
 	                }
 	            }
 	        }
@@ -701,6 +705,7 @@ namespace DALVERO.Core.UI
                     for( int i = 0; i < childrenText.Count; ++i )
                     {
                         childrenText[i].customFontStyle = hoverStyles[i];
+                        childrenText[i].ApplyStyle();
                     }
                 }
             }
@@ -750,7 +755,10 @@ namespace DALVERO.Core.UI
             {
                 // Picks one clip at random; Random.Range with int arguments excludes the upper
                 // bound, so every index is valid.
-                _soundEventsMap[type_][ UnityEngine.Random.Range( 0, _soundEventsMap[type_].Count ) ].PlaySound();
+                int index = UnityEngine.Random.Range( 0, _soundEventsMap[type_].Count );
+                ButtonSoundEvent soundEvent = _soundEventsMap[type_][index];
+                soundEvent.PlaySound();
+                _soundEventsMap[type_][index] = soundEvent;
             }
         }
     

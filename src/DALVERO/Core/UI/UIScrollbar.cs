@@ -473,14 +473,11 @@ namespace DALVERO.Core.UI {
                 }
                 else
                 {
-                    // For horizontal bars this uses the same formula, so the left end (-max) gives
-                    // 1 and the right end gives 0, the reverse of SetScrollPercent's horizontal
-                    // mapping.
                     if(max.x == 0.0f)
                     {
                         max.x = 0.01f;
                     }
-                    return (max.x - _button.rectTransform.anchoredPosition.x) / (max.x * 2.0f);
+                    return (max.x + _button.rectTransform.anchoredPosition.x) / (max.x * 2.0f);
                 }
             }
             else

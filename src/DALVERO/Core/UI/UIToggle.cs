@@ -44,8 +44,8 @@ namespace DALVERO.Core.UI {
 
         /// <summary>
         /// Called every frame from Update. Any field that differs from the style is restored, which
-        /// means that while a style is set, changes made in code to these fields (isOn included)
-        /// are undone on the next frame.
+        /// means that while a style is set, changes made in code to these fields are undone on the
+        /// next frame. isOn is the toggle's state, which the style only starts.
         /// </summary>
         public bool DidStyleChange()
         {
@@ -75,9 +75,6 @@ namespace DALVERO.Core.UI {
                 { return true; }
 
                 if (!spriteState.Equals(customToggleStyle.transitionSprite.GetSpriteState()))
-                { return true; }
-
-                if (isOn != customToggleStyle.isOn)
                 { return true; }
 
                 if (toggleTransition != customToggleStyle.toggleTransition)
