@@ -59,6 +59,8 @@ namespace DALVERO.Core
 			if (parameters.ManagedEntry != null && poolObject is _ISetDataBase)
 				((_ISetDataBase)poolObject).SetData(parameters.ManagedEntry);
 			poolObject.OnSpawn();
+			foreach (var part in poolObject.parts)
+				part.OnSpawn();
 			return new PoolRef(parameters, poolObject as T, poolObject.handle);
 		}
 
@@ -93,7 +95,11 @@ namespace DALVERO.Core
 			var poolObject = Instantiate(prefab);
 			poolObject.name = prefab.name;
 			poolObject.asset = asset;
+			// Pooled objects inside the prefab (a list in a dialog) live and die with the copy.
+			poolObject.parts = Array.FindAll(poolObject.GetComponentsInChildren<PoolObject>(true), part => part != poolObject);
 			poolObject.OnPreseed();
+			foreach (var part in poolObject.parts)
+				part.OnPreseed();
 			return poolObject;
 		}
 

@@ -35,6 +35,11 @@ namespace DALVERO.Core
 
 		internal AssetManagerRef asset;
 
+		/// <summary>
+		/// The pooled objects inside this copy of the prefab, which spawn and despawn with it.
+		/// </summary>
+		internal PoolObject[] parts = new PoolObject[0];
+
 		#region Spawning
 		public static PoolRef Spawn(AssetManagerRef asset)
 		{
@@ -70,6 +75,8 @@ namespace DALVERO.Core
 			if (!preseeding)
 			{
 				OnDespawn();
+				foreach (var part in parts)
+					part.OnDespawn();
 				if (Event_OnDespawn != null)
 					Event_OnDespawn();
 			}

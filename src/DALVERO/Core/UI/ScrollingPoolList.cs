@@ -50,7 +50,7 @@ namespace DALVERO.Core.UI
 		private UIScrollbar _scrollBar;
 
 		public ScrollingDirection ScrollDirection { get { return _scrollingDirection; } }
-		public UIScrollbar ScrollBar { get { return _scrollBar; } private set { _scrollBar = value; } }
+		public UIScrollbar ScrollBar { get { return _scrollBar; } set { _scrollBar = value; if (value != null) value.Event_SetScrollPercentage = this.ScrollToPercent; } }
 		/// <summary>
 		/// Spawned object async despawn management
 		/// </summary>
@@ -795,8 +795,8 @@ namespace DALVERO.Core.UI
 			// Incremental path: starts from the last known spawned index and walks outward in both
 			// directions. Each walk stops at the first out-of-bounds element, so the work stays
 			// near the visible window. This assumes the elements are laid out monotonically along
-			// the scroll axis.
-			if (_lastSpawnedIndex >= 0 && _lastSpawnedIndex < _elements.Count && _elements[_lastSpawnedIndex].IsSpawned())
+			// the scroll axis; after a jump that leaves the anchor out of view, the full scan runs.
+			if (_lastSpawnedIndex >= 0 && _lastSpawnedIndex < _elements.Count && _elements[_lastSpawnedIndex].IsSpawned() && _IsElementWithinSpawningBounds(_elements[_lastSpawnedIndex], _elements[_lastSpawnedIndex].Extents))
 			{
 				var spawnedIx = _lastSpawnedIndex;
 				{

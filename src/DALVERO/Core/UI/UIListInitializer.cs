@@ -334,7 +334,8 @@ namespace DALVERO.Core.UI
                     if (scrollBarValues.ContainsKey(lid.entries[c].managedEntry) == false)
                     {
                         float numberToAdd = Vector2.Distance(rects[0].localPosition, rects[c].localPosition);
-                        float value = Mathf.Clamp(numberToAdd / totalDistanceToScroll, 0f, 1f);
+                        // A vertical scrollbar reads 1 at the top, where the first entry is.
+                        float value = 1f - Mathf.Clamp(numberToAdd / totalDistanceToScroll, 0f, 1f);
                         scrollBarValues.Add(lid.entries[c].managedEntry, value);
                     }
                 }

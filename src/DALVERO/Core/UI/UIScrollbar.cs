@@ -109,6 +109,7 @@ namespace DALVERO.Core.UI {
             // Keeps x and y and zeroes z, so the bar sits on the canvas plane.
             scrollbarGO.transform.localPosition = Vector3.Scale(scrollbarGO.transform.localPosition, new Vector3(1.0f, 1.0f, 0.0f));
             scrollbarGO.transform.SetParent(list_.transform);
+            list_.ScrollBar = scrollbar;
             return scrollbar;
         }
 

@@ -71,9 +71,19 @@ namespace DALVERO.Core.UI
 				Button.SetTooltipHandler(handler_);
 		}
 
+		/// <summary>
+		/// Keeps the data; a typed element (UI_ClickableDataElement&lt;T&gt;) shows it through its own SetData(T), which
+		/// a call through PoolObject.SetData would not reach.
+		/// </summary>
 		public override void SetData(object data_)
 		{
 			_data_ = data_;
+			foreach (var face in GetType().GetInterfaces())
+				if (face.IsGenericType && face.GetGenericTypeDefinition() == typeof(ISetData<>) && (data_ == null || face.GetGenericArguments()[0].IsInstanceOfType(data_)))
+				{
+					face.GetMethod("SetData").Invoke(this, new[] { data_ });
+					return;
+				}
 		}
 
 		public override void SetClickEvent(Action event_, PointerEventData.InputButton inputButton_ = PointerEventData.InputButton.Left)
