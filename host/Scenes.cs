@@ -21,6 +21,7 @@ public static class Scenes
         Engine.RegisterScene(First, BuildPreloader);
         Engine.RegisterScene(Menu, BuildMenu);
         ShareDialogPrefab.Register();
+        UiPrefabs.Register();
         Engine.RegisterScene(House.Scene, House.Build);
     }
 
