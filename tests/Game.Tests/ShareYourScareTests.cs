@@ -19,6 +19,7 @@ public class ShareYourScareTests
         Engine.Reset();
         LocalizedStringEntry.CurrentLanguage = SystemLanguage.English;
         ShareDialogPrefab.Register();
+        Progression.startingNight = -1;
         new GameObject("EventSystem").AddComponent<EventSystem>();
         File.Delete(VideoPath);
     }

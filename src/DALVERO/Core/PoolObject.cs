@@ -2,6 +2,7 @@ using System;
 using DALVERO.Core.UI;
 using DALVERO.SharedCore;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace DALVERO.Core
 {
@@ -33,6 +34,11 @@ namespace DALVERO.Core
 		internal int handle;
 
 		internal AssetManagerRef asset;
+
+		/// <summary>
+		/// The pooled objects inside this copy of the prefab, which spawn and despawn with it.
+		/// </summary>
+		internal PoolObject[] parts = new PoolObject[0];
 
 		#region Spawning
 		public static PoolRef Spawn(AssetManagerRef asset)
@@ -69,6 +75,8 @@ namespace DALVERO.Core
 			if (!preseeding)
 			{
 				OnDespawn();
+				foreach (var part in parts)
+					part.OnDespawn();
 				if (Event_OnDespawn != null)
 					Event_OnDespawn();
 			}
@@ -109,6 +117,20 @@ namespace DALVERO.Core
 		{
 		}
 		#endregion
+
+		/// <summary>
+		/// Gives the object the data it shows; a subclass that shows data keeps it.
+		/// </summary>
+		public virtual void SetData(object data_)
+		{
+		}
+
+		/// <summary>
+		/// What a click with that button does; a subclass that can be clicked runs it.
+		/// </summary>
+		public virtual void SetClickEvent(Action event_, PointerEventData.InputButton inputButton_ = PointerEventData.InputButton.Left)
+		{
+		}
 
 		public void SetLocalOrAnchoredPosition(Vector3 pos)
 		{

@@ -35,16 +35,14 @@ namespace DALVERO.Core.UI
             Util.ResetAnchors(this._poolObject.GetOrAddComponent<RectTransform>(), this.transform, Util.AnchorPreset.FullStretchXY);
             this.RefreshClickEvents();
             this.RefreshTooltips();
-            this._poolObject.SetData(this.vr);
+            this._poolObject.SetData(this._data);
         }
 
         public override void Despawn()
         {
             if (this._poolObject != null)
             {
-                // This destroys only the component, and the "MenuButton" GameObject stays in the
-                // hierarchy.
-                GameObject.Destroy(this._poolObject);
+                GameObject.Destroy(this._poolObject.gameObject);
                 this._poolObject = null;
             }
         }

@@ -66,15 +66,15 @@ namespace DALVERO.Core.UI {
 			if( textObj != null ) {
 				// Tries a reference by id first, then falls back to scanning entries for a
 				// matching id.
-				var str = EntryManager.instance.Get< DALVERO.Core.UI.LocalizedStringEntry >( new DALVERO.SharedCore.ManagedEntryRef( value, "" ) );
+				var str = EntryManager.instance.Get< DALVERO.Core.LocalizedStringEntry >( new DALVERO.SharedCore.ManagedEntryRef( value, "" ) );
 				if( str == null ) {
-					str = EntryManager.instance.Get< DALVERO.Core.UI.LocalizedStringEntry >( ( e ) => { return e.id == value; } );
+					str = EntryManager.instance.Get< DALVERO.Core.LocalizedStringEntry >( ( e ) => { return e.id == value; } );
 				}
 
 				if( str != null ) {
-					// UIText receives the entry reference rather than a fixed string.
+					// UIText receives the entry reference with its text rather than a fixed string.
 					if( textObj is DALVERO.Core.UI.UIText ) {
-						((DALVERO.Core.UI.UIText)textObj).localizedString = new DALVERO.SharedCore.ManagedEntryRef( str );
+						((DALVERO.Core.UI.UIText)textObj).SetLocalizedText( str );
 					} else {
 						textObj.text = str.ToString();
 					}
@@ -85,10 +85,10 @@ namespace DALVERO.Core.UI {
 		public void Set_LocalizedString( string value ) {
 			var textObj = GetComponent<UnityEngine.UI.Text>();
 			if( textObj != null ) {
-				DALVERO.Core.UI.LocalizedStringEntry ls = DALVERO.Core.UI.LocalizedStringEntry.FindLocalized( value );
+				DALVERO.Core.LocalizedStringEntry ls = DALVERO.Core.LocalizedStringEntry.FindLocalized( value );
 				if( ls != null ) {
 					if( textObj is DALVERO.Core.UI.UIText ) {
-						((DALVERO.Core.UI.UIText)textObj).localizedString = new DALVERO.SharedCore.ManagedEntryRef( ls );
+						((DALVERO.Core.UI.UIText)textObj).SetLocalizedText( ls );
 					} else {
 						textObj.text = ls.ToString();
 					}

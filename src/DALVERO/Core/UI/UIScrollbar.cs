@@ -109,6 +109,7 @@ namespace DALVERO.Core.UI {
             // Keeps x and y and zeroes z, so the bar sits on the canvas plane.
             scrollbarGO.transform.localPosition = Vector3.Scale(scrollbarGO.transform.localPosition, new Vector3(1.0f, 1.0f, 0.0f));
             scrollbarGO.transform.SetParent(list_.transform);
+            list_.ScrollBar = scrollbar;
             return scrollbar;
         }
 
@@ -473,14 +474,11 @@ namespace DALVERO.Core.UI {
                 }
                 else
                 {
-                    // For horizontal bars this uses the same formula, so the left end (-max) gives
-                    // 1 and the right end gives 0, the reverse of SetScrollPercent's horizontal
-                    // mapping.
                     if(max.x == 0.0f)
                     {
                         max.x = 0.01f;
                     }
-                    return (max.x - _button.rectTransform.anchoredPosition.x) / (max.x * 2.0f);
+                    return (max.x + _button.rectTransform.anchoredPosition.x) / (max.x * 2.0f);
                 }
             }
             else
