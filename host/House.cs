@@ -160,6 +160,7 @@ public static class House
         second.nightEvents.Add(Event("The door creaks open",
             Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 30f),
             new NightAction { type = NightAction.Type.DOOR_OPEN, obj = door.gameObject }));
+        AddMonsterCast(floor, bedroom, corner, byHallSwitch, byWindow);
     }
 
     /// <summary>
@@ -256,11 +257,14 @@ public static class House
         return target;
     }
 
-    /// <summary>A wall across the house at the door's line, which hides what is behind it and muffles sound.</summary>
+    /// <summary>
+    /// A wall across the house at the door's line, which hides what is behind it and muffles sound; it reaches just
+    /// below the floor, where the monsters' ears are.
+    /// </summary>
     static void Wall(string name, Transform floor, float x)
     {
         var wall = Placeholder(name, floor, new Vector3(x, 1.5f, 5));
-        wall.AddComponent<BoxCollider>().size = new Vector3(2.4f, 3, 0.2f);
+        wall.AddComponent<BoxCollider>().size = new Vector3(2.4f, 3.4f, 0.2f);
         wall.layer = LayerMask.NameToLayer("SoundOcclusion");
         wall.AddComponent<VolumeOccluder>();
     }
@@ -452,5 +456,101 @@ public static class House
         Program.Wait(seconds);
         Engine.TouchUp();
         Engine.Frame();
+    }
+
+    // The monsters' part (issue 8): the other monster types, the cellar below the hall that monsters reach through
+    // its stairs, and the prefab of the page a blue gnome drops.
+
+    /// <summary>The page a blue gnome carries; it drops it, spawned through the pool, when it dies.</summary>
+    public const string DroppedPage = "_Page_Dropped";
+
+    /// <summary>
+    /// The dog, the clown (with a wardrobe as its second hiding place in the bedroom), the werewolf, a yellow, a
+    /// blue and a red gnome (each gazed dead at its kill target, over its head; the blue one carries a page), and a robot, all
+    /// waiting for a night's event to spawn them; the cellar, one room below the hall, joined to the hall's corner
+    /// by its stairs. Each monster's walk and run states raise a footstep, its seek state a growl; each has its
+    /// scare sound.
+    /// </summary>
+    static void AddMonsterCast(Floor floor, Room bedroom, MonsterNode corner, MonsterNode byHallSwitch, MonsterNode byWindow)
+    {
+        if (Resources.Load<GameObject>(DroppedPage) == null)
+            Engine.AddPrefab(DroppedPage, root =>
+            {
+                root.AddComponent<PoolObject>();
+                root.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.02f, 0.4f);
+                root.AddComponent<MeshRenderer>();
+                root.AddComponent<LookyLoo>();
+                var page = root.AddComponent<Collectible>();
+                page.activeNights = new List<int> { 0, 1 };
+                page.sfx = "fx_page";
+                page.timeToCollect = 1;
+            });
+        var wardrobe = AddMonsterNode("MN Wardrobe", bedroom, new Vector3(2.5f, 0, 8));
+        wardrobe.hidingType = MonsterNode.HidingType.Cabinet;
+        var bedroomSide = GameObject.Find("MN Bedroom Door").GetComponent<MonsterNode>();
+        Connect(wardrobe, bedroomSide);
+        bedroomSide.retreatLinks.Add(GameObject.Find("MN Hall Door").GetComponent<MonsterNode>());
+        byHallSwitch.lightPatrolNode = corner.lightPatrolNode = true;
+        byHallSwitch.attackLinks.Add(corner);
+        corner.attackLinks.Add(byHallSwitch);
+        byWindow.retreatLinks.Add(GameObject.Find("MN Bedroom Switch").GetComponent<MonsterNode>());
+
+        var cellarFloor = new GameObject("Cellar Floor").AddComponent<Floor>();
+        var cellar = AddRoom("Cellar", cellarFloor.transform);
+        var stairs = AddMonsterNode("MN Cellar Stairs", cellar, new Vector3(8, -4, -1));
+        var cellarMiddle = AddMonsterNode("MN Cellar Middle", cellar, new Vector3(11, -4, -1));
+        Connect(stairs, cellarMiddle);
+        cellarFloor.portals.Add(new Floor.Portal { node = stairs, teleportNode = corner });
+        floor.portals.Add(new Floor.Portal { node = corner, teleportNode = stairs });
+
+        var dog = AddMonster("Dog", Monster.Type.Dog, byWindow);
+        dog.summonable = false;
+        dog.danger = false;
+        var clown = AddMonster("Clown", Monster.Type.Clown, byWindow);
+        clown.GetComponent<PlayerDetector>().head.gameObject.AddComponent<Light>().enabled = false;
+        AddMonster("Werewolf", Monster.Type.Werewolf, byWindow);
+        AddMonster("Yellow Gnome", Monster.Type.GnomeYellow1, byWindow);
+        AddMonster("Blue Gnome", Monster.Type.GnomeBlue1, byWindow).dropPrefab = new AssetManagerRef(DroppedPage);
+        AddMonster("Red Gnome", Monster.Type.GnomeRed1, byWindow);
+        AddMonster("Robot", Monster.Type.Robot1, byWindow).spinHead = GameObject.Find("Robot/Head").transform;
+        var sounds = GameObject.Find("Sound Groups").transform;
+        foreach (var group in new[] { "fx_step", "fx_growl" })
+            new GameObject(group).transform.SetParent(sounds, false);
+        foreach (var monster in Object.FindObjectsOfType<Monster>())
+        {
+            if (GameObject.Find(monster.inYourFaceCamera.scareSound) == null)
+                new GameObject(monster.inYourFaceCamera.scareSound).transform.SetParent(sounds, false);
+            monster.gameObject.AddComponent<AnimEvents>().footstep = "fx_step";
+            monster.gameObject.AddComponent<SoundEvent>();
+            if (monster.IsGnome())
+                monster.openDoorInput = "OpenDoor";
+            monster.GetComponent<Animator>().runtimeAnimatorController = MonsterAnimations(monster);
+            if (monster.IsGnome())
+                Placeholder("Kill Target", monster.transform, new Vector3(0, 2.4f, 0)).AddComponent<LookyLoo>().gameObject.AddComponent<KillTrigger>();
+        }
+    }
+
+    /// <summary>
+    /// The clips of a monster's states that raise events: a step as it walks or runs, a growl as it seeks, and (for
+    /// the gnomes) the door or light its hands reach for.
+    /// </summary>
+    static RuntimeAnimatorController MonsterAnimations(Monster monster)
+    {
+        var controller = new RuntimeAnimatorController();
+        controller.animationClips = new[]
+        {
+            Clip(monster.walkInput, "Footstep", ""),
+            Clip(monster.runInput, "Footstep", ""),
+            Clip(monster.seekInput, "PlaySound", "fx_growl"),
+            Clip(monster.openDoorInput, "OpenDoor", "")
+        };
+        return controller;
+    }
+
+    static AnimationClip Clip(string state, string function, string parameter)
+    {
+        var clip = new AnimationClip { name = state };
+        clip.events = new[] { new AnimationEvent { functionName = function, stringParameter = parameter } };
+        return clip;
     }
 }

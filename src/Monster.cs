@@ -294,7 +294,7 @@ public class Monster : MonoBehaviour
 		if(ll!=null)
 			gate=ll.GetComponent<InventoryGate>();
 		playerDetector=GetComponent<PlayerDetector>();
-		head=playerDetector.head;
+		head=playerDetector.head!=null ? playerDetector.head : transform;
 		childCollider=GetComponentInChildren<BoxCollider>();
 		smr=GetComponentsInChildren<SkinnedMeshRenderer>();
 		for(int i=0; i<smr.Length; i++)
@@ -344,7 +344,7 @@ public class Monster : MonoBehaviour
 			transform.rotation = node.transform.rotation;
 		}
 		gameObject.SetActive(true);
-		state = State.None; 
+		lastFrameState = state = State.None; 
 		timeOfLastDespawn = 0;
 		iPuppet=false;
 		iHunt=false;
@@ -1370,6 +1370,9 @@ public class Monster : MonoBehaviour
 		case State.Taunt:
 			TauntExit();
 			break;
+		case State.Retreat:
+			RetreatExit();
+			break;
 		default:
 			break;
 		}
@@ -1495,14 +1498,14 @@ public class Monster : MonoBehaviour
 
 		playerNumMovesLastFrame=nMoves;
 
+		// Must run before rules: iMonsterPartlySeen and iMonsterFullySeen drive freeze, retreat
+		// and restart decisions.
+		DoesThePlayerSeeMe();
 		// timeNotSeen grows only while no probe ray reaches the monster, so it measures how long
 		// the player has been unable to see it, not the reverse.
 		if(iMonsterPartlySeen)
 			timeNotSeen=0;
 		else timeNotSeen+=Progression.instance.GetDeltaTime();
-		// Must run before rules: iMonsterPartlySeen and iMonsterFullySeen drive freeze, retreat
-		// and restart decisions.
-		DoesThePlayerSeeMe();
 		if(lastNode!=null && currentNode!=null){
 			// lastNode to currentNode is the edge being walked; a door on that edge blocks the
 			// path.

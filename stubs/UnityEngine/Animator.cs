@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's animation parts: the Animator, which keeps the parameters, triggers and state the
-// code gives it and hands them back (no clips are played), the controller asset it runs, and the AnimationEvent that
-// clips pass to the methods they call.
+// code gives it and hands them back (no clips are played), the controller asset it runs with its clips, and the
+// AnimationEvent that clips pass to the methods they call. With no state machine here, setting a trigger, or a bool
+// from false to true, enters the state of that name: the events of the controller's clip of that name are raised at
+// once on the Animator's GameObject.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,7 +22,10 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value)
         {
+            var entered = value && !GetBool(name);
             parameters[name] = value;
+            if (entered)
+                Enter(name);
         }
 
         public bool GetBool(string name)
@@ -55,6 +60,18 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             parameters[name] = true;
+            Enter(name);
+        }
+
+        /// <summary>Enters the state named so: its clip's events call their functions on this GameObject.</summary>
+        void Enter(string state)
+        {
+            if (runtimeAnimatorController == null || !isActiveAndEnabled)
+                return;
+            foreach (var clip in runtimeAnimatorController.animationClips)
+                if (clip != null && clip.name == state)
+                    foreach (var e in clip.events)
+                        gameObject.SendMessage(e.functionName, e, SendMessageOptions.DontRequireReceiver);
         }
 
         public void Play(string stateName, int layer, float normalizedTime)
@@ -66,11 +83,19 @@ namespace UnityEngine
     /// <summary>The state machine asset an Animator runs.</summary>
     public class RuntimeAnimatorController : Object
     {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+
+    /// <summary>A clip: its name (the state that plays it) and the events it raises.</summary>
+    public class AnimationClip : Object
+    {
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
     }
 
     /// <summary>What an animation clip's event passes to the method it calls.</summary>
     public sealed class AnimationEvent
     {
+        public string functionName { get; set; } = "";
         public string stringParameter { get; set; } = "";
     }
 }
