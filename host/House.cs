@@ -33,6 +33,11 @@ public static class House
                 });
         var player = Chair();
         var progression = new GameObject("Progression").AddComponent<Progression>();
+        // The nights come right after Progression and before everything that makes sounds: Progression polls their
+        // events, then Night.Update clears the sound that no monster heard, and the sounds made after that are
+        // polled the next frame.
+        var firstNight = new GameObject("Night 1");
+        var secondNight = new GameObject("Night 2");
         new GameObject("Player Nodes").AddComponent<PlayerNodeController>();
         new GameObject("Monster Nodes").AddComponent<MonsterNodeController>();
         new GameObject("House Audio").AddComponent<HouseAudio>();
@@ -141,11 +146,14 @@ public static class House
         gate.numThingsRequired = 3;
         AddMonster("Zombie", Monster.Type.Zombie, corner);
 
-        var first = AddNight("Night 1", 0, start, 1200, 1201);
+        var first = AddNight(firstNight, 0, start, 1200, 1201);
         first.nightEvents.Add(Event("Slappy wakes with the first page",
             Condition(NightCondition.NightConditionType.COLLECTED_ATLEAST_THIS_MANY_OF_TYPE, "s", "page", "num", 1),
             new NightAction { type = NightAction.Type.MONSTER_SPAWN_AI_PATROL, monster = Monster.Type.Slappy, num = 1 },
             new NightAction { type = NightAction.Type.SUBTITLE_TEXT, locString = new ManagedEntryRef(1210, null), num = 3 }));
+        first.nightEvents.Add(Event("Thunder answers a sound that no monster heard",
+            Condition(NightCondition.NightConditionType.SOUND_SUMMON_TRIGGER, "f", 3f),
+            new NightAction { type = NightAction.Type.SOUND_PLAY, s = "fx_thunder", obj = hallSwitch.gameObject }));
         first.nightEvents.Add(Event("The hall goes dark",
             Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 120f),
             new NightAction { type = NightAction.Type.LIGHT_OFF, room = hall },
@@ -156,7 +164,7 @@ public static class House
         first.victoryEvents.Add(Event("Victory",
             Condition(NightCondition.NightConditionType.VICTORY),
             new NightAction { type = NightAction.Type.PLAY_VO, s = "vo_victory" }));
-        var second = AddNight("Night 2", 1, start, 1208, 1209);
+        var second = AddNight(secondNight, 1, start, 1208, 1209);
         second.nightEvents.Add(Event("The door creaks open",
             Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 30f),
             new NightAction { type = NightAction.Type.DOOR_OPEN, obj = door.gameObject }));
@@ -336,9 +344,9 @@ public static class House
         return monster;
     }
 
-    static Night AddNight(string name, int number, PlayerNode start, int chapter, int intro)
+    static Night AddNight(GameObject go, int number, PlayerNode start, int chapter, int intro)
     {
-        var night = new GameObject(name).AddComponent<Night>();
+        var night = go.AddComponent<Night>();
         night.night = number;
         night.pagesToWin = 3;
         night.startingPlayerNode = start;

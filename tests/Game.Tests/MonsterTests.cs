@@ -233,6 +233,20 @@ public class MonsterTests
     }
 
     [Fact]
+    public void ASoundThatNoMonsterHearsMeetsTheSummonCondition()
+    {
+        Enter();
+        using (var console = new ConsoleCapture())
+        {
+            // The page's sound as it reaches the book, with no monster about: the night's summon event answers it.
+            Look("Page 1");
+            Wait(3);
+            Assert.Equal(1, CollectionManager.instance.GetNumCollected("page"));
+            Assert.Contains("MasterAudio: plays fx_thunder at Hall Switch", console.Text);
+        }
+    }
+
+    [Fact]
     public void HearingReachesAsFarAsTheVolumeAndWallsMuffleIt()
     {
         Enter();
