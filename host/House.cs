@@ -134,7 +134,7 @@ public static class House
         Connect(byBedroomSwitch, byWindow);
 
         var slappy = AddMonster("Slappy", Monster.Type.Slappy, byWindow);
-        var gaze = Placeholder("Slappy Gaze", slappy.transform, new Vector3(0, 1, 0));
+        var gaze = Placeholder("Slappy Gaze", slappy.transform, new Vector3(0, 2.2f, 0));
         gaze.AddComponent<LookyLoo>();
         var gate = gaze.AddComponent<InventoryGate>();
         gate.objectToTrigger = slappy.gameObject;
@@ -160,6 +160,7 @@ public static class House
         second.nightEvents.Add(Event("The door creaks open",
             Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 30f),
             new NightAction { type = NightAction.Type.DOOR_OPEN, obj = door.gameObject }));
+        NightPlay(player, hall, door, corner, first, second);
     }
 
     /// <summary>
@@ -452,5 +453,44 @@ public static class House
         Program.Wait(seconds);
         Engine.TouchUp();
         Engine.Frame();
+    }
+
+    /// <summary>
+    /// What playing the nights through needs: the key that opens the door on the night it is locked, the way on to
+    /// the next night that the victory events show in front of the player (each night hides it as it starts), the
+    /// werewolf that the debug keys and panel spawn, and the debug panel: a button showing its options, which spawn
+    /// the werewolf as a hunter and quit the level.
+    /// </summary>
+    static void NightPlay(Player player, Room hall, Door door, MonsterNode lair, params Night[] nights)
+    {
+        var key = Target("Key", hall.transform, new Vector3(-1.5f, 1, 2.5f), new Vector3(0.2f, 0.05f, 0.1f)).AddComponent<Collectible>();
+        key.collectibleType = "key";
+        key.activeNights = new List<int> { 1 };
+        key.sfx = "fx_page";
+        key.timeToCollect = 0.5f;
+        door.keyName = "key";
+
+        var next = Target("Next Night", player.transform, new Vector3(0, 0, 1.5f), Vector3.one * 0.3f);
+        next.AddComponent<NextNight>();
+        next.SetActive(false);
+        foreach (var night in nights)
+        {
+            night.nightEvents.Insert(0, Event("The way on is shut", Condition(NightCondition.NightConditionType.TIME_IN_NIGHT),
+                new NightAction { type = NightAction.Type.OBJECT_DISABLE, obj = next }));
+            night.victoryEvents.Add(Event("The way on opens", Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 3f),
+                new NightAction { type = NightAction.Type.OBJECT_ENABLE, obj = next }));
+        }
+
+        AddMonster("Werewolf", Monster.Type.Werewolf, lair);
+
+        var canvas = Scenes.Canvas("Debug Canvas");
+        var debug = canvas.gameObject.AddComponent<ProgressionDebug>();
+        var options = new GameObject("Debug Options").AddComponent<RectTransform>();
+        options.SetParent(canvas, false);
+        options.gameObject.SetActive(false);
+        Scenes.Set(debug, "panel_options", options.gameObject);
+        Scenes.Set(debug, "btn_showHideOptions", UIButton("Debug", canvas, new Vector2(860, 300), new Vector2(120, 120)));
+        Scenes.Set(debug, "btn_spawnScaryWolf", UIButton("Spawn Scary Wolf", options, new Vector2(600, 300), new Vector2(240, 100)));
+        Scenes.Set(debug, "btn_quit", UIButton("Quit Level", options, new Vector2(600, 160), new Vector2(240, 100)));
     }
 }

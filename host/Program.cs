@@ -2,7 +2,7 @@
 // loads, loads the first scene, runs the frames and turns the commands it reads on standard input, one a line, into
 // device input:
 //   wait <seconds>   runs frames for that much game time, 60 a second
-//   key <KeyCode>    presses a key (down in one frame, up in the next)
+//   key <KeyCode>... presses keys together (down in one frame, up in the next)
 //   tap [object]     touches the middle of the screen, or the named object where it shows on screen (down in one
 //                    frame, up in the next)
 //   look <object>    turns the head (the main camera) toward the named object
@@ -66,13 +66,16 @@ public static class Program
                 break;
             case "key":
                 KeyCode key;
-                if (Enum.TryParse(argument, out key) && Enum.IsDefined(typeof(KeyCode), key))
+                var names = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                var bad = names.FirstOrDefault(n => !Enum.TryParse(n, out key) || !Enum.IsDefined(typeof(KeyCode), key));
+                if (names.Length == 0 || bad != null)
+                    Console.WriteLine("key: no such key: " + (bad ?? argument));
+                else
                 {
-                    Engine.PressKey(key);
+                    foreach (var n in names)
+                        Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), n));
                     Frames(2);
                 }
-                else
-                    Console.WriteLine("key: no such key: " + argument);
                 break;
             case "tap":
                 Tap(argument);

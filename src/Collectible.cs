@@ -111,7 +111,7 @@ public class Collectible : MonoBehaviour {
 	void Update() {
 		if (!isCollecting)
 			return;
-		timer += Time.deltaTime;
+		timer += Progression.instance.GetDeltaTime();
 		// A timeToCollect of zero finishes on the first frame.
 		if (timer > timeToCollect) {
 			// Finished collecting, remove from map
@@ -120,7 +120,7 @@ public class Collectible : MonoBehaviour {
 			StartCoroutine (TurnOffInASec());
 			// Spawn some more vfx!
 			if (vfxRef.IsValid) {
-				PoolRef p = PoolObject.Spawn(vfxRef, Vector3.zero, default(Quaternion));
+				PoolRef p = PoolObject.Spawn(vfxRef, transform.position, Quaternion.identity);
 				if (isPage) { // Parent it to book
 					p.transform.parent = book.GetComponentInChildren<Animator> ().transform;
 					p.transform.localPosition = Vector3.zero;

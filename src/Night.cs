@@ -349,12 +349,12 @@ public class Night : MonoBehaviour
 
 
     /// <summary>
-    /// The spawn uses the camera's local position and rotation with a -1 offset on Z, and it is not
-    /// tracked in spawnedPrefabs.
+    /// The spawn is placed at the camera with a -1 offset on Z, and it is not tracked in
+    /// spawnedPrefabs.
     /// </summary>
     public IEnumerator SpawnPrefabOnCameraForTime(AssetManagerRef pref, float howLong)
     {
-        var r = PoolObject.Spawn(pref, Camera.main.transform.localPosition + new Vector3(0, 0, -1), Camera.main.transform.localRotation);
+        var r = PoolObject.Spawn(pref, Camera.main.transform.position + new Vector3(0, 0, -1), Camera.main.transform.rotation);
         yield return new WaitForSeconds(howLong);
         r.Despawn(false, true);
     }
@@ -772,7 +772,7 @@ public class NightAction
                     // A barking dog that is already active records the hunter that was just
                     // spawned in its summoned field. This does not apply when the spawned hunter
                     // is the dog itself.
-                    if (monster.type != Monster.Type.Dog && Monster.GetMonster(Monster.Type.Dog).gameObject.activeSelf)
+                    if (monster.type != Monster.Type.Dog && Monster.GetMonster(Monster.Type.Dog) != null && Monster.GetMonster(Monster.Type.Dog).gameObject.activeSelf)
                     {
                         if (Monster.GetMonster(Monster.Type.Dog).state == Monster.State.Bark)
                         {

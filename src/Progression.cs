@@ -245,6 +245,8 @@ public class Progression : MonoBehaviour
 			scareCam.Hide();
 		scareCam = null;
 		DespawnDialog();
+		if (victoryScreen != null && victoryScreen.gameObject.activeSelf)
+			victoryScreen.Hide();
 
 		foreach (Monster m in Monster.MonsterArray)
 		{

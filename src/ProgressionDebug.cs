@@ -36,7 +36,7 @@ public class ProgressionDebug : MonoBehaviour
 				// Monsters are destroyed and the level left before the "Main" scene loads.
 				Monster.DestroyList();
 				Progression.instance.LeaveLevel();
-				Application.LoadLevel("Main");
+				Application.LoadLevel("main");
 			});
 	}
 }
