@@ -139,7 +139,7 @@ public static class House
         Connect(byBedroomSwitch, byWindow);
 
         var slappy = AddMonster("Slappy", Monster.Type.Slappy, byWindow);
-        var gaze = Placeholder("Slappy Gaze", slappy.transform, new Vector3(0, 1, 0));
+        var gaze = Placeholder("Slappy Gaze", slappy.transform, new Vector3(0, 2.2f, 0));
         gaze.AddComponent<LookyLoo>();
         var gate = gaze.AddComponent<InventoryGate>();
         gate.objectToTrigger = slappy.gameObject;
@@ -169,6 +169,7 @@ public static class House
             Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 30f),
             new NightAction { type = NightAction.Type.DOOR_OPEN, obj = door.gameObject }));
         AddMonsterCast(floor, bedroom, corner, byHallSwitch, byWindow);
+        NightPlay(player, hall, door, first, second);
     }
 
     /// <summary>
@@ -560,5 +561,41 @@ public static class House
         var clip = new AnimationClip { name = state };
         clip.events = new[] { new AnimationEvent { functionName = function, stringParameter = parameter } };
         return clip;
+    }
+
+    /// <summary>
+    /// What playing the nights through needs: the key that opens the door on the night it is locked, the way on to
+    /// the next night that the victory events show in front of the player (each night hides it as it starts), and
+    /// the debug panel: a button showing its options, which spawn the werewolf as a hunter and quit the level.
+    /// </summary>
+    static void NightPlay(Player player, Room hall, Door door, params Night[] nights)
+    {
+        var key = Target("Key", hall.transform, new Vector3(-1.5f, 1, 2.5f), new Vector3(0.2f, 0.05f, 0.1f)).AddComponent<Collectible>();
+        key.collectibleType = "key";
+        key.activeNights = new List<int> { 1 };
+        key.sfx = "fx_page";
+        key.timeToCollect = 0.5f;
+        door.keyName = "key";
+
+        var next = Target("Next Night", player.transform, new Vector3(0, 0, 1.5f), Vector3.one * 0.3f);
+        next.AddComponent<NextNight>();
+        next.SetActive(false);
+        foreach (var night in nights)
+        {
+            night.nightEvents.Insert(0, Event("The way on is shut", Condition(NightCondition.NightConditionType.TIME_IN_NIGHT),
+                new NightAction { type = NightAction.Type.OBJECT_DISABLE, obj = next }));
+            night.victoryEvents.Add(Event("The way on opens", Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 3f),
+                new NightAction { type = NightAction.Type.OBJECT_ENABLE, obj = next }));
+        }
+
+        var canvas = Scenes.Canvas("Debug Canvas");
+        var debug = canvas.gameObject.AddComponent<ProgressionDebug>();
+        var options = new GameObject("Debug Options").AddComponent<RectTransform>();
+        options.SetParent(canvas, false);
+        options.gameObject.SetActive(false);
+        Scenes.Set(debug, "panel_options", options.gameObject);
+        Scenes.Set(debug, "btn_showHideOptions", UIButton("Debug", canvas, new Vector2(860, 300), new Vector2(120, 120)));
+        Scenes.Set(debug, "btn_spawnScaryWolf", UIButton("Spawn Scary Wolf", options, new Vector2(600, 300), new Vector2(240, 100)));
+        Scenes.Set(debug, "btn_quit", UIButton("Quit Level", options, new Vector2(600, 160), new Vector2(240, 100)));
     }
 }

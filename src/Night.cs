@@ -349,12 +349,12 @@ public class Night : MonoBehaviour
 
 
     /// <summary>
-    /// The spawn uses the camera's local position and rotation with a -1 offset on Z, and it is not
-    /// tracked in spawnedPrefabs.
+    /// The spawn is placed at the camera with a -1 offset on Z, and it is not tracked in
+    /// spawnedPrefabs.
     /// </summary>
     public IEnumerator SpawnPrefabOnCameraForTime(AssetManagerRef pref, float howLong)
     {
-        var r = PoolObject.Spawn(pref, Camera.main.transform.localPosition + new Vector3(0, 0, -1), Camera.main.transform.localRotation);
+        var r = PoolObject.Spawn(pref, Camera.main.transform.position + new Vector3(0, 0, -1), Camera.main.transform.rotation);
         yield return new WaitForSeconds(howLong);
         r.Despawn(false, true);
     }
