@@ -18,8 +18,8 @@ public class AdvancedObjectSpawnerTests
         Engine.Build(() =>
         {
             spawner = new GameObject("grid").AddComponent<AdvancedObjectSpawner>();
-            Fields.Set(spawner, "_elementPrefab", new AssetManagerRef("_Tile"));
-            Fields.Set(spawner, "_useAdvancedDeforms", advanced);
+            Scenes.Set(spawner, "_elementPrefab", new AssetManagerRef("_Tile"));
+            Scenes.Set(spawner, "_useAdvancedDeforms", advanced);
             var settings = spawner.BasicSettings;
             settings.ColumnCount = 3;
             settings.RowCount = 2;

@@ -219,7 +219,7 @@ public class DialogAndListTests
             panel.SetParent(Canvas(), false);
             panel.sizeDelta = new Vector2(320, 200);
             list = panel.gameObject.AddComponent<ScrollingPoolList>();
-            Fields.Set(list, "_maskEnabled", false); // a mask would clip the bar, which sits beside the list
+            Scenes.Set(list, "_maskEnabled", false); // a mask would clip the bar, which sits beside the list
         });
         var element = new AssetManagerRef(UiPrefabs.Element);
         var items = Items(10);
@@ -280,10 +280,10 @@ public class DialogAndListTests
             scroll.verticalScrollbar = bar;
             tiles = new GameObject("Tiles").AddComponent<UIListInitializer>();
             tiles.list = new ManagedEntryRef(3002, null);
-            Fields.Set(tiles, "scrollRect", scroll);
-            Fields.Set(tiles, "columns", 2);
-            Fields.Set(tiles, "rows", 2);
-            Fields.Set(tiles, "spaceBetweenObjects", new Vector2(10, 10));
+            Scenes.Set(tiles, "scrollRect", scroll);
+            Scenes.Set(tiles, "columns", 2);
+            Scenes.Set(tiles, "rows", 2);
+            Scenes.Set(tiles, "spaceBetweenObjects", new Vector2(10, 10));
         });
         Frames(3);
         var entries = Object.FindObjectsOfType<UI_ClickableDataElement>().ToDictionary(e => e.GetData<object>().ToString());

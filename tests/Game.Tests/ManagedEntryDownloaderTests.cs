@@ -25,7 +25,7 @@ public class ManagedEntryDownloaderTests
     static ManagedEntryDownloader Downloader(string baseUrl)
     {
         var downloader = new GameObject("downloader").AddComponent<ManagedEntryDownloader>();
-        Fields.Set(downloader, "baseURL", baseUrl);
+        Scenes.Set(downloader, "baseURL", baseUrl);
         return downloader;
     }
 

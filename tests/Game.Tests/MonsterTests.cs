@@ -68,7 +68,7 @@ public class MonsterTests
     {
         var condition = new NightCondition { type = type };
         for (var i = 0; i + 1 < fields.Length; i += 2)
-            Fields.Set(condition, (string)fields[i], fields[i + 1]);
+            Scenes.Set(condition, (string)fields[i], fields[i + 1]);
         return condition.Satisfied(Read<float>(Progression.instance.GetNight(), "timeOfNight"));
     }
 

@@ -142,7 +142,7 @@ public class NightTests : System.IDisposable
     {
         var condition = new NightCondition { type = type };
         for (var i = 0; i + 1 < fields.Length; i += 2)
-            Fields.Set(condition, (string)fields[i], fields[i + 1]);
+            Scenes.Set(condition, (string)fields[i], fields[i + 1]);
         var e = new NightEvent { name = name, repeats = type == NightCondition.NightConditionType.RANDOM_TIME };
         e.conditions.Add(condition);
         e.actions.Add(new NightAction { type = NightAction.Type.PLAY_MUSIC_CLIP, s = name });
@@ -238,7 +238,7 @@ public class NightTests : System.IDisposable
             night.introVO = null;
             var e = new NightEvent { name = "all of it" };
             e.conditions.Add(new NightCondition());
-            Fields.Set(e.conditions[0], "time", 1f);
+            Scenes.Set(e.conditions[0], "time", 1f);
             e.actions.AddRange(new[]
             {
                 new NightAction { type = NightAction.Type.LIGHT_OFF, room = hall },
@@ -510,7 +510,7 @@ public class NightTests : System.IDisposable
             once.actions.Add(new NightAction { type = NightAction.Type.LIGHT_ON, room = hall, delayAfterPrevious = 2 });
             again = new NightEvent { name = "again", repeats = true };
             again.conditions.Add(new NightCondition { type = NightCondition.NightConditionType.LIGHT_ON, not = true });
-            Fields.Set(again.conditions[0], "room", hall);
+            Scenes.Set(again.conditions[0], "room", hall);
             again.actions.Add(new NightAction { type = NightAction.Type.PLAY_MUSIC_CLIP, s = "dark" });
             night.nightEvents = new List<NightEvent> { once, again };
         });

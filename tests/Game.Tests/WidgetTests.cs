@@ -57,7 +57,7 @@ public class WidgetTests
         MasterAudioIntegration.LoadSoundGroupCreator(new AssetManagerRef("_Clicks"));
         var style = ScriptableObject.CreateInstance<UIButtonStyle>();
         style.transition = UIButtonStyle.UIButtonTransition.ColorTintCustom;
-        Fields.Set(style.TransitionColor, "_hover", Color.red);
+        Scenes.Set(style.TransitionColor, "_hover", Color.red);
         style.soundEvents.Add(new ButtonSoundEvent { eventType = ButtonSoundEvent.ButtonSoundEventType.OnClick, soundSelectionType = ButtonSoundEvent.ButtonSoundSelectionType.ForwardSequence, sounds = new[] { "Click1", "Click2", "Click3" } });
         style.soundEvents.Add(new ButtonSoundEvent { eventType = ButtonSoundEvent.ButtonSoundEventType.OnPointerEnter, sounds = new[] { "Hover" } });
         UIButton button = null;
@@ -70,7 +70,7 @@ public class WidgetTests
             overlay.transform.SetParent(canvas, false);
             tip = new GameObject("Tip").AddComponent<Text>();
             tip.transform.SetParent(overlay.transform, false);
-            Fields.Set(overlay, "_text", tip);
+            Scenes.Set(overlay, "_text", tip);
         });
         Assert.Equal(Selectable.Transition.ColorTint, button.transition);
         Assert.Equal(Color.red, button.colors.highlightedColor);
@@ -210,7 +210,7 @@ public class WidgetTests
             var list = new GameObject("List").AddComponent<RectTransform>();
             DALVERO.Core.Util.ResetAnchors(list, panel, DALVERO.Core.Util.AnchorPreset.FullStretchXY);
             var scrolling = list.gameObject.AddComponent<ScrollingPoolList>();
-            Fields.Set(scrolling, "_maskEnabled", false); // a mask would clip the bar, which sits beside the list
+            Scenes.Set(scrolling, "_maskEnabled", false); // a mask would clip the bar, which sits beside the list
             bar = UIScrollbar.CreateUIScrollBar(scrolling);
             bar.GetComponentInChildren<UIButton>().gameObject.AddComponent<Image>(); // the handle's art, as a prefab has it
         });
@@ -282,7 +282,7 @@ public class WidgetTests
         Assert.Equal(3, animator.GetInteger("lives"));
         Assert.True(animator.GetBool("open"));
 
-        Fields.Set(shader, "target", image);
+        Scenes.Set(shader, "target", image);
         shader.shaderProp = "_Glow";
         shader.SetValue("0.75");
         shader.DoUpdate();
