@@ -22,15 +22,6 @@ public class DialogAndListTests
             Engine.Frame();
     }
 
-    /// <summary>An overlay canvas under the event system, as a scene holds it: its units are screen pixels.</summary>
-    static RectTransform Canvas()
-    {
-        new GameObject("EventSystem").AddComponent<EventSystem>();
-        var canvas = new GameObject("Canvas").AddComponent<Canvas>();
-        canvas.gameObject.AddComponent<GraphicRaycaster>();
-        return (RectTransform)canvas.transform;
-    }
-
     static string[] Shown()
     {
         return Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && t.text != "").Select(t => t.text).ToArray();
@@ -58,7 +49,7 @@ public class DialogAndListTests
     public void AMessageBoxShowsItsTextAndButtonsAndAClickReturnsTheOptionAndClosesIt()
     {
         RectTransform canvas = null;
-        Engine.Build(() => canvas = Canvas());
+        Engine.Build(() => canvas = World.OverlayCanvas());
         var answer = Dialog.DoDialog_YesNoCancel(canvas, "Leave the house?");
         Frames();
         Assert.Equal(new[] { "Cancel", "Leave the house?", "No", "Yes" }, Shown().OrderBy(t => t));
@@ -74,7 +65,7 @@ public class DialogAndListTests
     public void ASelectDialogShowsAPageOfItsDataRaisesSelectionsAndClosesByItsButton()
     {
         RectTransform canvas = null;
-        Engine.Build(() => canvas = Canvas());
+        Engine.Build(() => canvas = World.OverlayCanvas());
         var dialog = PoolObject.Spawn(new AssetManagerRef(UiPrefabs.SelectDialog), Vector3.zero, Quaternion.identity, canvas).GetPoolObject<Dialog_SelectDataFromList>();
         var closed = 0;
         dialog.Event_Close = () => closed++;
@@ -168,7 +159,7 @@ public class DialogAndListTests
     public void APaginatedListTurnsItsPagesSortsGlidesAndFollowsItsScrollbar()
     {
         RectTransform canvas = null;
-        Engine.Build(() => canvas = Canvas());
+        Engine.Build(() => canvas = World.OverlayCanvas());
         var dialog = PoolObject.Spawn(new AssetManagerRef(UiPrefabs.SelectDialog), Vector3.zero, Quaternion.identity, canvas).GetPoolObject<Dialog_SelectDataFromList>();
         var list = dialog.GetComponentInChildren<PaginatedList>();
         dialog.SetData(Items(7));
@@ -216,7 +207,7 @@ public class DialogAndListTests
         Engine.Build(() =>
         {
             var panel = new GameObject("Panel").AddComponent<RectTransform>();
-            panel.SetParent(Canvas(), false);
+            panel.SetParent(World.OverlayCanvas(), false);
             panel.sizeDelta = new Vector2(320, 200);
             list = panel.gameObject.AddComponent<ScrollingPoolList>();
             Scenes.Set(list, "_maskEnabled", false); // a mask would clip the bar, which sits beside the list
@@ -267,7 +258,7 @@ public class DialogAndListTests
         Engine.Build(() =>
         {
             view = new GameObject("View").AddComponent<RectTransform>();
-            view.SetParent(Canvas(), false);
+            view.SetParent(World.OverlayCanvas(), false);
             view.sizeDelta = new Vector2(220, 120);
             var scroll = view.gameObject.AddComponent<ScrollRect>();
             scroll.horizontal = false;
@@ -322,7 +313,7 @@ public class DialogAndListTests
     public void CellsSubdivideARectCopiesTakeACellsLayoutAndAMeshFitsItsRect()
     {
         var panel = new GameObject("Panel").AddComponent<RectTransform>();
-        panel.SetParent(Canvas(), false);
+        panel.SetParent(World.OverlayCanvas(), false);
         panel.sizeDelta = new Vector2(300, 200);
         var cells = UIUtil.CreateUniformSubdivision(panel, 3, 2, new Vector2(10, 10), leftToRight_: false);
         System.Func<RectTransform, Vector3> middle = cell => panel.InverseTransformPoint(cell.TransformPoint(cell.rect.center));

@@ -8,15 +8,7 @@ public class HouseTests
 {
     public HouseTests()
     {
-        Engine.Reset();
-        Monster.DestroyList();
-        Progression.startingNight = -1;
-        Application.systemLanguage = SystemLanguage.English;
-        LocalizedStringEntry.CurrentLanguage = SystemLanguage.English;
-        Engine.SetScreenDpi(441);
-        Scenes.Register();
-        // The gaze's shared cooldown is static, and the clock starts again at zero in every test.
-        typeof(LookyLoo).GetField("lastUniversalFiring", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        World.ResetForTheHouse();
     }
 
     static void Frames(int count)

@@ -8,16 +8,7 @@ public class MonsterTests
 {
     public MonsterTests()
     {
-        Engine.Reset();
-        Monster.DestroyList();
-        Monster.someMonsterPouncing = false;
-        Monster.summonVolume = 0;
-        Progression.startingNight = -1;
-        Application.systemLanguage = SystemLanguage.English;
-        LocalizedStringEntry.CurrentLanguage = SystemLanguage.English;
-        Engine.SetScreenDpi(441);
-        Scenes.Register();
-        typeof(LookyLoo).GetField("lastUniversalFiring", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        World.ResetForTheHouse();
     }
 
     static void Wait(float seconds)

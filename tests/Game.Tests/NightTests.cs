@@ -12,14 +12,7 @@ public class NightTests : System.IDisposable
 {
     public NightTests()
     {
-        Engine.Reset();
-        Monster.DestroyList();
-        Progression.startingNight = -1;
-        Application.systemLanguage = SystemLanguage.English;
-        LocalizedStringEntry.CurrentLanguage = SystemLanguage.English;
-        Engine.SetScreenDpi(441);
-        Scenes.Register();
-        typeof(LookyLoo).GetField("lastUniversalFiring", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        World.ResetForTheHouse();
     }
 
     /// <summary>The night chosen here is not left to the tests after.</summary>

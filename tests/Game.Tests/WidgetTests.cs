@@ -24,15 +24,6 @@ public class WidgetTests
             Engine.Frame();
     }
 
-    /// <summary>An overlay canvas under the event system, as a scene holds it: its units are screen pixels.</summary>
-    static Transform Canvas()
-    {
-        new GameObject("EventSystem").AddComponent<EventSystem>();
-        var canvas = new GameObject("Canvas").AddComponent<Canvas>();
-        canvas.gameObject.AddComponent<GraphicRaycaster>();
-        return canvas.transform;
-    }
-
     /// <summary>A button of that size in the middle of the screen, with an image to be pointed at.</summary>
     static UIButton Button(Transform parent, UIButtonStyle style = null)
     {
@@ -64,7 +55,7 @@ public class WidgetTests
         Text tip = null;
         Engine.Build(() =>
         {
-            var canvas = Canvas();
+            var canvas = World.OverlayCanvas();
             button = Button(canvas, style);
             var overlay = new GameObject("Tooltip").AddComponent<TooltipOverlay>();
             overlay.transform.SetParent(canvas, false);
@@ -114,7 +105,7 @@ public class WidgetTests
     public void AButtonDragsOnlyPastItsThresholdInCanvasSpace()
     {
         UIButton button = null;
-        Engine.Build(() => button = Button(Canvas()));
+        Engine.Build(() => button = Button(World.OverlayCanvas()));
         Vector3? began = null;
         var moved = Vector3.zero;
         var released = false;
@@ -164,7 +155,7 @@ public class WidgetTests
         UIToggle toggle = null;
         Engine.Build(() =>
         {
-            var canvas = Canvas();
+            var canvas = World.OverlayCanvas();
             label = new GameObject("Label").AddComponent<UIText>();
             label.localizedString = new ManagedEntryRef(1002, null);
             styled = new GameObject("Styled").AddComponent<UIText>();
@@ -205,7 +196,7 @@ public class WidgetTests
         Engine.Build(() =>
         {
             var panel = new GameObject("Panel").AddComponent<RectTransform>();
-            panel.SetParent(Canvas(), false);
+            panel.SetParent(World.OverlayCanvas(), false);
             panel.sizeDelta = new Vector2(300, 400);
             var list = new GameObject("List").AddComponent<RectTransform>();
             DALVERO.Core.Util.ResetAnchors(list, panel, DALVERO.Core.Util.AnchorPreset.FullStretchXY);
