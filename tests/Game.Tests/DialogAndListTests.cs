@@ -144,17 +144,6 @@ public class DialogAndListTests
         return list.GetElements<UI_ClickableDataElement>().Select(e => e.GetComponentInChildren<UIText>().text).ToArray();
     }
 
-    static void Drag(Vector2 from, Vector2 to)
-    {
-        Engine.MoveMouse(from);
-        Engine.HoldKey(KeyCode.Mouse0, true);
-        Frames();
-        Engine.MoveMouse(to);
-        Frames(3);
-        Engine.HoldKey(KeyCode.Mouse0, false);
-        Frames();
-    }
-
     [Fact]
     public void APaginatedListTurnsItsPagesSortsGlidesAndFollowsItsScrollbar()
     {
@@ -182,7 +171,7 @@ public class DialogAndListTests
         Assert.Equal(new[] { "Page 5", "Page 4", "Page 3", "Page 2" }, Page(list));
 
         Vector2 grab = handle.TransformPoint(Vector3.zero);
-        Drag(grab, grab + new Vector2(0, -400));
+        World.DragMouse(grab, grab + new Vector2(0, -400));
         Assert.Equal(new[] { "Page 3", "Page 2", "Page 1" }, Page(list));
 
         list.SmoothScrollingEnabled = true;
@@ -231,7 +220,7 @@ public class DialogAndListTests
         Assert.Equal(new[] { "Page 4", "Page 5", "Page 6" }, InView(list));
         handle.gameObject.AddComponent<Image>();
         Vector2 grab = handle.TransformPoint(Vector3.zero);
-        Drag(grab, grab + new Vector2(0, 400));
+        World.DragMouse(grab, grab + new Vector2(0, 400));
         Assert.Equal(new[] { "Page 1", "Page 2", "Page 3" }, InView(list));
         Assert.Equal(new Vector2(0, 75), handle.anchoredPosition, new Near());
         list.RemoveAt(0);

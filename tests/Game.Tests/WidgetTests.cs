@@ -213,24 +213,13 @@ public class WidgetTests
         Assert.Equal(new Vector2(0, 150), handle.anchoredPosition);
 
         Vector2 grab = handle.TransformPoint(Vector3.zero);
-        Drag(grab, grab + new Vector2(40, -150));
+        World.DragMouse(grab, grab + new Vector2(40, -150));
         Assert.Equal(new Vector2(0, 0), handle.anchoredPosition);
         Assert.Equal(0.5f, reported[reported.Count - 1], 3);
 
-        Drag(grab + new Vector2(0, -150), grab + new Vector2(0, -900));
+        World.DragMouse(grab + new Vector2(0, -150), grab + new Vector2(0, -900));
         Assert.Equal(new Vector2(0, -150), handle.anchoredPosition);
         Assert.Equal(1f, reported[reported.Count - 1], 3);
-    }
-
-    static void Drag(Vector2 from, Vector2 to)
-    {
-        Engine.MoveMouse(from);
-        Engine.HoldKey(KeyCode.Mouse0, true);
-        Frames();
-        Engine.MoveMouse(to);
-        Frames(3);
-        Engine.HoldKey(KeyCode.Mouse0, false);
-        Frames();
     }
 
     [Fact]

@@ -31,4 +31,22 @@ static class World
         new GameObject("EventSystem").AddComponent<EventSystem>();
         return (RectTransform)Scenes.Canvas("Canvas");
     }
+
+    /// <summary>A mouse drag with the left button, from one screen point to another.</summary>
+    public static void DragMouse(Vector2 from, Vector2 to)
+    {
+        Engine.MoveMouse(from);
+        Engine.HoldKey(KeyCode.Mouse0, true);
+        Frames(2);
+        Engine.MoveMouse(to);
+        Frames(3);
+        Engine.HoldKey(KeyCode.Mouse0, false);
+        Frames(2);
+    }
+
+    static void Frames(int count)
+    {
+        for (var i = 0; i < count; i++)
+            Engine.Frame();
+    }
 }
