@@ -2,7 +2,7 @@
 // loads, loads the first scene, runs the frames and turns the commands it reads on standard input, one a line, into
 // device input:
 //   wait <seconds>   runs frames for that much game time, 60 a second
-//   key <KeyCode>... presses keys together (down in one frame, up in the next)
+//   key <KeyCode>... presses keys together (down in one frame, up in the next), e.g. key LeftControl BackQuote
 //   tap [object]     touches the middle of the screen, or the named object where it shows on screen (down in one
 //                    frame, up in the next)
 //   look <object>    turns the head (the main camera) toward the named object
@@ -14,7 +14,6 @@
 //   where            prints the player's node and room in the house, and where the head is and faces
 //   show             prints the texts on screen now
 //   quit             quits; so does the end of the input
-//   keys <KeyCode>.. presses the keys together, e.g. keys LeftControl BackQuote
 //   type <line>      types the line on the keyboard and presses Return
 //   click <text>     clicks the text on screen that reads so (click right <text>: with the right button)
 // Start options: --split-obb makes the build one whose content comes in an expansion file (read from the folder that
@@ -108,12 +107,6 @@ public static class Program
                 break;
             case "quit":
                 return false;
-            case "keys":
-                if (UiInput.Keys(argument))
-                    Frames(2);
-                else
-                    Console.WriteLine("keys: not keys: " + argument);
-                break;
             case "type":
                 UiInput.Type(argument);
                 Frames(2);

@@ -1,4 +1,4 @@
-// Keyboard and mouse input for the UI, as the host's commands give it: keys held together, a line typed, and a
+// Keyboard and mouse input for the UI, as the host's commands give it: a line typed, and a
 // click on what a text on screen reads.
 using System;
 using System.Linq;
@@ -8,21 +8,6 @@ using Object = UnityEngine.Object;
 
 public static class UiInput
 {
-    /// <summary>Presses the keys together, e.g. "LeftControl BackQuote"; false when one is no key.</summary>
-    public static bool Keys(string keys)
-    {
-        var codes = keys.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(name =>
-        {
-            KeyCode key;
-            return Enum.TryParse(name, out key) && Enum.IsDefined(typeof(KeyCode), key) ? key : KeyCode.None;
-        }).ToArray();
-        if (codes.Length == 0 || codes.Contains(KeyCode.None))
-            return false;
-        foreach (var key in codes)
-            Engine.PressKey(key);
-        return true;
-    }
-
     /// <summary>Types the line on the keyboard and presses Return.</summary>
     public static void Type(string line)
     {

@@ -67,11 +67,9 @@ public class DebugMenuTests
         Click("Back");
         Assert.DoesNotContain("Say hi", Shown());
 
-        UiInput.Keys("RightAlt BackQuote");
-        Frames();
+        Program.Run("key RightAlt BackQuote");
         Assert.Contains("Command list", Console());
-        UiInput.Keys("LeftControl BackQuote");
-        Frames();
+        Program.Run("key LeftControl BackQuote");
         Assert.Null(DebugMenu_Panel_Console.instance);
         Click("DebugMenu");
         Click("Console (Ctrl + ~)");
@@ -84,8 +82,7 @@ public class DebugMenuTests
         LevelLogic.InitializeSystem();
         DebugMenu.instance.AddConsoleCommand<int, float, string, bool, double, string>("mix",
             (i, f, s, b, d) => i + "|" + f + "|" + s + "|" + b + "|" + d);
-        UiInput.Keys("LeftControl BackQuote");
-        Frames();
+        Program.Run("key LeftControl BackQuote");
 
         Type("mix 2 1.5 word false 0.25");
         Assert.Contains(">2|1.5|word|False|0.25<", Console());
@@ -151,8 +148,7 @@ public class DebugMenuTests
         var menu = GameMenu.Start();
         menu.AddConsoleCommand<int, bool, bool, string>("rules", (i, yes, no) => i + " " + yes + " " + no);
         menu.AddConsoleCommand<int, int[], string>("sum", (first, rest) => (first + rest.Sum()).ToString());
-        UiInput.Keys("LeftControl BackQuote");
-        Frames();
+        Program.Run("key LeftControl BackQuote");
 
         Type("ghosts");
         Assert.Contains(">3 ghosts<", Console());
