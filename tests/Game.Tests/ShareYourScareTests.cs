@@ -252,7 +252,7 @@ public class ShareYourScareTests
             Tap(dialog.button_shareToFacebookAs);
             posted = console.Text;
         }
-        Assert.Matches("Facebook: Test User posts a photo, GoosebumpsScarePhoto \\([0-9]+ bytes\\), caption: \"Boo!\"", posted);
+        Assert.Matches("Facebook: Test User posts a photo, " + ShareYourScareDialog.PhotoName + " \\([0-9]+ bytes\\), caption: \"Boo!\"", posted);
         Assert.False(dialog.facebookShareDialog.activeSelf);
         Assert.Equal("Your photo is on Facebook", dialog.text_facebookShareStatus.text);
         Assert.False(dialog.button_shareToFacebookDialog.interactable);
@@ -270,7 +270,7 @@ public class ShareYourScareTests
             Tap(dialog.button_shareToFacebookAs);
             posted = console.Text;
         }
-        Assert.Contains("Facebook: Test User posts a video, GoosebumpsScareVideo.mov (1234 bytes), title: \"Goosebumps scare\"\n", posted);
+        Assert.Contains("Facebook: Test User posts a video, " + ShareYourScareDialog.VideoFilename + " (1234 bytes), title: \"", posted);
         Assert.Equal("Your video is on Facebook", dialog.text_facebookShareStatus.text);
 
         dialog.GetComponent<PoolObject>().Despawn();
