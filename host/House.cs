@@ -459,9 +459,7 @@ public static class House
             System.Console.WriteLine("hold: no object named " + argument.Substring(0, split));
             return;
         }
-        var rect = target.transform as RectTransform;
-        Engine.TouchDown(rect != null ? (Vector2)rect.TransformPoint(rect.rect.center)
-            : (Vector2)Camera.main.WorldToScreenPoint(target.transform.position));
+        Engine.TouchDown(Program.OnScreen(target));
         Program.Wait(seconds);
         Engine.TouchUp();
         Engine.Frame();

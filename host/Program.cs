@@ -147,20 +147,26 @@ public static class Program
                 Console.WriteLine("tap: no object named " + name);
                 return;
             }
-            var rect = target.transform as RectTransform;
-            if (rect != null)
-                point = rect.TransformPoint(rect.rect.center);
-            else if (Camera.main != null)
-                point = Camera.main.WorldToScreenPoint(target.transform.position);
+            point = OnScreen(target);
         }
         Engine.Tap(point);
         Frames(2);
     }
 
+    /// <summary>Where the object shows on screen: a UI rectangle's middle, else the world position seen by the main camera.</summary>
+    public static Vector2 OnScreen(GameObject target)
+    {
+        var rect = target.transform as RectTransform;
+        if (rect != null)
+            return rect.TransformPoint(rect.rect.center);
+        return Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(target.transform.position)
+            : new Vector2(Screen.width / 2f, Screen.height / 2f);
+    }
+
     static void Look(string name)
     {
         var target = GameObject.Find(name);
-        var head = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.gameObject.tag == "MainCamera");
+        var head = Camera.main != null ? Camera.main.transform : null;
         if (target == null)
             Console.WriteLine("look: no object named " + name);
         else if (head == null)
