@@ -52,8 +52,8 @@ public static class House
         var ui = new GameObject("UI");
         var canvas = Scenes.Canvas("Canvas");
         canvas.SetParent(ui.transform, false);
-        UIButton("Peek Stick", canvas, new Vector2(-760, -340), new Vector2(240, 240));
-        UIButton("Options Button", canvas, new Vector2(860, 440), new Vector2(120, 120))
+        Scenes.Button("Peek Stick", canvas, new Vector2(-760, -340), new Vector2(240, 240));
+        Scenes.Button("Options Button", canvas, new Vector2(860, 440), new Vector2(120, 120))
             .onClick.AddListener(() => Progression.instance.Pause());
         progression.uiRef = ui;
         progression.victoryScreen = Scenes.TypewriterScreen(Scenes.Canvas("Victory"), 2);
@@ -228,15 +228,6 @@ public static class House
         Scenes.Set(reticle, "fillImage", cursor);
         Scenes.Set(reticle, "fader", cursor.gameObject.AddComponent<Fader>());
         return head;
-    }
-
-    static Button UIButton(string name, Transform canvas, Vector2 position, Vector2 size)
-    {
-        var button = new GameObject(name).AddComponent<Image>().gameObject.AddComponent<Button>();
-        button.transform.SetParent(canvas, false);
-        ((RectTransform)button.transform).anchoredPosition = position;
-        ((RectTransform)button.transform).sizeDelta = size;
-        return button;
     }
 
     static Room AddRoom(string name, Transform floor)
@@ -592,8 +583,8 @@ public static class House
         options.SetParent(canvas, false);
         options.gameObject.SetActive(false);
         Scenes.Set(debug, "panel_options", options.gameObject);
-        Scenes.Set(debug, "btn_showHideOptions", UIButton("Debug", canvas, new Vector2(860, 300), new Vector2(120, 120)));
-        Scenes.Set(debug, "btn_spawnScaryWolf", UIButton("Spawn Scary Wolf", options, new Vector2(600, 300), new Vector2(240, 100)));
-        Scenes.Set(debug, "btn_quit", UIButton("Quit Level", options, new Vector2(600, 160), new Vector2(240, 100)));
+        Scenes.Set(debug, "btn_showHideOptions", Scenes.Button("Debug", canvas, new Vector2(860, 300), new Vector2(120, 120)));
+        Scenes.Set(debug, "btn_spawnScaryWolf", Scenes.Button("Spawn Scary Wolf", options, new Vector2(600, 300), new Vector2(240, 100)));
+        Scenes.Set(debug, "btn_quit", Scenes.Button("Quit Level", options, new Vector2(600, 160), new Vector2(240, 100)));
     }
 }

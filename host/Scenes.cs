@@ -150,12 +150,19 @@ public static class Scenes
 
     static Button LabelledButton(string name, Transform parent, int entry, Vector2 position)
     {
+        var button = Button(name, parent, position, new Vector2(400, 100));
+        Label("Text", button.transform, entry);
+        return button;
+    }
+
+    /// <summary>A button with an image to be pointed at, of that size at that place in its parent.</summary>
+    public static Button Button(string name, Transform parent, Vector2 position, Vector2 size)
+    {
         var button = new GameObject(name).AddComponent<Image>().gameObject.AddComponent<Button>();
         button.transform.SetParent(parent, false);
         var rect = (RectTransform)button.transform;
         rect.anchoredPosition = position;
-        rect.sizeDelta = new Vector2(400, 100);
-        Label("Text", button.transform, entry);
+        rect.sizeDelta = size;
         return button;
     }
 
