@@ -29,7 +29,7 @@ public static class House
                 Engine.AddPrefab(fx, root =>
                 {
                     root.AddComponent<PoolObject>();
-                    Placeholder("Glow", root.transform, Vector3.zero).AddComponent<MeshRenderer>().gameObject.AddComponent<Fader>();
+                    Scenes.Placeholder("Glow", root.transform, Vector3.zero).AddComponent<MeshRenderer>().gameObject.AddComponent<Fader>();
                 });
         var player = Chair();
         var progression = new GameObject("Progression").AddComponent<Progression>();
@@ -99,7 +99,7 @@ public static class House
         burned.timeForText = 3;
         burned.timeAfterTextForBookToDisappear = 1;
 
-        var curtain = Placeholder("Curtain", bedroom.transform, new Vector3(-2.5f, 2, 10.5f));
+        var curtain = Scenes.Placeholder("Curtain", bedroom.transform, new Vector3(-2.5f, 2, 10.5f));
         var cord = Target("Curtain Cord", bedroom.transform, new Vector3(-1.5f, HeadHeight, 10.5f), Vector3.one * 0.2f);
         cord.AddComponent<Enabler>().thing = curtain;
 
@@ -139,7 +139,7 @@ public static class House
         Connect(byBedroomSwitch, byWindow);
 
         var slappy = AddMonster("Slappy", Monster.Type.Slappy, byWindow);
-        var gaze = Placeholder("Slappy Gaze", slappy.transform, new Vector3(0, 2.2f, 0));
+        var gaze = Scenes.Placeholder("Slappy Gaze", slappy.transform, new Vector3(0, 2.2f, 0));
         gaze.AddComponent<LookyLoo>();
         var gate = gaze.AddComponent<InventoryGate>();
         gate.objectToTrigger = slappy.gameObject;
@@ -186,16 +186,16 @@ public static class House
         cc.dualCamParent = Headset.BuildRig(chair.transform);
         Viewpoint(cc.dualCamParent.Find("CameraRaycast").gameObject);
 
-        player.blinkCam = Placeholder("Blink", chair.transform, Vector3.zero);
-        Placeholder("Upper Lid", player.blinkCam.transform, new Vector3(0, 0, 10)).AddComponent<MeshRenderer>();
-        Placeholder("Lower Lid", player.blinkCam.transform, new Vector3(0, 0, -10)).AddComponent<MeshRenderer>();
+        player.blinkCam = Scenes.Placeholder("Blink", chair.transform, Vector3.zero);
+        Scenes.Placeholder("Upper Lid", player.blinkCam.transform, new Vector3(0, 0, 10)).AddComponent<MeshRenderer>();
+        Scenes.Placeholder("Lower Lid", player.blinkCam.transform, new Vector3(0, 0, -10)).AddComponent<MeshRenderer>();
 
-        var book = Placeholder("Magic Book", chair.transform, new Vector3(0, -0.5f, 0.4f)).AddComponent<MagicBook>();
+        var book = Scenes.Placeholder("Magic Book", chair.transform, new Vector3(0, -0.5f, 0.4f)).AddComponent<MagicBook>();
         book.liftSound = "fx_book_lift";
         book.closeSound = "fx_book_close";
-        Placeholder("Book Model", book.transform, Vector3.zero).AddComponent<Animator>();
+        Scenes.Placeholder("Book Model", book.transform, Vector3.zero).AddComponent<Animator>();
 
-        var uiChair = Placeholder("UI Chair", chair.transform, Vector3.zero).AddComponent<UIChair>();
+        var uiChair = Scenes.Placeholder("UI Chair", chair.transform, Vector3.zero).AddComponent<UIChair>();
         var canvas = uiChair.gameObject.AddComponent<Canvas>();
         canvas.renderMode = RenderMode.WorldSpace;
         var subtitle = new GameObject("Subtitle").AddComponent<RectTransform>().gameObject.AddComponent<TextPanel>();
@@ -209,7 +209,7 @@ public static class House
     /// <summary>A main camera at the chair, with its reticle and bloom.</summary>
     static GameObject Head(string name, Transform chair)
     {
-        var head = Placeholder(name, chair, Vector3.zero);
+        var head = Scenes.Placeholder(name, chair, Vector3.zero);
         head.tag = "MainCamera";
         head.AddComponent<Camera>();
         return Viewpoint(head);
@@ -219,7 +219,7 @@ public static class House
     static GameObject Viewpoint(GameObject head)
     {
         head.AddComponent<Bloom>().enabled = false;
-        var reticle = Placeholder("Reticle", head.transform, Vector3.zero).AddComponent<ReticleFiller>();
+        var reticle = Scenes.Placeholder("Reticle", head.transform, Vector3.zero).AddComponent<ReticleFiller>();
         new GameObject("Reticle Canvas").AddComponent<Canvas>().transform.SetParent(reticle.transform, false);
         var cursor = new GameObject("Cursor").AddComponent<Image>();
         cursor.transform.SetParent(reticle.transform, false);
@@ -234,23 +234,15 @@ public static class House
     {
         var room = new GameObject(name).AddComponent<Room>();
         room.transform.SetParent(floor, false);
-        room.lamps.Add(Placeholder(name + " Lamp", room.transform, new Vector3(0, 2.8f, 0)));
+        room.lamps.Add(Scenes.Placeholder(name + " Lamp", room.transform, new Vector3(0, 2.8f, 0)));
         room.lamps[0].AddComponent<MeshRenderer>();
         return room;
-    }
-
-    static GameObject Placeholder(string name, Transform parent, Vector3 localPosition)
-    {
-        var placeholder = new GameObject(name);
-        placeholder.transform.SetParent(parent, false);
-        placeholder.transform.localPosition = localPosition;
-        return placeholder;
     }
 
     /// <summary>A gaze target: a box the gaze and taps find, with its LookyLoo.</summary>
     static GameObject Target(string name, Transform parent, Vector3 position, Vector3 size)
     {
-        var target = Placeholder(name, parent, position);
+        var target = Scenes.Placeholder(name, parent, position);
         target.AddComponent<BoxCollider>().size = size;
         target.AddComponent<MeshRenderer>();
         target.AddComponent<LookyLoo>();
@@ -263,7 +255,7 @@ public static class House
     /// </summary>
     static void Wall(string name, Transform floor, float x)
     {
-        var wall = Placeholder(name, floor, new Vector3(x, 1.5f, 5));
+        var wall = Scenes.Placeholder(name, floor, new Vector3(x, 1.5f, 5));
         wall.AddComponent<BoxCollider>().size = new Vector3(2.4f, 3.4f, 0.2f);
         wall.layer = LayerMask.NameToLayer("SoundOcclusion");
         wall.AddComponent<VolumeOccluder>();
@@ -289,7 +281,7 @@ public static class House
     /// <summary>A spot to stand on, where the head will be; its LookyLoo moves the player there.</summary>
     static PlayerNode Node(string name, Room room, Vector3 position)
     {
-        var node = Placeholder(name, room.transform, position).AddComponent<PlayerNode>();
+        var node = Scenes.Placeholder(name, room.transform, position).AddComponent<PlayerNode>();
         node.room = room;
         node.gameObject.AddComponent<LookyLoo>();
         return node;
@@ -303,7 +295,7 @@ public static class House
 
     static MonsterNode AddMonsterNode(string name, Room room, Vector3 position)
     {
-        var node = Placeholder(name, room.transform, position).AddComponent<MonsterNode>();
+        var node = Scenes.Placeholder(name, room.transform, position).AddComponent<MonsterNode>();
         node.room = room;
         node.floor = room.GetComponentInParent<Floor>();
         return node;
@@ -320,17 +312,17 @@ public static class House
         var go = new GameObject(name);
         go.transform.position = node.transform.position;
         go.AddComponent<Animator>();
-        var body = Placeholder("Body", go.transform, new Vector3(0, 1, 0)).AddComponent<BoxCollider>();
+        var body = Scenes.Placeholder("Body", go.transform, new Vector3(0, 1, 0)).AddComponent<BoxCollider>();
         body.size = new Vector3(0.6f, 2, 0.6f);
         body.gameObject.layer = LayerMask.NameToLayer("Monster");
         var detector = go.AddComponent<PlayerDetector>();
-        detector.head = Placeholder("Head", go.transform, new Vector3(0, 1.6f, 0)).transform;
+        detector.head = Scenes.Placeholder("Head", go.transform, new Vector3(0, 1.6f, 0)).transform;
         var monster = go.AddComponent<Monster>();
         monster.type = type;
         monster.walkSpeed = 1;
         monster.runSpeed = 2.5f;
         monster.captureSFX = "fx_capture";
-        monster.inYourFaceCamera = Placeholder("Jump Scare", go.transform, Vector3.zero).AddComponent<JumpScareCam>();
+        monster.inYourFaceCamera = Scenes.Placeholder("Jump Scare", go.transform, Vector3.zero).AddComponent<JumpScareCam>();
         monster.inYourFaceCamera.scareSound = "fx_scare_" + name.ToLowerInvariant();
         monster.inYourFaceCamera.gameObject.SetActive(false);
         return monster;
@@ -524,7 +516,7 @@ public static class House
                 monster.openDoorInput = "OpenDoor";
             monster.GetComponent<Animator>().runtimeAnimatorController = MonsterAnimations(monster);
             if (monster.IsGnome())
-                Placeholder("Kill Target", monster.transform, new Vector3(0, 2.4f, 0)).AddComponent<LookyLoo>().gameObject.AddComponent<KillTrigger>();
+                Scenes.Placeholder("Kill Target", monster.transform, new Vector3(0, 2.4f, 0)).AddComponent<LookyLoo>().gameObject.AddComponent<KillTrigger>();
         }
     }
 

@@ -166,10 +166,12 @@ public static class Scenes
         return button;
     }
 
-    static GameObject Placeholder(string name, Transform parent)
+    /// <summary>A blank object standing for art, at that place in its parent.</summary>
+    public static GameObject Placeholder(string name, Transform parent, Vector3 localPosition = default(Vector3))
     {
         var placeholder = new GameObject(name);
         placeholder.transform.SetParent(parent, false);
+        placeholder.transform.localPosition = localPosition;
         return placeholder;
     }
 
