@@ -1,7 +1,8 @@
 // The house level, made in code: what Unity would load from the level's scene file. Two rooms on one floor (the hall
 // and the bedroom) with a door between them and a light switch in each, five player nodes (one a hiding place with
-// its peek box), the player's chair with its cameras, the book, three pages, a burned book, the monster nodes, Slappy
-// and a zombie, and two nights. Blank placeholders for art. Also the finger input the host gives in the level.
+// its peek box, in a closet that hides the player), the player's chair with its cameras, the book, three pages, a
+// burned book, the monster nodes, Slappy and a zombie, and two nights. Blank placeholders for art. Also the finger
+// input the host gives in the level.
 using System.Collections.Generic;
 using System.Globalization;
 using DALVERO.Core;
@@ -90,6 +91,11 @@ public static class House
         closet.peekBox.transform.SetParent(closet.transform, false);
         closet.peekBox.size = new Vector3(1, 0.6f, 0.6f);
         closet.peekBox.gameObject.layer = LayerMask.NameToLayer("HidingBox");
+        // The closet itself, round the player hiding in it: a monster's sight stops at it (a ray that starts inside
+        // it, the player's own, goes out).
+        var closetFront = Scenes.Placeholder("Closet Front", bedroom.transform, closet.transform.position);
+        closetFront.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+        closetFront.layer = LayerMask.NameToLayer("HidingBox");
         var window = Node("Window", bedroom, new Vector3(-2.5f, HeadHeight, 9.5f));
 
         var burned = Target("Burned Book", hall.transform, new Vector3(-2, 1, 1), Vector3.one * 0.4f).AddComponent<BurnedBook>();
@@ -147,10 +153,7 @@ public static class House
         AddMonster("Zombie", Monster.Type.Zombie, corner);
 
         var first = AddNight(firstNight, 0, start, 1200, 1201);
-        first.nightEvents.Add(Event("Slappy wakes with the first page",
-            Condition(NightCondition.NightConditionType.COLLECTED_ATLEAST_THIS_MANY_OF_TYPE, "s", "page", "num", 1),
-            new NightAction { type = NightAction.Type.MONSTER_SPAWN_AI_PATROL, monster = Monster.Type.Slappy, num = 1 },
-            new NightAction { type = NightAction.Type.SUBTITLE_TEXT, locString = new ManagedEntryRef(1210, null), num = 3 }));
+        first.nightEvents.Add(SlappyWakes());
         first.nightEvents.Add(Event("Thunder answers a sound that no monster heard",
             Condition(NightCondition.NightConditionType.SOUND_SUMMON_TRIGGER, "f", 3f),
             new NightAction { type = NightAction.Type.SOUND_PLAY, s = "fx_thunder", obj = hallSwitch.gameObject }));
@@ -165,11 +168,22 @@ public static class House
             Condition(NightCondition.NightConditionType.VICTORY),
             new NightAction { type = NightAction.Type.PLAY_VO, s = "vo_victory" }));
         var second = AddNight(secondNight, 1, start, 1208, 1209);
+        second.nightEvents.Add(SlappyWakes());
+        // The door is locked for the player tonight: it creaks open once the key is found.
         second.nightEvents.Add(Event("The door creaks open",
-            Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", 30f),
+            Condition(NightCondition.NightConditionType.COLLECTED_ATLEAST_THIS_MANY_OF_TYPE, "s", "key", "num", 1),
             new NightAction { type = NightAction.Type.DOOR_OPEN, obj = door.gameObject }));
-        AddMonsterCast(floor, bedroom, corner, byHallSwitch, byWindow);
+        AddMonsterCast(floor, bedroom, corner, byHallSwitch, byWindow, first, second);
+        Curios(hall, bedroom, hallDoor, bedroomNode, window);
         NightPlay(player, hall, door, first, second);
+    }
+
+    static NightEvent SlappyWakes()
+    {
+        return Event("Slappy wakes with the first page",
+            Condition(NightCondition.NightConditionType.COLLECTED_ATLEAST_THIS_MANY_OF_TYPE, "s", "page", "num", 1),
+            new NightAction { type = NightAction.Type.MONSTER_SPAWN_AI_PATROL, monster = Monster.Type.Slappy, num = 1 },
+            new NightAction { type = NightAction.Type.SUBTITLE_TEXT, locString = new ManagedEntryRef(1210, null), num = 3 });
     }
 
     /// <summary>
@@ -198,12 +212,18 @@ public static class House
         var uiChair = Scenes.Placeholder("UI Chair", chair.transform, Vector3.zero).AddComponent<UIChair>();
         var canvas = uiChair.gameObject.AddComponent<Canvas>();
         canvas.renderMode = RenderMode.WorldSpace;
-        var subtitle = new GameObject("Subtitle").AddComponent<RectTransform>().gameObject.AddComponent<TextPanel>();
-        subtitle.transform.SetParent(uiChair.transform, false);
-        Scenes.Label("Subtitle Text", subtitle.transform, 0).gameObject.AddComponent<TypewriterShader>();
-        subtitle.gameObject.SetActive(false);
-        Scenes.Set(uiChair, "subtitle", subtitle);
+        Scenes.Set(uiChair, "subtitle", Panel("Subtitle", uiChair.transform));
         return player;
+    }
+
+    /// <summary>A text panel on a world-space canvas, its text typed by a TypewriterShader (inactive until shown).</summary>
+    static TextPanel Panel(string name, Transform canvas)
+    {
+        var panel = new GameObject(name).AddComponent<RectTransform>().gameObject.AddComponent<TextPanel>();
+        panel.transform.SetParent(canvas, false);
+        Scenes.Label(name + " Text", panel.transform, 0).gameObject.AddComponent<TypewriterShader>();
+        panel.gameObject.SetActive(false);
+        return panel;
     }
 
     /// <summary>A main camera at the chair, with its reticle and bloom.</summary>
@@ -322,7 +342,8 @@ public static class House
         monster.walkSpeed = 1;
         monster.runSpeed = 2.5f;
         monster.captureSFX = "fx_capture";
-        monster.inYourFaceCamera = Scenes.Placeholder("Jump Scare", go.transform, Vector3.zero).AddComponent<JumpScareCam>();
+        // The scare rig stands apart from the monster, which is despawned as the scare starts.
+        monster.inYourFaceCamera = Scenes.Placeholder(name + " Jump Scare", null).AddComponent<JumpScareCam>();
         monster.inYourFaceCamera.scareSound = "fx_scare_" + name.ToLowerInvariant();
         monster.inYourFaceCamera.gameObject.SetActive(false);
         return monster;
@@ -396,6 +417,16 @@ public static class House
         System.Console.WriteLine("  at " + (node != null ? node.name + " (" + node.room.name + ")" : "no node")
             + (FindObjectOfPlayer().IsMoving() ? ", moving" : "") + "; head at " + Camera.main.transform.position
             + " facing " + Camera.main.transform.forward);
+        // What the player sees besides: the rooms lit and the art shown, outlines, a jump scare.
+        var rooms = new List<string>();
+        foreach (var room in Object.FindObjectsOfType<Room>())
+            rooms.Add(room.name + (room.Lit ? " lit" : " dark") + (GameObject.Find("Art/" + room.name) != null ? ", art shown" : ""));
+        System.Console.WriteLine("  rooms: " + string.Join("; ", rooms));
+        foreach (var outline in Object.FindObjectsOfType<OutlineBlinger>())
+            if (outline.intensity > 0)
+                System.Console.WriteLine("  outlined: " + outline.name + " " + outline.intensity.ToString("0.00", CultureInfo.InvariantCulture));
+        foreach (var scare in Object.FindObjectsOfType<JumpScareCam>())
+            System.Console.WriteLine("  in your face: " + scare.name);
     }
 
     static Player FindObjectOfPlayer()
@@ -448,6 +479,49 @@ public static class House
         Engine.Frame();
     }
 
+    /// <summary>
+    /// The other kinds of gaze target, and the rooms' art. In the hall a fuse box that outlines as it is looked at and
+    /// passes its activation on to the bedroom (its lights go on or off), and a music box of two pieces hit as one,
+    /// whose dancer comes up or goes down; in the bedroom a typewriter that types its page, and a bat flying across
+    /// the room, chased off by a look. The art of each room is shown while the player can see into it.
+    /// </summary>
+    static void Curios(Room hall, Room bedroom, PlayerNode hallDoor, PlayerNode bedroomNode, PlayerNode window)
+    {
+        var fuseBox = Target("Fuse Box", hall.transform, new Vector3(-2.9f, 1.8f, 3.5f), new Vector3(0.1f, 0.4f, 0.3f));
+        fuseBox.AddComponent<OutlineBlinger>();
+        fuseBox.AddComponent<Triggerer>().targets = new[] { bedroom.gameObject };
+
+        var musicBox = Scenes.Placeholder("Music Box", hall.transform, new Vector3(2.5f, 1, 3.5f));
+        musicBox.AddComponent<LookyLoo>();
+        musicBox.AddComponent<MultiCollider>();
+        Scenes.Placeholder("Box", musicBox.transform, Vector3.zero).AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.15f, 0.2f);
+        Scenes.Placeholder("Lid", musicBox.transform, new Vector3(0, 0.15f, -0.1f)).AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.02f, 0.2f);
+        var dancer = Scenes.Placeholder("Dancer", musicBox.transform, new Vector3(0, 0.15f, 0));
+        dancer.SetActive(false);
+        musicBox.AddComponent<Enabler>().thing = dancer;
+
+        var typewriter = Target("Typewriter", bedroom.transform, new Vector3(-2.2f, 1, 7.5f), new Vector3(0.4f, 0.2f, 0.3f)).AddComponent<Typewriter>();
+        typewriter.text = new ManagedEntryRef(1211, null);
+        var sheet = Scenes.Placeholder("Typewriter Sheet", typewriter.transform, new Vector3(0, 0.4f, 0)).AddComponent<Canvas>();
+        sheet.renderMode = RenderMode.WorldSpace;
+        typewriter.panel = Panel("Typewriter Page", sheet.transform);
+
+        var bat = Target("Bat", bedroom.transform, new Vector3(-1, 2.5f, 8), new Vector3(0.3f, 0.1f, 0.2f));
+        var flight = bat.AddComponent<MovingThing>();
+        flight.speed = 0.3f;
+        flight.path.Add(Scenes.Placeholder("Bat Right", bedroom.transform, new Vector3(1, 2.5f, 8)).transform);
+        flight.path.Add(Scenes.Placeholder("Bat Left", bedroom.transform, new Vector3(-1, 2.5f, 8)).transform);
+        bat.AddComponent<Enabler>().thing = bat;
+
+        Link(hallDoor, fuseBox.transform, musicBox.transform);
+        Link(bedroomNode, typewriter);
+        Link(window, typewriter);
+
+        var art = new GameObject("Art").AddComponent<ArtHouse>();
+        foreach (var room in Object.FindObjectsOfType<Room>())
+            Scenes.Placeholder(room.name, art.transform, room.transform.position).AddComponent<ArtRoom>().gameObject.AddComponent<MeshRenderer>();
+    }
+
     // The monsters' part (issue 8): the other monster types, the cellar below the hall that monsters reach through
     // its stairs, and the prefab of the page a blue gnome drops.
 
@@ -457,11 +531,12 @@ public static class House
     /// <summary>
     /// The dog, the clown (with a wardrobe as its second hiding place in the bedroom), the werewolf, a yellow, a
     /// blue and a red gnome (each gazed dead at its kill target, over its head; the blue one carries a page), and a robot, all
-    /// waiting for a night's event to spawn them; the cellar, one room below the hall, joined to the hall's corner
+    /// waiting for a night's event to spawn them (the nights' timed events spawn the gnomes, the clown and the robot); the cellar, one room below the hall, joined to the hall's corner
     /// by its stairs. Each monster's walk and run states raise a footstep, its seek state a growl; each has its
     /// scare sound.
     /// </summary>
-    static void AddMonsterCast(Floor floor, Room bedroom, MonsterNode corner, MonsterNode byHallSwitch, MonsterNode byWindow)
+    static void AddMonsterCast(Floor floor, Room bedroom, MonsterNode corner, MonsterNode byHallSwitch, MonsterNode byWindow,
+        Night first, Night second)
     {
         if (Resources.Load<GameObject>(DroppedPage) == null)
             Engine.AddPrefab(DroppedPage, root =>
@@ -503,6 +578,11 @@ public static class House
         AddMonster("Blue Gnome", Monster.Type.GnomeBlue1, byWindow).dropPrefab = new AssetManagerRef(DroppedPage);
         AddMonster("Red Gnome", Monster.Type.GnomeRed1, byWindow);
         AddMonster("Robot", Monster.Type.Robot1, byWindow).spinHead = GameObject.Find("Robot/Head").transform;
+        Spawn(first, "A blue gnome runs off with a page", 20, NightAction.Type.MONSTER_SPAWN_WITH_PAGE, Monster.Type.GnomeBlue1, byHallSwitch);
+        Spawn(first, "A yellow gnome puts the lights out", 60, NightAction.Type.MONSTER_SPAWN_AI_PATROL, Monster.Type.GnomeYellow1, bedroomSide);
+        Spawn(second, "A red gnome prowls the hall", 45, NightAction.Type.MONSTER_SPAWN_AI_PATROL, Monster.Type.GnomeRed1, corner);
+        Spawn(second, "The clown hides in the bedroom", 60, NightAction.Type.MONSTER_SPAWN_HIDE, Monster.Type.Clown, null).room = bedroom;
+        Spawn(second, "A robot stands guard by the window", 120, NightAction.Type.MONSTER_SPAWN_AI_PATROL, Monster.Type.Robot1, byWindow);
         var sounds = GameObject.Find("Sound Groups").transform;
         foreach (var group in new[] { "fx_step", "fx_growl" })
             new GameObject(group).transform.SetParent(sounds, false);
@@ -518,6 +598,14 @@ public static class House
             if (monster.IsGnome())
                 Scenes.Placeholder("Kill Target", monster.transform, new Vector3(0, 2.4f, 0)).AddComponent<LookyLoo>().gameObject.AddComponent<KillTrigger>();
         }
+    }
+
+    /// <summary>A night event that spawns the monster, at the node when one is given, so many seconds into the night.</summary>
+    static NightAction Spawn(Night night, string name, float time, NightAction.Type type, Monster.Type monster, MonsterNode node)
+    {
+        var spawn = new NightAction { type = type, monster = monster, obj = node != null ? node.gameObject : null };
+        night.nightEvents.Add(Event(name, Condition(NightCondition.NightConditionType.TIME_IN_NIGHT, "time", time), spawn));
+        return spawn;
     }
 
     /// <summary>

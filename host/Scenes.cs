@@ -60,9 +60,10 @@ public static class Scenes
         var canvas = Canvas("Menu");
 
         var mode = MenuChoice("Mode", canvas, "SetMode", new[] { 1010, 1011, 1012 }, new Vector2(0, 300));
-        mode.defaultSelection = (int)CameraController.Mode.VR;
+        // The choices show what LevelLogic keeps, which is what was chosen before when the player comes back.
+        mode.defaultSelection = (int)LevelLogic.instance.mode;
         mode.gameObject.AddComponent<MenuButtonVRSkipper>().entryToSkip = (int)CameraController.Mode.VR;
-        MenuChoice("Night", canvas, "SetNight", new[] { 1013, 1014 }, new Vector2(0, 150));
+        MenuChoice("Night", canvas, "SetNight", new[] { 1013, 1014 }, new Vector2(0, 150)).defaultSelection = LevelLogic.instance.night;
 
         var reverse = new GameObject("Reverse Controls").AddComponent<RectTransform>().gameObject.AddComponent<Toggle>();
         reverse.transform.SetParent(canvas, false);

@@ -50,6 +50,7 @@ public static class ShareDialogPrefab
         var comment = Part(facebook, "Comment", 0.3f, 0.5f, 0.7f, 0.65f);
         comment.AddComponent<Image>();
         dialog.input_facebookComment = comment.AddComponent<InputField>();
+        dialog.input_facebookComment.textComponent = AddText(comment.transform, "Comment Text", 0f, 0f, 1f, 1f);
         dialog.button_shareToFacebookAs = AddButton(facebook, "Share As", 0.3f, 0.3f, 0.7f, 0.4f, "");
         dialog.button_shareToFacebookAs.GetComponentInChildren<UIText>().localizedString = Loc(9018);
         dialog.button_backFromFacebookDialog = AddButton(facebook, "Back", 0.05f, 0.05f, 0.25f, 0.2f, "Back");

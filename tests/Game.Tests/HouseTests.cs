@@ -226,6 +226,39 @@ public class HouseTests
         Assert.Null(GameObject.Find("Peek Stick"));
     }
 
+    [Fact]
+    public void TheCuriosAnswerTheGazeAsTheirKindsDoAndARoomsArtShowsWhileItIsInView()
+    {
+        Enter();
+        var bedroomArt = GameObject.Find("Art").transform.Find("Bedroom").gameObject;
+        Assert.False(bedroomArt.activeSelf);
+        Gaze("Hall By The Door");
+        Assert.True(bedroomArt.activeSelf);
+
+        // The fuse box outlines under the gaze and passes its activation on to the bedroom's lights.
+        var fuseBox = GameObject.Find("Fuse Box");
+        Gaze("Fuse Box", 0.3f);
+        Assert.True(fuseBox.GetComponent<OutlineBlinger>().intensity > 0);
+        Wait(0.5f);
+        Assert.False(GameObject.Find("Bedroom").GetComponent<Room>().Lit);
+        // The music box's lid answers for the whole box: the gaze on it, with a finger on the screen.
+        Gaze("Lid", 0.5f);
+        Program.Run("hold Lid 1");
+        Assert.NotNull(GameObject.Find("Dancer"));
+
+        Gaze("Door");
+        Gaze("Bedroom Middle", 3);
+        Gaze("Typewriter", 0.9f);
+        Gaze("Curtain", 6);
+        Assert.Equal("They come out when the lights go off.", GameObject.Find("Typewriter Page Text").GetComponent<Text>().text);
+        // The bat flies across the room; a look chases it off.
+        var bat = GameObject.Find("Bat").transform;
+        var x = bat.position.x;
+        Gaze("Bat", 1.2f);
+        Assert.NotEqual(x, bat.position.x);
+        Assert.False(bat.gameObject.activeSelf);
+    }
+
     static Player FindPlayer()
     {
         return Object.FindObjectOfType<Player>();

@@ -221,6 +221,23 @@ public class MonsterTests
         Assert.True(Holds(NightCondition.NightConditionType.MONSTER_SEEN, "monster", Monster.Type.Zombie));
         Look("Burned Book");
         Assert.False(Holds(NightCondition.NightConditionType.MONSTER_SEEN, "monster", Monster.Type.Zombie));
+
+        // Hidden in the closet, the player is not seen by a monster right in front of it.
+        Fire(NightAction.Type.MONSTER_DESPAWN, Monster.Type.Zombie);
+        Look("Hall By The Door");
+        Wait(1.8f);
+        Look("Door");
+        Wait(1.8f);
+        Look("Bedroom Middle");
+        Wait(1.8f);
+        Look("Closet");
+        Wait(1.8f);
+        Assert.True(Object.FindObjectOfType<Player>().IsHiding());
+        Fire(NightAction.Type.MONSTER_SPAWN_AI_HUNTER_NEAR, Monster.Type.Zombie, "MN Wardrobe");
+        Wait(0.05f);
+        Face(zombie, Camera.main.transform.position);
+        Assert.False(WaitFor(zombie, Monster.State.Found, 10));
+        Assert.False(Object.FindObjectOfType<Player>().IsCaught());
     }
 
     [Fact]
@@ -347,7 +364,7 @@ public class MonsterTests
             Assert.False(Progression.instance.IsPlaying());
             Wait(0.6f);
             Assert.False(zombie.gameObject.activeSelf);
-            Assert.True(zombie.inYourFaceCamera.gameObject.activeSelf);
+            Assert.True(zombie.inYourFaceCamera.gameObject.activeInHierarchy);
             Assert.Contains("fx_scare_zombie", console.Text);
             Wait(zombie.inYourFaceCamera.duration + 0.5f);
             Assert.False(zombie.inYourFaceCamera.gameObject.activeSelf);
@@ -367,6 +384,8 @@ public class MonsterTests
         Wait(0.05f);
         Fire(NightAction.Type.MONSTER_POUNCE, Monster.Type.Zombie);
         Wait(zombie.inYourFaceCamera.duration + 1.5f);
+        // The menu shows LevelLogic's choices: the program's first scene makes it.
+        LevelLogic.InitializeSystem();
         Program.Run("tap Menu");
         Wait(1);
         Assert.Equal(Scenes.Menu, Engine.Scene);

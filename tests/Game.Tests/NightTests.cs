@@ -349,7 +349,7 @@ public class NightTests : System.IDisposable
         Gaze("Key", 2);
         Assert.Equal(1, CollectionManager.instance.GetNumCollected("key"));
         Assert.False(Find<Animator>("Book Model").GetBool("Lift"));
-        Gaze("Door");
+        // With the key found, the night's event opens the door.
         Assert.True(Find<Animator>("Door").GetBool("open"));
     }
 

@@ -245,7 +245,10 @@ public class ShareYourScareTests
         Assert.Equal("Log out of Facebook", Label(dialog.button_facebookLoginButton));
         Assert.Equal("Share as Test User", Label(dialog.button_shareToFacebookAs));
 
-        dialog.input_facebookComment.text = "  Boo!  ";
+        // A tap on the comment field focuses it, and what is typed goes in.
+        Tap(dialog.input_facebookComment);
+        Engine.Type("  Boo!  \n");
+        Run(2f / 60f);
         string posted;
         using (var console = new ConsoleCapture())
         {

@@ -86,6 +86,11 @@ public class StartTests
             Assert.Contains("Loading level: house", console.Text);
         }
         Assert.Equal(1, Progression.startingNight);
+
+        // Back in the menu, the night chosen is the one shown.
+        Engine.LoadScene(Scenes.Menu);
+        Frames(2);
+        Assert.Equal("Night 2", Label("Night"));
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's UI InputField: an editable text. Its text shows in its text component (the
-// placeholder shows while it is empty); ActivateInputField gives it the keyboard focus, and losing the focus
-// (deselected or disabled) ends the edit, which runs the onEndEdit listeners with the text. While it has the focus,
-// the characters typed on the keyboard go into it: Backspace takes the last one off and Return ends the edit.
+// placeholder shows while it is empty); being selected (a click or tap on it) or ActivateInputField gives it the
+// keyboard focus, and losing the focus (deselected or disabled) ends the edit, which runs the onEndEdit listeners
+// with the text. While it has the focus, the characters typed on the keyboard go into it: Backspace takes the last
+// one off and Return ends the edit.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -125,6 +126,12 @@ namespace UnityEngine.UI
                 else
                     text = m_Text + c;
             }
+        }
+
+        public override void OnSelect(BaseEventData eventData)
+        {
+            base.OnSelect(eventData);
+            ActivateInputField();
         }
 
         public override void OnDeselect(BaseEventData eventData)
