@@ -43,11 +43,6 @@ namespace DALVERO.Core
         public ServiceLocatorResolver Resolver { get { return this.resolver; } set { this.resolver = value; } }
 
 
-        void Awake()
-        {
-            log4net.Config.UnityLog4NetConfigurator.Configure();
-        }
-
         void OnApplicationQuit()
         {
             shuttingDown = true;
@@ -55,6 +50,7 @@ namespace DALVERO.Core
 
         public static void BootstrapInitialSingletons(EntryManagerProcessor processor = null)
         {
+            log4net.Config.UnityLog4NetConfigurator.Configure();
             if(processor == null)
             {
                 processor = new EntryManagerProcessor();
