@@ -122,6 +122,21 @@ public class DebugMenuTests
         Assert.DoesNotContain("mix", Console());
     }
 
+    [Fact]
+    public void PrintHierarchyShowsEachObjectOnceUnderItsParent()
+    {
+        var grandchild = new GameObject("Grandchild");
+        var child = new GameObject("Child");
+        grandchild.transform.SetParent(child.transform);
+        child.transform.SetParent(new GameObject("Root").transform);
+        LevelLogic.InitializeSystem();
+        Program.Run("key LeftControl BackQuote");
+
+        Type("print_hierarchy 2 Transform");
+        Assert.Contains("\nRoot\n    Child\n        Grandchild\n", Console());
+        Assert.Equal(2, Console().Split("Grandchild").Length);
+    }
+
     /// <summary>A game's own menu: the tagged methods of the assembly that starts it become commands.</summary>
     class GameMenu : DebugMenu
     {

@@ -84,12 +84,10 @@ namespace DALVERO.Core.UI.Internal
 
       if( depth_ == maxDepth_ ) { return; }
 
-      // This returns all descendants, not just direct children, so grandchildren are printed both
-      // under their parent and again one level too shallow.
       Transform[] children = obj_.GetComponentsInChildren<Transform>( true );
       for( int i = 0; i < children.Length; ++i )
       {
-        if( children[ i ].gameObject != obj_ )
+        if( children[ i ].parent == obj_.transform )
         {
           _Func_Hierarchy( children[ i ].gameObject, ref output_, depth_ + 1, maxDepth_ );
           // Output is capped near 10000 characters to keep huge scenes from stalling the console;
