@@ -164,16 +164,14 @@ namespace System
             {
                 try
                 {
-                    // A trial conversion on the first value decides which converter gets cached.
-                    // If it throws, the pair is cached as always giving null, even for later
-                    // values that could convert.
+                    // A trial conversion on the first value decides whether the converter gets
+                    // cached. If it throws, this value gives null and nothing is cached.
                     Convert.ChangeType(ob_, type_);
                     castFunc = ob => Convert.ChangeType(ob, type_);
                 }
                 catch
                 {
-                    // After this, every later value of this pair also converts to null.
-                    castFunc = ob => null;
+                    return null;
                 }
             }
             else return ob_;

@@ -47,6 +47,15 @@ public class FuncRefTests
     }
 
     [Fact]
+    public void AFailedConversionDoesNotSpoilLaterValues()
+    {
+        FuncRef<decimal, decimal> same = new Func<decimal, decimal>(x => x);
+
+        Assert.ThrowsAny<Exception>(() => same.Invoke(new object[] { "abc" }));
+        Assert.Equal(4.5m, same.Invoke(new object[] { "4.5" }));
+    }
+
+    [Fact]
     public void MissingArgumentsAndFunctionsGiveDefaults()
     {
         FuncRef<int, int, int> add = new Func<int, int, int>((a, b) => a + b);
