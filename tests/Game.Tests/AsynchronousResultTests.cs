@@ -91,4 +91,21 @@ public class AsynchronousResultTests
         Assert.True(endless.IsDone);
         Assert.False(endless.IsSuccess);
     }
+
+    static IEnumerator WaitsThreeSeconds()
+    {
+        yield return new WaitForSeconds(3);
+    }
+
+    [Fact]
+    public void ARoutineStillOnItsFirstWaitPastItsTimeoutFails()
+    {
+        var owner = new GameObject("owner").AddComponent<Waiter>();
+        var waiting = AsyncCoroutine.Create(owner, WaitsThreeSeconds(), TimeSpan.FromSeconds(0.5), true);
+
+        for (var i = 0; i < 240; i++)
+            Engine.Frame();
+        Assert.True(waiting.IsDone);
+        Assert.False(waiting.IsSuccess);
+    }
 }

@@ -160,14 +160,13 @@ namespace DALVERO.Core {
     /// </summary>
     protected IEnumerator _WrappedCoroutine() {
       try {
-        yield return this.routine.Current;
-        while(!this.isCoroutinePausing && this.routine.MoveNext()) {
+        do {
           yield return this.routine.Current;
           // A routine still running past its timeout stops, and its result fails.
           if (this.expirationTimestamp.HasValue && Time.realtimeSinceStartup >= this.expirationTimestamp.Value) {
             yield break;
           }
-        }
+        } while(!this.isCoroutinePausing && this.routine.MoveNext());
 
         if (!this.isCoroutinePausing && this._result != null) {
           this._result.Succeed();
