@@ -239,6 +239,18 @@ public class DialogAndListTests
     }
 
     [Fact]
+    public void AListElementWhoseAssetHasNoExtentsIsLoggedByTheAssetsName()
+    {
+        ScrollingPoolList list = null;
+        Engine.Build(() => list = World.OverlayCanvas().gameObject.AddComponent<ScrollingPoolList>());
+        using (var console = new ConsoleCapture())
+        {
+            list.Add<PoolListElement_ClickableDataElement>(new AssetManagerRef("_UI_NoSuchElement"));
+            Assert.Contains("Scrolling pool object (_UI_NoSuchElement) has no extents specified", console.Text);
+        }
+    }
+
+    [Fact]
     public void AListInitializerLaysOutItsEntriesAndGlidesToOne()
     {
         UIListInitializer tiles = null;

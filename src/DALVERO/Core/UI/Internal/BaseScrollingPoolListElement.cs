@@ -269,7 +269,7 @@ namespace DALVERO.Core.UI.Internal
 				if (_poolRef.Value.Extents == null)
 				{
 					if (logger.IsErrorEnabled)
-						logger.Error("Scrolling pool object (" + _poolRef.Value.gameObject.name + ") has no extents specified. Set in PoolObject");
+						logger.Error("Scrolling pool object (" + _poolRef.Value.Asset.Name + ") has no extents specified. Set in PoolObject");
 				}
 				else
 				{
