@@ -215,6 +215,9 @@ public class DialogAndListTests
         Frames();
         Assert.Equal(new[] { "Page 8", "Page 9", "Page 10" }, InView(list));
         Assert.Equal(new Vector2(0, -75), handle.anchoredPosition, new Near());
+        list.ScrollToPercent(0.51f);
+        Frames();
+        Assert.Equal(new[] { "Page 4", "Page 5", "Page 6", "Page 7" }, InView(list));
         list.ScrollToElement(4);
         Frames();
         Assert.Equal(new[] { "Page 4", "Page 5", "Page 6" }, InView(list));

@@ -882,8 +882,8 @@ namespace DALVERO.Core.UI
 			Vector2 parentExtents = Vector2.Scale(_parentTransform.localScale, _parentTransform.rect.size / 2.0f);
 			Vector2 localPosition = Vector2.Scale(_parentTransform.localScale, (Vector2)_scrollRectTransform.localPosition + Vector2.Scale(_scrollRectTransform.localScale, ((Vector2)_elementParentTransform.localPosition + Vector2.Scale(_elementParentTransform.localScale, elem_.transform.localPosition))));
 			if(
-				(_scrollingDirection == ScrollingDirection.Vertical && (localPosition.y + elemExtents_.y < -parentExtents.y || localPosition.y - elemExtents_.y > parentExtents.y))
-					|| (_scrollingDirection == ScrollingDirection.Horizontal && (localPosition.x + elemExtents_.x < -parentExtents.x || localPosition.x - elemExtents_.x > parentExtents.x)))
+				(_scrollingDirection == ScrollingDirection.Vertical && (localPosition.y + elemExtents_.y * _elementScale.y < -parentExtents.y || localPosition.y - elemExtents_.y * _elementScale.y > parentExtents.y))
+					|| (_scrollingDirection == ScrollingDirection.Horizontal && (localPosition.x + elemExtents_.x * _elementScale.x < -parentExtents.x || localPosition.x - elemExtents_.x * _elementScale.x > parentExtents.x)))
 			{
 				return false;
 			}
