@@ -215,6 +215,9 @@ public class DialogAndListTests
         Frames();
         Assert.Equal(new[] { "Page 8", "Page 9", "Page 10" }, InView(list));
         Assert.Equal(new Vector2(0, -75), handle.anchoredPosition, new Near());
+        list.ScrollToPercent(0.51f);
+        Frames();
+        Assert.Equal(new[] { "Page 4", "Page 5", "Page 6", "Page 7" }, InView(list));
         list.ScrollToElement(4);
         Frames();
         Assert.Equal(new[] { "Page 4", "Page 5", "Page 6" }, InView(list));
@@ -236,6 +239,18 @@ public class DialogAndListTests
         Frames();
         Assert.Equal(0, list.ElementCount);
         Assert.Empty(list.GetComponentsInChildren<UI_ClickableDataElement>());
+    }
+
+    [Fact]
+    public void AListElementWhoseAssetHasNoExtentsIsLoggedByTheAssetsName()
+    {
+        ScrollingPoolList list = null;
+        Engine.Build(() => list = World.OverlayCanvas().gameObject.AddComponent<ScrollingPoolList>());
+        using (var console = new ConsoleCapture())
+        {
+            list.Add<PoolListElement_ClickableDataElement>(new AssetManagerRef("_UI_NoSuchElement"));
+            Assert.Contains("Scrolling pool object (_UI_NoSuchElement) has no extents specified", console.Text);
+        }
     }
 
     [Fact]
