@@ -1,15 +1,21 @@
 // Stand-in for the Unity engine's Application: the platform the host sets, quitting, and the level loads, which the
 // engine carries out at the end of the frame with the builder the host registered for that scene name; the folder
 // for the player's files (under the system temp folder) and the camera and microphone permissions, which the player
-// grants when asked.
+// grants when asked; the device's language, the system's (the process's UI culture).
 namespace UnityEngine
 {
     public static class Application
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 
-        /// <summary>The device's language, set by the host.</summary>
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        /// <summary>The device's language: the UI culture's, by its English name; English where Unity names none.</summary>
+        public static SystemLanguage systemLanguage { get; set; } = Language(System.Globalization.CultureInfo.CurrentUICulture);
+
+        static SystemLanguage Language(System.Globalization.CultureInfo culture)
+        {
+            SystemLanguage language;
+            return System.Enum.TryParse(culture.EnglishName.Split(' ')[0], out language) ? language : SystemLanguage.English;
+        }
 
         public static bool isEditor
         {
