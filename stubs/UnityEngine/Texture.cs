@@ -23,6 +23,8 @@ namespace UnityEngine
         public int width { get; private set; }
         public int height { get; private set; }
 
+        /// <summary>Also how a texture in a JSON asset is read: a blank one of its width and height.</summary>
+        [Newtonsoft.Json.JsonConstructor]
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
         }

@@ -58,6 +58,18 @@ public class CursorSettingsTests : IDisposable
     }
 
     [Fact]
+    public void TheShippedSettingsGiveButtonsAndTextInputsTheirCursors()
+    {
+        Engine.Reset();
+        using (var console = new ConsoleCapture())
+        {
+            CursorSettings.instance.Target = new GameObject("button").AddComponent<Button>();
+            CursorSettings.instance.Target = new GameObject("field").AddComponent<InputField>();
+            Assert.Equal("Cursor: , hot spot at (10.0, 2.0)\nCursor: , hot spot at (16.0, 16.0)\n", console.Text.Replace("\r", ""));
+        }
+    }
+
+    [Fact]
     public void TheCursorIsKeptBetweenTargetsOfTheSameKindAndChangesWithTheKind()
     {
         var cursor = CursorSettings.instance;
