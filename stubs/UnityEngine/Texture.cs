@@ -113,10 +113,21 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>The pixels as a JPEG image (baseline, quality close to lossless).</summary>
+        /// <summary>The pixels as a JPEG image at Unity's default quality, written by SkiaSharp.</summary>
         public byte[] EncodeToJPG()
         {
-            return Jpeg.Encode(pixels, width, height);
+            using (var bitmap = new SkiaSharp.SKBitmap(width, height, SkiaSharp.SKColorType.Rgba8888, SkiaSharp.SKAlphaType.Unpremul))
+            {
+                // Texture rows run from the bottom up; the image's from the top down.
+                for (var y = 0; y < height; y++)
+                    for (var x = 0; x < width; x++)
+                    {
+                        var c = pixels[(height - 1 - y) * width + x];
+                        bitmap.SetPixel(x, y, new SkiaSharp.SKColor(c.r, c.g, c.b, c.a));
+                    }
+                using (var jpeg = bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 75))
+                    return jpeg.ToArray();
+            }
         }
     }
 
