@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public float nearClipPlane { get; set; } = 0.3f;
 
-        public float farClipPlane { get; set; } = 1000f;
-
         public bool orthographic { get; set; }
 
         /// <summary>Half the view's height in world units, when orthographic.</summary>

@@ -13,9 +13,6 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        const float Gravity = -9.81f;
-        float fallSpeed;
-
         [field: SerializeField]
         public Vector3 center { get; set; }
         [field: SerializeField]
@@ -52,14 +49,6 @@ namespace UnityEngine
             }
             transform.position += motion;
             return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
-        }
-
-        /// <summary>Moves at the given ground speed (its y is ignored) for this frame, falling under gravity.</summary>
-        public bool SimpleMove(Vector3 speed)
-        {
-            fallSpeed = (isGrounded ? 0f : fallSpeed) + Gravity * Time.deltaTime;
-            Move(new Vector3(speed.x, fallSpeed, speed.z) * Time.deltaTime);
-            return isGrounded;
         }
     }
 }

@@ -75,21 +75,6 @@ namespace UnityEngine
                 pixels[y * width + x] = Stored(color);
         }
 
-        public Color[] GetPixels()
-        {
-            var colors = new Color[pixels.Length];
-            for (var i = 0; i < colors.Length; i++)
-                colors[i] = pixels[i];
-            return colors;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            CheckSize(colors.Length);
-            for (var i = 0; i < pixels.Length; i++)
-                pixels[i] = Stored(colors[i]);
-        }
-
         public Color32[] GetPixels32()
         {
             return (Color32[])pixels.Clone();

@@ -10,17 +10,9 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public bool used { get; private set; }
-
-        public void Use()
-        {
-            used = true;
-        }
-
-        /// <summary>Clears the used flag; the rest of the data stays.</summary>
+        /// <summary>Unity clears the used flag here; nothing here marks the data used, so it stays as it is.</summary>
         public void Reset()
         {
-            used = false;
         }
     }
 
