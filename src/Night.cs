@@ -772,7 +772,7 @@ public class NightAction
                     // A barking dog that is already active records the hunter that was just
                     // spawned in its summoned field. This does not apply when the spawned hunter
                     // is the dog itself.
-                    if (monster.type != Monster.Type.Dog && Monster.GetMonster(Monster.Type.Dog) != null && Monster.GetMonster(Monster.Type.Dog).gameObject.activeSelf)
+                    if (monster.type != Monster.Type.Dog && Monster.GetMonster(Monster.Type.Dog).gameObject.activeSelf)
                     {
                         if (Monster.GetMonster(Monster.Type.Dog).state == Monster.State.Bark)
                         {

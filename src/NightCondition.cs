@@ -222,7 +222,7 @@ public class NightCondition
                     Debug.LogError("monster condition requires monster selection"+ Progression.instance.GetNight().currentlyCalculatingEvent.name);
                 }
                 // An inactive monster fails in either polarity, so `not` means active but not
-                // stalking.
+                // puppeting.
                 if (!monsterTyped.gameObject.activeSelf)
                 {
                     return false;
