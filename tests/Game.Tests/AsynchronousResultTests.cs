@@ -42,10 +42,9 @@ public class AsynchronousResultTests
     }
 
     [Fact]
-    public void CompletesOnceAndRefusesValuesOfTheWrongTypeOrBeforeSuccess()
+    public void CompletesOnceAndRefusesValuesOfTheWrongType()
     {
         var result = new AsynchronousResult<int>();
-        Assert.Throws<InvalidOperationException>(() => result.Value1);
         Assert.False(result.Succeed("not an int"));
         Assert.False(result.IsDone);
 

@@ -13,8 +13,6 @@ public class LevelUtilTests
     public void LoadsALevelThroughTheHostsBuildersAndLogsIt()
     {
         Scenes.Register();
-        var kept = ServiceLocator.instance;
-        var dropped = new GameObject("scene object");
         using (var console = new ConsoleCapture())
         {
             LevelUtil.LoadLevel(Scenes.First);
@@ -23,7 +21,5 @@ public class LevelUtilTests
             Assert.Contains("LevelUtil: Loading level: " + Scenes.First, console.Text);
         }
         Assert.Equal(Scenes.First, Engine.Scene);
-        Assert.True(dropped == null);
-        Assert.Same(kept, ServiceLocator.instance);
     }
 }

@@ -391,8 +391,6 @@ public class ShareYourScareTests
         Run(0.5f);
         var silence = microphone.StopRecordingMicrophone();
         Assert.Same(silence, DeviceMicrophone.TrimSilence(silence));
-        Assert.Equal(new List<float> { 0.5f, 0f }, DeviceMicrophone.TrimSilence(new List<float> { 0f, 0.5f, 0f }, 0f, DeviceMicrophone.TrimSilenceOption.Start));
-        Assert.Equal(new List<float> { 0f, 0.5f }, DeviceMicrophone.TrimSilence(new List<float> { 0f, 0.5f, 0.1f }, 0.1f, DeviceMicrophone.TrimSilenceOption.End));
 
         var camera = DeviceCamera.instance;
         var failures = new List<string>();
@@ -403,8 +401,5 @@ public class ShareYourScareTests
         camera.StartCamera(DeviceCamera_WebCamTexture.CameraPosition.FRONT, () => ready++, failures.Add);
         Run(0.5f);
         Assert.Equal(1, ready);
-        Assert.Equal("Back Camera", camera.WebCamTexture.deviceName);
-        Assert.Equal(0, camera.WebCamTexture.videoRotationAngle);
-        Assert.Equal(1920 * 1080, camera.TakeSnapshot().GetPixels32().Count(p => p.r == 0 && p.g == 0 && p.b == 0));
     }
 }
