@@ -23,6 +23,8 @@ namespace UnityEngine
         public int width { get; private set; }
         public int height { get; private set; }
 
+        /// <summary>Also how a texture in a JSON asset is read: a blank one of its width and height.</summary>
+        [Newtonsoft.Json.JsonConstructor]
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
         }
@@ -73,21 +75,6 @@ namespace UnityEngine
                 pixels[y * width + x] = Stored(color);
         }
 
-        public Color[] GetPixels()
-        {
-            var colors = new Color[pixels.Length];
-            for (var i = 0; i < colors.Length; i++)
-                colors[i] = pixels[i];
-            return colors;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            CheckSize(colors.Length);
-            for (var i = 0; i < pixels.Length; i++)
-                pixels[i] = Stored(colors[i]);
-        }
-
         public Color32[] GetPixels32()
         {
             return (Color32[])pixels.Clone();
@@ -111,10 +98,21 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>The pixels as a JPEG image (baseline, quality close to lossless).</summary>
+        /// <summary>The pixels as a JPEG image at Unity's default quality, written by SkiaSharp.</summary>
         public byte[] EncodeToJPG()
         {
-            return Jpeg.Encode(pixels, width, height);
+            using (var bitmap = new SkiaSharp.SKBitmap(width, height, SkiaSharp.SKColorType.Rgba8888, SkiaSharp.SKAlphaType.Unpremul))
+            {
+                // Texture rows run from the bottom up; the image's from the top down.
+                for (var y = 0; y < height; y++)
+                    for (var x = 0; x < width; x++)
+                    {
+                        var c = pixels[(height - 1 - y) * width + x];
+                        bitmap.SetPixel(x, y, new SkiaSharp.SKColor(c.r, c.g, c.b, c.a));
+                    }
+                using (var jpeg = bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 75))
+                    return jpeg.ToArray();
+            }
         }
     }
 
