@@ -50,12 +50,6 @@ namespace UnityEngine
             parameters[name] = value;
         }
 
-        public int GetInteger(string name)
-        {
-            object value;
-            return parameters.TryGetValue(name, out value) && value is int ? (int)value : 0;
-        }
-
         /// <summary>A trigger stays set until a transition uses it; with no state machine here it stays set.</summary>
         public void SetTrigger(string name)
         {

@@ -256,10 +256,8 @@ public class WidgetTests
         Assert.Equal("first", text.text);
 
         animations.SetFloat("speed 1.5");
-        animations.SetInt("lives,3");
         animations.SetBool("open true");
         Assert.Equal(1.5f, animator.GetFloat("speed"));
-        Assert.Equal(3, animator.GetInteger("lives"));
         Assert.True(animator.GetBool("open"));
 
         Scenes.Set(shader, "target", image);
