@@ -1910,7 +1910,7 @@ public class Monster : MonoBehaviour
 			if(lastNode!=null && currentNode!=null) {
 				Door d = lastNode.GetBlockingDoor(currentNode);
 				if(d!=null && stateTimer>doorWaitTime && !d.open)
-					d.Set(true);
+					d.Set(true, true);
 			}
 		}
 	}
@@ -2297,7 +2297,7 @@ public class Monster : MonoBehaviour
 		if(stateTimer>doorWaitTime){
 			Door d = lastNode.GetBlockingDoor(currentNode);
 			if(d && !d.open)
-				d.Set(true);
+				d.Set(true, true);
 		}
 		targetDelta=GetCurrentPoint()-transform.position;
 		targetDelta.y=0;
@@ -2721,7 +2721,7 @@ public class Monster : MonoBehaviour
 		if(stateTimer>.25f){
 			Door d = lastNode.GetBlockingDoor(currentNode);
 			if(!d.open)
-				d.Set(true);
+				d.Set(true, true);
 		}
 	}
 

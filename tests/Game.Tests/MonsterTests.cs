@@ -16,10 +16,10 @@ public class MonsterTests
         Program.Wait(seconds);
     }
 
-    /// <summary>Night 1 in the house, the player at the hall's start facing the hall's light switch.</summary>
-    static void Enter()
+    /// <summary>The night (night 1 by default) in the house, the player at the hall's start facing the hall's light switch.</summary>
+    static void Enter(int night = 0)
     {
-        Progression.startingNight = 0;
+        Progression.startingNight = night;
         Engine.LoadScene(House.Scene);
         Wait(0.05f);
         Look("Hall Switch");
@@ -193,6 +193,18 @@ public class MonsterTests
         Fire(NightAction.Type.MONSTER_SPAWN_AI_PATROL, Monster.Type.Zombie, "MN Under The Bed");
         Assert.True(WaitFor(zombie, Monster.State.Patrol, 8));
         Assert.Contains(At(zombie), Read<System.Collections.Generic.List<MonsterNode>>(Node("MN Under The Bed"), "neighbours"));
+    }
+
+    [Fact]
+    public void AHunterOpensTheDoorLockedForThePlayer()
+    {
+        Enter(1);
+        var door = GameObject.Find("Door").GetComponent<Door>();
+        var zombie = Get(Monster.Type.Zombie);
+        Fire(NightAction.Type.MONSTER_SPAWN_AI_HUNTER_FAR, Monster.Type.Zombie, "MN Window");
+        Assert.True(WaitFor(zombie, Monster.State.HuntOpenDoor, 6));
+        Wait(zombie.doorWaitTime + 0.2f);
+        Assert.True(Open(door));
     }
 
     [Fact]
