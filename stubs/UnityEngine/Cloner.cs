@@ -1,6 +1,7 @@
 // The engine stand-in's Instantiate, not a Unity API: copies a GameObject with its children and components (their
 // serialized fields, with references into the copied hierarchy pointed at the copies), or any other engine object
-// field by field. A copied hierarchy is woken as a loaded scene is: Awake and OnEnable once it is whole.
+// field by field. A copied hierarchy is woken as a loaded scene is: Awake and OnEnable once it is whole (and placed,
+// when Instantiate is given a position).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +10,7 @@ namespace UnityEngine
 {
     static class Cloner
     {
-        internal static Object Clone(Object original)
+        internal static Object Clone(Object original, Action<Transform> place = null)
         {
             var map = new Dictionary<Object, Object>();
             Object result = null;
@@ -25,6 +26,7 @@ namespace UnityEngine
             {
                 var copy = CopyHierarchy(source.transform, map);
                 copy.name = source.name + "(Clone)";
+                place?.Invoke(copy.transform);
                 foreach (var pair in map.Where(p => p.Key is Component).ToArray())
                     Serializer.CopyFields(pair.Key, pair.Value, map);
                 result = map[original];

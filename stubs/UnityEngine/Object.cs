@@ -97,6 +97,16 @@ namespace UnityEngine
             return (T)Cloner.Clone(original);
         }
 
+        /// <summary>A copy placed at the position and rotation before it is woken.</summary>
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Cloner.Clone(original, copy =>
+            {
+                copy.position = position;
+                copy.rotation = rotation;
+            });
+        }
+
 
 
 

@@ -402,6 +402,8 @@ public class MonsterTests
         }
         var page = System.Array.Find(Object.FindObjectsOfType<Collectible>(), c => c.name.StartsWith(House.DroppedPage));
         Assert.NotNull(page);
+        // It drops where the gnome fell.
+        Assert.True(Vector3.Distance(Node("MN Hall Switch").transform.position, page.transform.position) < 1);
         Look(page.name);
         Wait(3);
         Assert.Equal(before + 1, CollectionManager.instance.GetNumCollected("page"));

@@ -34,14 +34,14 @@ namespace DALVERO.Core
 
 		public PoolRef Spawn<T>(PoolObjectSpawnParams parameters) where T : PoolObject
 		{
-			var poolObject = TakeDespawned(parameters.Asset) ?? CreateCopy(parameters.Asset);
+			// A rotation left at its default (all zero) is no rotation.
+			var rotation = parameters.Quaternion.Equals(default(Quaternion)) ? Quaternion.identity : parameters.Quaternion;
+			var poolObject = TakeDespawned(parameters.Asset) ?? CreateCopy(parameters.Asset, parameters.Position, rotation);
 			if (poolObject == null)
 				return new PoolRef(parameters, null, 0);
 
 			var t = poolObject.transform;
 			t.SetParent(parameters.Parent, parameters.WorldPositionStays);
-			// A rotation left at its default (all zero) is no rotation.
-			var rotation = parameters.Quaternion.Equals(default(Quaternion)) ? Quaternion.identity : parameters.Quaternion;
 			if (parameters.Parent == null || parameters.WorldPositionStays)
 			{
 				t.position = parameters.Position;
@@ -83,7 +83,7 @@ namespace DALVERO.Core
 			return null;
 		}
 
-		private PoolObject CreateCopy(AssetManagerRef asset)
+		private PoolObject CreateCopy(AssetManagerRef asset, Vector3 position, Quaternion rotation)
 		{
 			var prefab = AssetManager.instance.Get<PoolObject>(asset);
 			if (prefab == null)
@@ -92,7 +92,7 @@ namespace DALVERO.Core
 					logger.Error("Pool: " + asset + " is not a pooled asset.");
 				return null;
 			}
-			var poolObject = Instantiate(prefab);
+			var poolObject = Instantiate(prefab, position, rotation);
 			poolObject.name = prefab.name;
 			poolObject.asset = asset;
 			// Pooled objects inside the prefab (a list in a dialog) live and die with the copy.
