@@ -392,6 +392,8 @@ public class Progression : MonoBehaviour
 	/// </summary>
 	public void Pounce()
 	{
+		if (!IsPlaying())
+			return;
 		state = State.Caught;
 		stateTimer = 0;
 		EnableUI(false);
@@ -402,6 +404,8 @@ public class Progression : MonoBehaviour
 	/// </summary>
 	public void JumpScare(JumpScareCam cam, Monster.Type type)
 	{
+		if (!IsPlaying() && state != State.Caught)
+			return;
 		state = State.JumpScare;
 		stateTimer = 0;
 		scareCam = cam;

@@ -157,6 +157,19 @@ public class ShareYourScareTests
     }
 
     [Fact]
+    public void ASecondMonsterDoesNotCatchThePlayerAgain()
+    {
+        var scare = BuildLevel();
+        Progression.instance.Pounce();
+        Progression.instance.JumpScare(scare, Monster.Type.Slappy);
+        Run(scare.duration + 0.1f);
+        Progression.instance.Pounce();
+        Progression.instance.JumpScare(scare, Monster.Type.Zombie);
+        Run(scare.duration + 0.1f);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<ShareYourScareDialog>());
+    }
+
+    [Fact]
     public void TakesUprightSnapshotsFromTheFrontCameraOfAPhoneHeldUpsideDown()
     {
         var picture = Picture(160, 120);
