@@ -376,6 +376,7 @@ public class Progression : MonoBehaviour
 			return;
 		state = State.Victory;
 		stateTimer = 0;
+		ClearSubtitles();
 		Night n = GetNight();
 		if (victoryScreen != null)
 		{

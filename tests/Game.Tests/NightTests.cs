@@ -407,6 +407,20 @@ public class NightTests : System.IDisposable
     }
 
     [Fact]
+    public void AWinEndsTheTextsAndVoiceTheNightWasStillShowing()
+    {
+        Enter(0);
+        House.Look(Camera.main.transform, GameObject.Find("Hall Switch").transform);
+        using (var console = new ConsoleCapture())
+        {
+            Progression.Win();
+            Wait(4.5f);
+            Assert.DoesNotContain("vo_intro_1", console.Text);
+            Assert.Null(Subtitle);
+        }
+    }
+
+    [Fact]
     public void TheWayOnStartsTheNextNightAndLeavingTheLevelEndsTheNight()
     {
         Enter(0);
