@@ -2856,7 +2856,8 @@ public class Monster : MonoBehaviour
 		Progression.instance.CaptureMonster(this);
 		Restart();
 		book.Drop();
-		playerDetector.player.Release();
+		if(playerDetector.player!=null)
+			playerDetector.player.Release();
 	}
 
 	public void Die()

@@ -495,7 +495,11 @@ public class NightTests : System.IDisposable
         Assert.True(zombie.gameObject.activeSelf);
         Assert.True((bool)Get(zombie, "iHunt"));
 
-        Program.Run("key W I N");
+        using (var console = new ConsoleCapture())
+        {
+            Program.Run("key W I N");
+            Assert.DoesNotContain("Exception", console.Text);
+        }
         Assert.True(Progression.IsVictory());
 
         Program.Run("tap Quit Level");
