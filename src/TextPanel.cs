@@ -28,6 +28,7 @@ public class TextPanel : MonoBehaviour
         // Activating first makes Awake run on a panel that starts inactive, so typing is assigned
         // before it is used.
         gameObject.SetActive(true);
+        typing.timeBetweenCharacters = timeBetweenCharacters;
         typing.BeginDisplayMode(text.GetLocalizedString(), null);
     }
 

@@ -1,5 +1,6 @@
 using System.Reflection;
 using DALVERO.Core;
+using DALVERO.SharedCore;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -163,6 +164,16 @@ public class HouseTests
         Gaze("Curtain Cord");
         Assert.False(GameObject.Find("Curtain"));
         Assert.Equal("Window", Node.name);
+    }
+
+    [Fact]
+    public void ATextPanelTypesAtTheSpeedItIsGiven()
+    {
+        Enter();
+        var panel = GameObject.Find("UI Chair").GetComponentInChildren<TextPanel>(true);
+        panel.MakeActive(new ManagedEntryRef(1207, null).As<LocalizedStringEntry>(), 0.15f);
+        Wait(1);
+        Assert.Equal("The pu", GameObject.Find("Subtitle Text").GetComponent<Text>().text);
     }
 
     [Fact]
