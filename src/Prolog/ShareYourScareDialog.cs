@@ -513,6 +513,19 @@ namespace Prolog
 
         void ShareToCameraAlbum()
         {
+            string pathToFile = Path.Combine(Application.persistentDataPath, VideoFilename);
+            if (shareTarget == ShareTarget.Photo)
+            {
+                // Each saved photo takes the next index, so the album keeps the earlier ones.
+                int photoIndex = PlayerPrefs.GetInt(PhotoIndexKey, 0) + 1;
+                PlayerPrefs.SetInt(PhotoIndexKey, photoIndex);
+                pathToFile = Path.Combine(Application.persistentDataPath, PhotoName + photoIndex + ".jpg");
+                File.WriteAllBytes(pathToFile, thumbnailTexture.EncodeToJPG());
+            }
+
+            albumSharedState = AlbumShareState.Saving;
+            ShowSharePanel();
+            StartCoroutine(ShareToAlbum_IEnumerator(pathToFile));
         }
 
         IEnumerator ShareToAlbum_IEnumerator(string pathToFile)

@@ -6,6 +6,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 
         public static float GetFloat(string key, float defaultValue)
         {
@@ -16,6 +17,17 @@ namespace UnityEngine
         public static void SetFloat(string key, float value)
         {
             floats[key] = value;
+        }
+
+        public static int GetInt(string key, int defaultValue)
+        {
+            int value;
+            return ints.TryGetValue(key, out value) ? value : defaultValue;
+        }
+
+        public static void SetInt(string key, int value)
+        {
+            ints[key] = value;
         }
     }
 }

@@ -332,6 +332,23 @@ public class ShareYourScareTests
     }
 
     [Fact]
+    public void TheAlbumButtonSavesThePhotoIntoTheAlbum()
+    {
+        var album = Path.Combine(Application.persistentDataPath, "Album");
+        if (Directory.Exists(album))
+            Directory.Delete(album, true);
+        var dialog = SpawnDialog();
+        dialog.SetShareTarget(ShareYourScareDialog.ShareTarget.Photo);
+        dialog.SetCustomSnapshotTexture(Picture(64, 48), false);
+        Tap(dialog.button_share);
+        Tap(dialog.button_shareToAlbum);
+        Assert.Equal("Saving...", dialog.text_albumShareStatus.text);
+        Run(0.1f);
+        Assert.Equal("The photo is in your album", dialog.text_albumShareStatus.text);
+        Assert.Single(Directory.GetFiles(album, ShareYourScareDialog.PhotoName + "*.jpg"));
+    }
+
+    [Fact]
     public void AFailedShareCanBeTriedAgainAndAReusedDialogStartsAfresh()
     {
         var dialog = SpawnDialog();
