@@ -221,6 +221,8 @@ public class ObbPreloaderUI : MonoBehaviour {
         }
         else
         {
+            // The screen goes: back no longer quits.
+            AndroidBackButton.instance.OnButtonDown -= Application.Quit;
             LoadMainScene();
         }
     }

@@ -53,6 +53,9 @@ public class StartTests
             GameObject.Find("Download").GetComponent<Button>().onClick.Invoke();
             Frames(60);
             Assert.Equal(Scenes.Menu, Engine.Scene);
+            // Back quits only while the loader's screen is up.
+            Program.Run("key Escape");
+            Assert.False(Engine.QuitRequested);
 
             File.WriteAllText(GooglePlayDownloader.GetMainOBBPath(folder), "not an asset bundle");
             Caching.CleanCache();
