@@ -376,6 +376,7 @@ public class Progression : MonoBehaviour
 			return;
 		state = State.Victory;
 		stateTimer = 0;
+		ClearSubtitles();
 		Night n = GetNight();
 		if (victoryScreen != null)
 		{
@@ -392,6 +393,8 @@ public class Progression : MonoBehaviour
 	/// </summary>
 	public void Pounce()
 	{
+		if (!IsPlaying())
+			return;
 		state = State.Caught;
 		stateTimer = 0;
 		EnableUI(false);
@@ -402,6 +405,8 @@ public class Progression : MonoBehaviour
 	/// </summary>
 	public void JumpScare(JumpScareCam cam, Monster.Type type)
 	{
+		if (!IsPlaying() && state != State.Caught)
+			return;
 		state = State.JumpScare;
 		stateTimer = 0;
 		scareCam = cam;

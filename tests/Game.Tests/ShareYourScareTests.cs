@@ -157,6 +157,19 @@ public class ShareYourScareTests
     }
 
     [Fact]
+    public void ASecondMonsterDoesNotCatchThePlayerAgain()
+    {
+        var scare = BuildLevel();
+        Progression.instance.Pounce();
+        Progression.instance.JumpScare(scare, Monster.Type.Slappy);
+        Run(scare.duration + 0.1f);
+        Progression.instance.Pounce();
+        Progression.instance.JumpScare(scare, Monster.Type.Zombie);
+        Run(scare.duration + 0.1f);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<ShareYourScareDialog>());
+    }
+
+    [Fact]
     public void TakesUprightSnapshotsFromTheFrontCameraOfAPhoneHeldUpsideDown()
     {
         var picture = Picture(160, 120);
@@ -319,6 +332,23 @@ public class ShareYourScareTests
             SystemInfo.systemMemorySize = 3072;
             SystemInfo.deviceModel = "Phone";
         }
+    }
+
+    [Fact]
+    public void TheAlbumButtonSavesThePhotoIntoTheAlbum()
+    {
+        var album = Path.Combine(Application.persistentDataPath, "Album");
+        if (Directory.Exists(album))
+            Directory.Delete(album, true);
+        var dialog = SpawnDialog();
+        dialog.SetShareTarget(ShareYourScareDialog.ShareTarget.Photo);
+        dialog.SetCustomSnapshotTexture(Picture(64, 48), false);
+        Tap(dialog.button_share);
+        Tap(dialog.button_shareToAlbum);
+        Assert.Equal("Saving...", dialog.text_albumShareStatus.text);
+        Run(0.1f);
+        Assert.Equal("The photo is in your album", dialog.text_albumShareStatus.text);
+        Assert.Single(Directory.GetFiles(album, ShareYourScareDialog.PhotoName + "*.jpg"));
     }
 
     [Fact]
