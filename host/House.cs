@@ -530,8 +530,9 @@ public static class House
 
     /// <summary>
     /// The dog, the clown (with a wardrobe as its second hiding place in the bedroom), the werewolf, a yellow, a
-    /// blue and a red gnome (each gazed dead at its kill target, over its head; the blue one carries a page), and a robot, all
-    /// waiting for a night's event to spawn them (the nights' timed events spawn the gnomes, the clown and the robot); the cellar, one room below the hall, joined to the hall's corner
+    /// blue and a red gnome (each gazed dead at its kill target, over its head; the blue one carries a page), and a
+    /// robot, all waiting for a night's event to spawn them (the nights' timed events spawn the gnomes, the clown and
+    /// the robot); the cellar, one room below the hall, joined to the hall's corner
     /// by its stairs. Each monster's walk and run states raise a footstep, its seek state a growl; each has its
     /// scare sound.
     /// </summary>
