@@ -7,6 +7,8 @@ public class LevelUtilTests
     public LevelUtilTests()
     {
         Engine.Reset();
+        // The program configures its logging when it boots.
+        log4net.Config.UnityLog4NetConfigurator.Configure();
     }
 
     [Fact]

@@ -18,6 +18,8 @@ public class ManagedEntryDownloaderTests
     public ManagedEntryDownloaderTests()
     {
         Engine.Reset();
+        // The program configures its logging when it boots.
+        log4net.Config.UnityLog4NetConfigurator.Configure();
         Directory.CreateDirectory(baseUrl + "android/Bundles");
         File.WriteAllText(baseUrl + "android/Bundles/managedEntries.assetbundle", Bundle);
     }

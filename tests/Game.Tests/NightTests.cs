@@ -423,10 +423,12 @@ public class NightTests : System.IDisposable
     [Fact]
     public void TheWayOnStartsTheNextNightAndLeavingTheLevelEndsTheNight()
     {
+        // The way back leads to the menu, which shows LevelLogic's choices: the program's first scene makes it.
+        LevelLogic.InitializeSystem();
         Enter(0);
         Progression.Win();
         Wait(3.1f);
-        Gaze("Next Night", 1.2f);
+        Gaze("Next Night", 1.5f);
         Assert.Equal(1, Progression.night);
         Assert.Equal(1, Progression.GetNight().night);
         Assert.True(Progression.IsPlaying());
@@ -475,6 +477,8 @@ public class NightTests : System.IDisposable
     [Fact]
     public void TheCheatKeysAndTheDebugPanelSpawnHuntersCaptureSlappyAndQuit()
     {
+        // The way back leads to the menu, which shows LevelLogic's choices: the program's first scene makes it.
+        LevelLogic.InitializeSystem();
         Enter(0);
         // Hunters come where the player doesn't look.
         House.Look(Camera.main.transform, GameObject.Find("Hall Switch").transform);
