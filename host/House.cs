@@ -482,8 +482,10 @@ public static class House
     /// <summary>
     /// The other kinds of gaze target, and the rooms' art. In the hall a fuse box that outlines as it is looked at and
     /// passes its activation on to the bedroom (its lights go on or off), and a music box of two pieces hit as one,
-    /// whose dancer comes up or goes down; in the bedroom a typewriter that types its page, and a bat flying across
-    /// the room, chased off by a look. The art of each room is shown while the player can see into it.
+    /// whose dancer comes up or goes down; in the bedroom a typewriter that types its page, and a bat flying in the
+    /// corner right of the door, chased off by a look. A moving thing's look is not stopped by walls, so the bat flies
+    /// where no view from the hall (its start, or through the door) comes within its activation angle. The art of each
+    /// room is shown while the player can see into it.
     /// </summary>
     static void Curios(Room hall, Room bedroom, PlayerNode hallDoor, PlayerNode bedroomNode, PlayerNode window)
     {
@@ -506,11 +508,11 @@ public static class House
         sheet.renderMode = RenderMode.WorldSpace;
         typewriter.panel = Panel("Typewriter Page", sheet.transform);
 
-        var bat = Target("Bat", bedroom.transform, new Vector3(-1, 2.5f, 8), new Vector3(0.3f, 0.1f, 0.2f));
+        var bat = Target("Bat", bedroom.transform, new Vector3(2.2f, 2.8f, 5.3f), new Vector3(0.3f, 0.1f, 0.2f));
         var flight = bat.AddComponent<MovingThing>();
         flight.speed = 0.3f;
-        flight.path.Add(Scenes.Placeholder("Bat Right", bedroom.transform, new Vector3(1, 2.5f, 8)).transform);
-        flight.path.Add(Scenes.Placeholder("Bat Left", bedroom.transform, new Vector3(-1, 2.5f, 8)).transform);
+        flight.path.Add(Scenes.Placeholder("Bat Right", bedroom.transform, new Vector3(2.9f, 2.8f, 5.3f)).transform);
+        flight.path.Add(Scenes.Placeholder("Bat Left", bedroom.transform, new Vector3(2.2f, 2.8f, 5.3f)).transform);
         bat.AddComponent<Enabler>().thing = bat;
 
         Link(hallDoor, fuseBox.transform, musicBox.transform);

@@ -241,6 +241,8 @@ public class HouseTests
     public void TheCuriosAnswerTheGazeAsTheirKindsDoAndARoomsArtShowsWhileItIsInView()
     {
         Enter();
+        // The night's first view, held: the bat behind the wall is not chased off by it.
+        Wait(6);
         var bedroomArt = GameObject.Find("Art").transform.Find("Bedroom").gameObject;
         Assert.False(bedroomArt.activeSelf);
         Gaze("Hall By The Door");
