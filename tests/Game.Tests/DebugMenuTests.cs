@@ -163,6 +163,7 @@ public class DebugMenuTests
         var menu = GameMenu.Start();
         menu.AddConsoleCommand<int, bool, bool, string>("rules", (i, yes, no) => i + " " + yes + " " + no);
         menu.AddConsoleCommand<int, int[], string>("sum", (first, rest) => (first + rest.Sum()).ToString());
+        menu.AddConsoleCommand<string, string[], string>("join", (glue, rest) => string.Join(glue, rest));
         Program.Run("key LeftControl BackQuote");
 
         Type("ghosts");
@@ -171,6 +172,8 @@ public class DebugMenuTests
         Assert.Contains(">2 True False<", Console());
         Type("sum 1 2 3");
         Assert.Contains(">6<", Console());
+        Type("join - a b");
+        Assert.Contains(">a-b<", Console());
         Type("rules 1");
         Assert.Contains(">Argument count mismatch<", Console());
         Type("Rules 1 2 3");

@@ -355,12 +355,12 @@ namespace DALVERO.Core.UI.Internal
       Type elemType = typeof( T ).GetElementType();
       if( elemType != null )
       {
-        // The array is sized to the whole token list and filled from startingIndex_ onward, so
-        // leading slots keep default values; for "f 1 2" with start 1 the result is {0, 1, 2}.
-        System.Array arr = Array.CreateInstance( elemType, strs_.Length );
+        // The array holds the tokens from startingIndex_ onward; for "f 1 2" with start 1 the
+        // result is {1, 2}.
+        System.Array arr = Array.CreateInstance( elemType, strs_.Length - startingIndex_ );
         for( int i = startingIndex_; i < strs_.Length; ++i )
         {
-          arr.SetValue( _TryParse( strs_[ i ], elemType ), i );
+          arr.SetValue( _TryParse( strs_[ i ], elemType ), i - startingIndex_ );
         }
         return (T)(object)arr;
       }
