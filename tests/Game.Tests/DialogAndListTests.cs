@@ -86,6 +86,10 @@ public class DialogAndListTests
         dialog.Add(new Item { DisplayName = "Back" });
         Assert.Equal(new[] { "Cover", "Page 1", "Page 2", "Page 3" }, dialog.GetElements<UI_ClickableDataElement>().Select(e => ((Item)e.GetData<object>()).DisplayName));
         Assert.Equal(7, ((System.Collections.IList)((IDataDialog)dialog).Data).Count);
+        var cover = dialog.GetElements<UI_ClickableDataElement>().First();
+        Assert.Equal("Read Cover", cover.Tooltip);
+        cover.SetData(null);
+        Assert.Equal("", cover.Tooltip);
         dialog.Clear();
         Assert.Empty(dialog.GetElements<UI_ClickableDataElement>());
         Assert.DoesNotContain("Page 1", Shown());
@@ -341,6 +345,8 @@ public class DialogAndListTests
         var square = new Mesh();
         square.vertices = new[] { new Vector3(-1, -1), new Vector3(1, -1), new Vector3(1, 1), new Vector3(-1, 1) };
         square.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+        square.normals = Enumerable.Repeat(new Vector3(0, 0, -1), 4).ToArray();
+        square.tangents = Enumerable.Repeat(new Vector4(1, 0, 0, -1), 4).ToArray();
         view.mesh = square;
         view.eulers = new Vector3(0, 0, 90);
         view.offSet = new Vector3(1, 0, 0);
@@ -348,6 +354,8 @@ public class DialogAndListTests
         Assert.Equal(new[] { new Vector3(100, -25), new Vector3(100, 25), new Vector3(0, 25), new Vector3(0, -25) }, fitted.vertices, new Near3());
         Assert.Equal(square.triangles, fitted.triangles);
         Assert.All(fitted.colors32, c => Assert.Equal((Color32)Color.red, c));
+        Assert.All(fitted.normals, n => Assert.Equal(new Vector3(0, 0, -1), n, new Near3()));
+        Assert.All(fitted.tangents, t => Assert.Equal(new Vector3(0, 1, 0), new Vector3(t.x, t.y, t.z), new Near3()));
     }
 
     class Near3 : IEqualityComparer<Vector3>

@@ -65,6 +65,7 @@ public class WidgetTests
         });
         Assert.Equal(Selectable.Transition.ColorTint, button.transition);
         Assert.Equal(Color.red, button.colors.highlightedColor);
+        Assert.Contains(button.soundEvents[0], new HashSet<ButtonSoundEvent>(style.soundEvents));
         int left = 0, right = 0;
         var hovering = false;
         button.SetClickEvent(() => left++);
@@ -143,6 +144,9 @@ public class WidgetTests
         title.shadow = true;
         title.shadowData.distance = new Vector2(2, -2);
         Engine.AddAsset("Styles/Title", title);
+        var plain = ScriptableObject.CreateInstance<UIFontStyle>();
+        plain.size = 20;
+        Engine.AddAsset("Styles/Plain", plain);
         var imageStyle = ScriptableObject.CreateInstance<UIImageStyle>();
         imageStyle.color = red;
         imageStyle.fillType = Image.Type.Filled;
@@ -178,6 +182,8 @@ public class WidgetTests
         Assert.Equal(new Vector2(2, -2), styled.shadow.effectDistance);
         Assert.False(styled.outline.enabled);
         Assert.Equal("A <size=30><color=#FF0000><b>big</b></color></size> word", styled.ParseStyle("A <style=Styles/Title>big</style> word"));
+        Assert.Equal("A</style> word", styled.ParseStyle("A</style> word"));
+        Assert.Equal("<size=20><color=#FFFFFF>plain</color></size>", styled.ParseStyle("<style=Styles/Plain>plain</style>"));
         Assert.Equal(Color.red, image.color);
         Assert.Equal(Image.Type.Filled, image.type);
         Assert.Equal(0.25f, image.fillAmount);

@@ -66,8 +66,11 @@ namespace DALVERO.Core.UI {
         }
 
 
+        /// <summary>
+        /// Made of what Equals compares, so events with equal sound lists in separate arrays hash alike.
+        /// </summary>
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return ((int)eventType * 31 + (int)soundSelectionType) * 31 + (sounds != null ? sounds.Length : -1);
         }
 
 

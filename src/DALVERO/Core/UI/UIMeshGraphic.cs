@@ -149,14 +149,16 @@ namespace DALVERO.Core.UI
             }
             for (int i = 0; i < normals.Count; i++)
             {
-                // Normals and tangents get the same rotation, offset and stretch as positions, so
-                // they are not unit length afterwards.
-                normals[i] = RotateOffsetAndScale(normals[i], rot, scaleX, scaleY);
+                // Normals and tangents are directions: rotated, not offset, and kept unit length. A
+                // normal takes the inverse stretch, times scaleX * scaleY so that a zero-size rect
+                // divides by nothing; normalizing drops that factor.
+                Vector3 n = rot * normals[i];
+                normals[i] = new Vector3(n.x * scaleY, n.y * scaleX, n.z * scaleX * scaleY).normalized;
             }
             for (int i = 0; i < tangents.Count; i++)
             {
-                Vector3 t = new Vector3(tangents[i].x, tangents[i].y, tangents[i].z);
-                t = RotateOffsetAndScale(t, rot, scaleX, scaleY);
+                Vector3 t = rot * new Vector3(tangents[i].x, tangents[i].y, tangents[i].z);
+                t = new Vector3(t.x * scaleX, t.y * scaleY, t.z).normalized;
                 // Keeps the tangent's w, which holds the bitangent sign rather than a direction.
                 tangents[i] = new Vector4(t.x, t.y, t.z, tangents[i].w);
             }

@@ -365,10 +365,10 @@ namespace DALVERO.Core.UI {
                     startTagsFound.Push(new StyleInfo(name, i));
                 }
 
-                if (i + endTag.Length <= input.Length && input.Substring(i, endTag.Length) == endTag)
+                if (i + endTag.Length <= input.Length && input.Substring(i, endTag.Length) == endTag && startTagsFound.Count > 0)
                 {
-                    // An end tag with no open start tag throws InvalidOperationException from Pop.
-                    // Start tags left unclosed are dropped.
+                    // An end tag with no open start tag, like a start tag left unclosed, stays as
+                    // it is in the text.
                     StyleInfo startTag = startTagsFound.Pop();
                     startTag.endTagIdx = i;
 
@@ -467,7 +467,9 @@ namespace DALVERO.Core.UI {
             string output;
             try
             {
-                output = "<size=" + fontStyle.size + "><color=" + fontStyle.color.ToHex() + ">" + emphasisString;
+                // A style with no color opens white, as ApplyStyle sets it, so the end tag's
+                // </color> still has its pair.
+                output = "<size=" + fontStyle.size + "><color=" + (fontStyle.color != null ? fontStyle.color.ToHex() : "#FFFFFF") + ">" + emphasisString;
             }
             catch
             {

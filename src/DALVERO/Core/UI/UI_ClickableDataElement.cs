@@ -108,9 +108,11 @@ namespace DALVERO.Core.UI {
 		public virtual void SetData(DAT data_) {
 			_data = data_;
 			// Caches the tooltip when the data is set, so later changes to the data's tooltip do
-			// not update this fallback.
+			// not update this fallback; data without one clears it.
 			if(data_ != null && typeof(ITooltip).IsAssignableFrom(data_.GetType())) {
 				_tooltipFallback = (data_ as ITooltip).Tooltip;
+			} else {
+				_tooltipFallback = null;
 			}
 		}
 	}
