@@ -94,13 +94,12 @@ namespace DALVERO.Core.UI
         }
 
         /// <summary>
-        /// Splits on spaces and commas without removing empty parts. So "speed, 2" gives ["speed",
-        /// "", "2"], the value slot is empty, and it parses to the default.
+        /// Splits on spaces and commas and drops the empty parts, so "speed, 2" gives ["speed", "2"].
         /// </summary>
         private KeyValuePair<string, T> ParseKeyValue<T>(string str, Func<string[], T> parseFunc)
         {
             if (str != null) {
-                var strs        = str.Split(new char[] { ' ', ',' });
+                var strs        = str.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                 if (strs != null && strs.Length >= 2) {
                     var name    = strs[0].Trim();
                     var val     = parseFunc(strs);

@@ -55,16 +55,16 @@ namespace DALVERO.Core.UI
 				string[] colorParts = col.Split( ' ' );
 				if( colorParts != null && colorParts.Length >= 3 )
 				{
-					// a starts at 256 so a missing or unparsable fourth part gives alpha 256/256 =
-					// 1.
+					// a starts at 256, and an unparsable fourth part sets it back, so a missing or
+					// unparsable fourth part gives alpha 256/256 = 1.
 					uint r, g, b, a = 256;
 					if( uint.TryParse( colorParts[0], out r ) == true &&
 						uint.TryParse( colorParts[1], out g ) == true &&
 						uint.TryParse( colorParts[2], out b ) == true )
 					{
-						if( colorParts.Length >= 4 )
+						if( colorParts.Length >= 4 && uint.TryParse( colorParts[3], out a ) == false )
 						{
-							uint.TryParse( colorParts[3], out a );
+							a = 256;
 						}
 
 						return new Color( (float)r / 256, (float)g / 256, (float)b / 256, (float)a / 256 );
