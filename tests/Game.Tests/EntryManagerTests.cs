@@ -33,6 +33,18 @@ public class EntryManagerTests
     }
 
     [Fact]
+    public void AnEntryAddedBeforeTheLoadIsStoredAndKept()
+    {
+        var processor = new EntryManagerProcessor();
+        processor.Add(new LocalizedStringEntry { id = 1103, English = "early" });
+        Assert.Equal("early", processor.Get<LocalizedStringEntry>(new ManagedEntryRef(1103, null)).English);
+
+        processor.LoadInstant();
+        Assert.Equal("early", processor.Get<LocalizedStringEntry>(new ManagedEntryRef(1103, null)).English);
+        Assert.Equal("Play", processor.Get<LocalizedStringEntry>(new ManagedEntryRef(1001, null)).English);
+    }
+
+    [Fact]
     public void AMissingEntryThrowsWhenRequiredAndIsNullWhenOptional()
     {
         var entries = EntryManager.instance;

@@ -97,8 +97,8 @@ namespace DALVERO.Core
 
 		void LoadResourceList(ResourceList resourceList)
 		{
-			// A missing list still marks the processor loaded. masterLookup stays null, so lookups
-			// warn and return empty or null, or throw when required.
+			// A missing list still marks the processor loaded. masterLookup stays null until an
+			// entry is added, so lookups warn and return empty or null, or throw when required.
 			if (resourceList == null)
 			{
 				if( logger.IsErrorEnabled )
@@ -107,8 +107,9 @@ namespace DALVERO.Core
 				return;
 			}
 
-			// A fresh dictionary replaces any entries held before this load.
-			masterLookup = new Dictionary<int, ManagedEntry>(EquatableComparer<int>.Default);
+			// Entries added before this load are kept; a loaded entry with the same id replaces one.
+			if (masterLookup == null)
+				masterLookup = new Dictionary<int, ManagedEntry>(EquatableComparer<int>.Default);
 
 			for (int i = 0; i < resourceList.resources.Count; i++)
 			{
@@ -363,6 +364,11 @@ namespace DALVERO.Core
 
 			if (managedEntry.id == 0)
 				return;
+
+			// Before any load, or after a load that found no resource list, the dictionary is made
+			// here.
+			if (masterLookup == null)
+				masterLookup = new Dictionary<int, ManagedEntry>(EquatableComparer<int>.Default);
 
 			// The last write wins. A later entry with the same id, for example one from a
 			// downloaded bundle, replaces the earlier entry or a miss placeholder.
