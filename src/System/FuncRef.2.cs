@@ -31,14 +31,17 @@ namespace System
 
     	public RET Invoke(ARG0 arg0_, ARG1 arg1_, ARG2 arg2_, ARG3 arg3_)
         {
-            // Stores all four typed arguments in the shared tempArgs outside the lock, so a later
+            // Stores all four typed arguments in the shared tempArgs under the lock, so a later
             // zero-, one-, two- or three-argument conversion reads these values.
-            _FuncRef.Internal._FuncRefStaticArgs.tempArgs[0] = arg0_;
-            _FuncRef.Internal._FuncRefStaticArgs.tempArgs[1] = arg1_;
-            _FuncRef.Internal._FuncRefStaticArgs.tempArgs[2] = arg2_;
-            _FuncRef.Internal._FuncRefStaticArgs.tempArgs[3] = arg3_;
+            lock (_FuncRef.Internal._FuncRefStaticArgs.mtx)
+            {
+                _FuncRef.Internal._FuncRefStaticArgs.tempArgs[0] = arg0_;
+                _FuncRef.Internal._FuncRefStaticArgs.tempArgs[1] = arg1_;
+                _FuncRef.Internal._FuncRefStaticArgs.tempArgs[2] = arg2_;
+                _FuncRef.Internal._FuncRefStaticArgs.tempArgs[3] = arg3_;
 
-            return function == null ? default(RET) : function(arg0_, arg1_, arg2_, arg3_);
+                return function == null ? default(RET) : function(arg0_, arg1_, arg2_, arg3_);
+            }
         }
 
         public RET Invoke(params object[] args_)

@@ -34,12 +34,15 @@ namespace System
         public RET Invoke(ARG0 arg0_, ARG1 arg1_, ARG2 arg2_)
         {
             // Records the typed arguments in the shared tempArgs so Convert results with fewer
-            // parameters can reuse them later; this write happens without taking the lock.
-            _FuncRef.Internal._FuncRefStaticArgs.tempArgs[0] = arg0_;
-            _FuncRef.Internal._FuncRefStaticArgs.tempArgs[1] = arg1_;
-            _FuncRef.Internal._FuncRefStaticArgs.tempArgs[2] = arg2_;
+            // parameters can reuse them later; the lock covers the write and the call.
+            lock (_FuncRef.Internal._FuncRefStaticArgs.mtx)
+            {
+                _FuncRef.Internal._FuncRefStaticArgs.tempArgs[0] = arg0_;
+                _FuncRef.Internal._FuncRefStaticArgs.tempArgs[1] = arg1_;
+                _FuncRef.Internal._FuncRefStaticArgs.tempArgs[2] = arg2_;
 
-            return function == null ? default(RET) : function(arg0_, arg1_, arg2_);
+                return function == null ? default(RET) : function(arg0_, arg1_, arg2_);
+            }
         }
 
         public RET Invoke(params object[] args_)

@@ -39,18 +39,20 @@ namespace System
 		}
 
 		public RET Invoke(ARG0 arg0_,ARG1 arg1_,ARG2 arg2_,ARG3 arg3_,ARG4 arg4_,ARG5 arg5_)
-		{	_FuncRef.Internal._FuncRefStaticArgs.tempArgs[0] = arg0_;
-			_FuncRef.Internal._FuncRefStaticArgs.tempArgs[1] = arg1_;
-			_FuncRef.Internal._FuncRefStaticArgs.tempArgs[2] = arg2_;
-			_FuncRef.Internal._FuncRefStaticArgs.tempArgs[3] = arg3_;
-			_FuncRef.Internal._FuncRefStaticArgs.tempArgs[4] = arg4_;
-			_FuncRef.Internal._FuncRefStaticArgs.tempArgs[5] = arg5_;
+		{	lock (_FuncRef.Internal._FuncRefStaticArgs.mtx)
+			{	_FuncRef.Internal._FuncRefStaticArgs.tempArgs[0] = arg0_;
+				_FuncRef.Internal._FuncRefStaticArgs.tempArgs[1] = arg1_;
+				_FuncRef.Internal._FuncRefStaticArgs.tempArgs[2] = arg2_;
+				_FuncRef.Internal._FuncRefStaticArgs.tempArgs[3] = arg3_;
+				_FuncRef.Internal._FuncRefStaticArgs.tempArgs[4] = arg4_;
+				_FuncRef.Internal._FuncRefStaticArgs.tempArgs[5] = arg5_;
 
-			// An unset function returns default(RET) instead of throwing.
-			return (function != null)
-				?  function(arg0_,arg1_,arg2_,arg3_,arg4_,arg5_)
-				:  default(RET)
-				;
+				// An unset function returns default(RET) instead of throwing.
+				return (function != null)
+					?  function(arg0_,arg1_,arg2_,arg3_,arg4_,arg5_)
+					:  default(RET)
+					;
+			}
 		}
 
 		/// <summary>

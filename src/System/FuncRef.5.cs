@@ -11,14 +11,16 @@ namespace System {
 
         public RET Invoke(ARG0 arg0_, ARG1 arg1_, ARG2 arg2_, ARG3 arg3_, ARG4 arg4_) {
             // The arguments are stored in the shared static slots before the call so that wrappers
-            // made by Convert can read the parameters they do not receive. This write happens
-            // outside the lock that the params overload takes.
-            _FuncRefStaticArgs.tempArgs[0] = arg0_;
-            _FuncRefStaticArgs.tempArgs[1] = arg1_;
-            _FuncRefStaticArgs.tempArgs[2] = arg2_;
-            _FuncRefStaticArgs.tempArgs[3] = arg3_;
-            _FuncRefStaticArgs.tempArgs[4] = arg4_;
-            return function == null ? default(RET) : function(arg0_, arg1_, arg2_, arg3_, arg4_);
+            // made by Convert can read the parameters they do not receive. The write and the call
+            // hold the lock that the params overload takes.
+            lock (_FuncRefStaticArgs.mtx) {
+                _FuncRefStaticArgs.tempArgs[0] = arg0_;
+                _FuncRefStaticArgs.tempArgs[1] = arg1_;
+                _FuncRefStaticArgs.tempArgs[2] = arg2_;
+                _FuncRefStaticArgs.tempArgs[3] = arg3_;
+                _FuncRefStaticArgs.tempArgs[4] = arg4_;
+                return function == null ? default(RET) : function(arg0_, arg1_, arg2_, arg3_, arg4_);
+            }
         }
 
         public RET Invoke(params object[] args_) {

@@ -255,9 +255,11 @@ namespace System {
 
         public RET Invoke( ARG0 arg0_ ) {
             // Storing the argument in shared slot zero lets converted wrappers called inside this
-            // callback read it.
-            _FuncRef.Internal._FuncRefStaticArgs.tempArgs[0] = arg0_;
-            return function == null ? default(RET) : function( arg0_ );
+            // callback read it. The lock keeps another thread's call from overwriting it meanwhile.
+            lock( _FuncRef.Internal._FuncRefStaticArgs.mtx ){
+                _FuncRef.Internal._FuncRefStaticArgs.tempArgs[0] = arg0_;
+                return function == null ? default(RET) : function( arg0_ );
+            }
         }
 
         public RET Invoke( params object[] args_ ) {
@@ -414,11 +416,13 @@ namespace System {
         }
 
         public RET Invoke( ARG0 arg0_, ARG1 arg1_ ) {
-            // Both arguments are stored in the shared slots before the call, for converted
-            // wrappers that read them.
-            _FuncRef.Internal._FuncRefStaticArgs.tempArgs[0] = arg0_;
-            _FuncRef.Internal._FuncRefStaticArgs.tempArgs[1] = arg1_;
-            return function( arg0_ , arg1_ );
+            // Both arguments are stored in the shared slots before the call, under the lock, for
+            // converted wrappers that read them.
+            lock( _FuncRef.Internal._FuncRefStaticArgs.mtx ){
+                _FuncRef.Internal._FuncRefStaticArgs.tempArgs[0] = arg0_;
+                _FuncRef.Internal._FuncRefStaticArgs.tempArgs[1] = arg1_;
+                return function == null ? default(RET) : function( arg0_ , arg1_ );
+            }
         }
 
         public RET Invoke( params object[] args_ ) {

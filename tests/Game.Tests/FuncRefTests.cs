@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using Xunit;
 
 public class FuncRefTests
@@ -63,9 +64,41 @@ public class FuncRefTests
         Assert.Equal(0, add.Invoke());
 
         Assert.Equal(0, default(FuncRef<int, int>).Invoke(new object[] { 9 }));
+        Assert.Equal(0, default(FuncRef<int, int, int>).Invoke(1, 2));
         Assert.Null(default(FuncRef<string>).Invoke());
         Assert.Equal(0, default(FuncRef).Invoke());
         Func<int, int, int> fallback = default(FuncRef<int, int, int>);
         Assert.Equal(0, fallback(1, 2));
+    }
+
+    [Fact]
+    public void ACallOnAnotherThreadWaitsWhileAWrapperReadsTheSharedArguments()
+    {
+        var reading = new ManualResetEventSlim();
+        var otherCalled = new ManualResetEventSlim();
+        FuncRef<int, int, int, int, int, int> sum = new Func<int, int, int, int, int, int>((a, b, c, d, e) => a + b + c + d + e);
+        FuncRef<int, int, int, int, int, int> other = new Func<int, int, int, int, int, int>((a, b, c, d, e) =>
+        {
+            otherCalled.Set();
+            return 0;
+        });
+        // The converted wrapper takes its five inputs from the arguments of the call running now.
+        Func<int> sumOfThisCall = sum.Convert<int>();
+        FuncRef<int, int> first = new Func<int, int>(x =>
+        {
+            reading.Set();
+            otherCalled.Wait(500);
+            return sumOfThisCall();
+        });
+        var thread = new Thread(() =>
+        {
+            reading.Wait();
+            other.Invoke(9, 9, 9, 9, 9);
+        });
+        thread.Start();
+
+        Assert.Equal(15, first.Invoke(new object[] { 1, 2, 3, 4, 5 }));
+        thread.Join();
+        Assert.True(otherCalled.IsSet);
     }
 }
