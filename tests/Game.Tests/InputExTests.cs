@@ -102,6 +102,20 @@ public class InputExTests
     }
 
     [Fact]
+    public void WhatIsSentOrConsumedBeforeAFramesFirstReadHoldsForThatFrameOnly()
+    {
+        input.SendKeyDown(KeyCode.Space);
+        Engine.Frame();
+        Assert.False(input.GetKeyDown(KeyCode.Space));
+        Assert.True(input.GetKey(KeyCode.Space));
+
+        Engine.Tap(new Vector2(10, 10));
+        Engine.Frame();
+        input.ConsumeMouseButtons();
+        Assert.False(input.GetMouseButtonDown(0) || input.GetMouseButton(0));
+    }
+
+    [Fact]
     public void ConsumingAKeyTakesOnlyThatCharacterFromTheTypedString()
     {
         Engine.PressKey(KeyCode.A);

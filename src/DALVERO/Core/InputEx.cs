@@ -459,10 +459,13 @@ namespace DALVERO.Core {
 		}
 
 		public void ConsumeMouseButtons() {
+			// The frame's reset runs first, so it does not clear what is consumed now.
+			UpdateInput();
 			mouseConsumed = true;
 		}
 
 		public void ConsumeMouseWheel() {
+			UpdateInput();
 			wheelConsumed = true;
 		}
 		
@@ -471,6 +474,7 @@ namespace DALVERO.Core {
 		}
 
 		public void ConsumeKey(KeyCode keyCode) {
+			UpdateInput();
 			String keyName = Convert.ToString(keyCode);
 			
 			if (!keysConsumed.Contains(keyName)) {
@@ -493,6 +497,7 @@ namespace DALVERO.Core {
 		}
 		
 		public void SendButtonDown(string button) {
+			UpdateInput();
 			if(!overrideButtonsDown.Contains(button)) {
 				overrideButtonsDown.Add(button);
 			}
@@ -502,11 +507,13 @@ namespace DALVERO.Core {
 		}
 		
 		public void SendButtonUp(string button) {
+			UpdateInput();
 			overrideButtonsUp.Add(button);
 			overrideButtonsPressed.Remove(button);
 		}
 		
 		public void SendKeyDown(KeyCode key) {
+			UpdateInput();
 			if(!overrideKeysDown.Contains(key)) {
 				overrideKeysDown.Add(key);
 			}
@@ -611,6 +618,7 @@ namespace DALVERO.Core {
 		}
 		
 		public bool GetButtonDown(string buttonName) {
+			UpdateInput();
 			if (overrideButtonsDown.Contains(buttonName)) {
 				return true;
 			}
@@ -618,6 +626,7 @@ namespace DALVERO.Core {
 		}
 		
 		public bool GetButtonUp(string buttonName) {
+			UpdateInput();
 			if (overrideButtonsUp.Contains(buttonName)) {
 				return true;
 			}
@@ -631,6 +640,7 @@ namespace DALVERO.Core {
 		}
 
 		public bool GetKey(KeyCode key) {
+			UpdateInput();
 			if (mouseConsumed && key == KeyCode.Mouse0) {
 				return false;
 			}
@@ -641,6 +651,7 @@ namespace DALVERO.Core {
 		}
 		
 		public bool GetKeyDown(KeyCode key) {
+			UpdateInput();
 			if (mouseConsumed && key == KeyCode.Mouse0) {
 				return false;
 			}
@@ -651,6 +662,7 @@ namespace DALVERO.Core {
 		}
 		
 		public bool GetKeyUp(KeyCode key) {
+			UpdateInput();
 			if (mouseConsumed && key == KeyCode.Mouse0) {
 				return false;
 			}
@@ -661,7 +673,7 @@ namespace DALVERO.Core {
 		public bool GetMouseButton(int button) {
 			UpdateInput();
 			if (button == 0) {
-				if (activeTouch == -1) {
+				if (activeTouch == -1 || mouseConsumed) {
 					return false;
 				}
 				return touches[activeTouch].pressed;
@@ -673,7 +685,7 @@ namespace DALVERO.Core {
 		public bool GetMouseButtonDown(int button) {
 			UpdateInput();
 			if (button == 0) {
-				if (activeTouch == -1) {
+				if (activeTouch == -1 || mouseConsumed) {
 					return false;
 				}
 				return touches[activeTouch].down;
@@ -685,7 +697,7 @@ namespace DALVERO.Core {
 		public bool GetMouseButtonUp(int button) {
 			UpdateInput();
 			if (button == 0) {
-				if (activeTouch == -1) {
+				if (activeTouch == -1 || mouseConsumed) {
 					return false;
 				}
 				return touches[activeTouch].up;
