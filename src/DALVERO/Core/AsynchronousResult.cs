@@ -257,7 +257,7 @@ namespace DALVERO.Core {
         protected bool ValidateParameter<T>(object parameter) {
 
             // if generic type T could reference null, allow parameter == null
-            if(typeof(T).IsClass || (typeof(T).IsGenericType && typeof(T).GetGenericTypeDefinition() == typeof(Nullable<>))) {
+            if(typeof(T).IsClass || typeof(T).IsInterface || (typeof(T).IsGenericType && typeof(T).GetGenericTypeDefinition() == typeof(Nullable<>))) {
                 return parameter == null || typeof(T).IsAssignableFrom(parameter.GetType());
             }
             else {
