@@ -107,4 +107,30 @@ public class AsynchronousResultTests
         Assert.True(waiting.IsDone);
         Assert.False(waiting.IsSuccess);
     }
+
+    static IEnumerator Answers(AsynchronousResult<int> result, int value, bool waitFirst)
+    {
+        if (waitFirst)
+            yield return null;
+        result.Succeed(value);
+    }
+
+    [Fact]
+    public void ARoutineThatCompletesItsOwnResultKeepsItsValue()
+    {
+        var owner = new GameObject("owner").AddComponent<Waiter>();
+        var atOnce = new AsynchronousResult<int>();
+        AsyncCoroutine.Create(owner, Answers(atOnce, 3, false), atOnce, true);
+        Assert.Equal(3, atOnce.Value);
+
+        var later = new AsynchronousResult<int>();
+        var running = AsyncCoroutine.Create(owner, Answers(later, 5, true), later, true);
+        using (var console = new ConsoleCapture())
+        {
+            Engine.Frame();
+            Assert.Equal("", console.Text);
+        }
+        Assert.True(running.IsDone);
+        Assert.Equal(5, later.Value);
+    }
 }

@@ -131,9 +131,9 @@ namespace DALVERO.Core {
     #endregion
 
     /// <summary>
-    /// Runs the first step synchronously. A routine that ends at once succeeds and finishes without
-    /// a Unity coroutine being started. If MoveNext throws, the result is finished without success
-    /// and the exception propagates out of Start.
+    /// Runs the first step synchronously. A routine that ends at once succeeds, unless it completed
+    /// the result itself, and finishes without a Unity coroutine being started. If MoveNext throws,
+    /// the result is finished without success and the exception propagates out of Start.
     /// </summary>
     private bool PrimeRoutine() {
       var shouldYield = false;
@@ -141,7 +141,7 @@ namespace DALVERO.Core {
         if (this.routine.MoveNext()) {
           shouldYield = true;
         }
-        else if (this._result != null) {
+        else if (this._result != null && !this._result.IsDone) {
           this._result.Succeed();
         }
       }
@@ -168,7 +168,8 @@ namespace DALVERO.Core {
           }
         } while(!this.isCoroutinePausing && this.routine.MoveNext());
 
-        if (!this.isCoroutinePausing && this._result != null) {
+        // A routine that completed the result itself (e.g. with its values) keeps that outcome.
+        if (!this.isCoroutinePausing && this._result != null && !this._result.IsDone) {
           this._result.Succeed();
         }
       }
