@@ -39,6 +39,11 @@ public class DeviceCamera_WebCamTexture : MonoBehaviour
     /// WaitForCameraReady finishes. It drops back to Idle on denied permission or on StopCamera.
     /// </summary>
     private CameraInitializationState _cameraInitializationState;
+    /// <summary>
+    /// Counts the starts and stops: a start overtaken by a stop or a later start, while its permission prompt is
+    /// open or while it waits for the camera, ends there.
+    /// </summary>
+    private int _cameraStartCount;
     private bool _isDebugMode;
 
     // -----------------------------------------------------------------------------------------------------------------
@@ -278,6 +283,7 @@ public class DeviceCamera_WebCamTexture : MonoBehaviour
         // Set before the async permission request, so repeat calls during the prompt are rejected
         // by the Idle check.
         _cameraInitializationState = CameraInitializationState.Starting;
+        int cameraStart = ++_cameraStartCount;
         
         // Both permissions are requested, but only a camera denial stops the start. A microphone
         // denial is ignored.
@@ -285,6 +291,11 @@ public class DeviceCamera_WebCamTexture : MonoBehaviour
         {
             if (IsDebugMode)
             {   
+            }
+            // Stopped, or started again, while the prompt was open: this start is over.
+            if (cameraStart != _cameraStartCount)
+            {
+                return;
             }
             if (isCameraAuthorized == false)
             {
@@ -360,6 +371,7 @@ public class DeviceCamera_WebCamTexture : MonoBehaviour
         webCamTexture = null;
 
         _cameraInitializationState = CameraInitializationState.Idle;
+        _cameraStartCount++;
     }
 
     // -----------------------------------------------------------------------------------------------------------------
@@ -398,6 +410,8 @@ public class DeviceCamera_WebCamTexture : MonoBehaviour
         {
             yield break;
         }
+        // A stop, or a later start, counts on and ends this wait.
+        int cameraStart = _cameraStartCount;
 
         if (IsDebugMode)
         { 
@@ -406,9 +420,10 @@ public class DeviceCamera_WebCamTexture : MonoBehaviour
         // wait a frame to try to get the camera's resolution
         yield return null;
 
-        // next, wait until the camera is active (width and height values will be valid)
-        while ((webCamTexture.width < 100) ||
-               (webCamTexture.height < 100))
+        // next, wait until the camera is active (width and height values will be valid), or stopped
+        while ((cameraStart == _cameraStartCount) &&
+               ((webCamTexture.width < 100) ||
+                (webCamTexture.height < 100)))
         {
             // The frame is pulled on every wait iteration as part of polling, and its result is
             // discarded.
@@ -428,6 +443,12 @@ public class DeviceCamera_WebCamTexture : MonoBehaviour
             if (IsDebugMode)
             { 
             }
+        }
+
+        // A camera stopped while starting is not started.
+        if (cameraStart != _cameraStartCount)
+        {
+            yield break;
         }
 
         // The state is set before the callback, so code inside the callback sees IsCameraStarted

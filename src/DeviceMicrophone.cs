@@ -161,7 +161,8 @@ public class DeviceMicrophone : MonoBehaviour
 
         IsMicrophoneRecording = false;
 
-        if (shouldDiscardRecording)
+        // Stopped before any Update collected samples: no clip can hold no samples.
+        if (shouldDiscardRecording || recordedSamples.Count == 0)
         {
             recordedSamples.Clear();
             return (null);
@@ -196,7 +197,8 @@ public class DeviceMicrophone : MonoBehaviour
             return (clip);
         }
 
-        var samples = new float[clip.samples];
+        // The samples of all channels, interleaved.
+        var samples = new float[clip.samples * clip.channels];
         clip.GetData(samples, 0);
 
         var newSamples = TrimSilence(new List<float>(samples), min, trim);
@@ -206,7 +208,9 @@ public class DeviceMicrophone : MonoBehaviour
             return (clip);
         }
 
-        AudioClip clipTrimmed = AudioClip.Create(clip.name, newSamples.Count, clip.channels, clip.frequency, false);
+        // A clip's length counts sample frames; a last part-frame counts whole.
+        int frameCount = (newSamples.Count + clip.channels - 1) / clip.channels;
+        AudioClip clipTrimmed = AudioClip.Create(clip.name, frameCount, clip.channels, clip.frequency, false);
         clipTrimmed.SetData(newSamples.ToArray(), 0);
 
         return (clipTrimmed);

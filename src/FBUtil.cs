@@ -116,7 +116,8 @@ public class FBUtil : MonoBehaviour
 				FB.API("me/videos", HttpMethod.POST, delegate(IGraphResult result) { FacebookResponseCallback(result, successCallback, errorCallback); }, query);
 			},
 			errorCallback,
-			false,
+			// A login made here asks for the publish permission, which a read login cannot.
+			!FB.IsLoggedIn,
 			new string[] { "publish_actions" });
 	}
 
@@ -153,7 +154,8 @@ public class FBUtil : MonoBehaviour
 				FB.API("me/photos", HttpMethod.POST, delegate(IGraphResult result) { FacebookResponseCallback(result, successCallback, errorCallback); }, query);
 			},
 			errorCallback,
-			false,
+			// A login made here asks for the publish permission, which a read login cannot.
+			!FB.IsLoggedIn,
 			new string[] { "publish_actions" });
 	}
 
@@ -178,7 +180,7 @@ public class FBUtil : MonoBehaviour
 
 	/// <summary>
 	/// Each step re-enters this method once it finishes: init, then login, then the permission
-	/// check, then the action. After init or login the write flag is reset to false.
+	/// check, then the action. After login the write flag is reset to false.
 	/// </summary>
 	private void LoginAndDoFacebookAction(Action facebookAction, Action<string> errorCallback = null, bool shouldRequestWritePermissionsThisLogin = false, params string[] requiredPermissions)
 	{
@@ -191,7 +193,7 @@ public class FBUtil : MonoBehaviour
 					// initCallback
 					delegate
 					{
-						LoginAndDoFacebookAction(facebookAction, errorCallback, false, requiredPermissions);
+						LoginAndDoFacebookAction(facebookAction, errorCallback, shouldRequestWritePermissionsThisLogin, requiredPermissions);
 					});
 			}
 			else
@@ -352,9 +354,23 @@ public class FBUtil : MonoBehaviour
 			}
 		}, delegate(string error)
 		{
-			if (errorCallback != null)
+			// Permissions that cannot be fetched count as not specified, as missing ones do; with none
+			// required there is nothing to check.
+			Dictionary<string, PermissionAuthorization> unknownAuthorization = new Dictionary<string, PermissionAuthorization>();
+			foreach (string permission in requiredPermissions)
 			{
-				errorCallback(null);
+				unknownAuthorization[permission] = PermissionAuthorization.NotSpecified;
+			}
+			if (unknownAuthorization.Count == 0)
+			{
+				if (successCallback != null)
+				{
+					successCallback();
+				}
+			}
+			else if (errorCallback != null)
+			{
+				errorCallback(unknownAuthorization);
 			}
 		});
 	}

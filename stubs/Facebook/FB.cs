@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK's FB: start-up, login and the Graph API. There is no network: a login signs in as
-// a fixed test user, who allows every permission asked for (grants last for the run, as the service keeps them);
-// the Graph API answers the user's profile and permissions, and a photo or video post prints what would be posted.
-// Every call calls back at once; a failure comes back as the result's Error.
+// a fixed test user, who allows every permission asked for (grants last for the run, as the service keeps them), but
+// a read login refuses a publish permission, as the SDK does; the Graph API answers the user's profile and
+// permissions, and a photo or video post prints what would be posted. Every call calls back at once; a failure comes
+// back as the result's Error.
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -47,6 +48,14 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null,
             FacebookDelegate<ILoginResult> callback = null)
         {
+            var publish = (permissions ?? Enumerable.Empty<string>()).FirstOrDefault(p => p.StartsWith("publish_"));
+            if (publish != null)
+            {
+                if (callback != null)
+                    callback(new LoginResult(null, null,
+                        "Cannot pass a publish or manage permission (" + publish + ") to a request for read authorization"));
+                return;
+            }
             LogIn(permissions, callback);
         }
 

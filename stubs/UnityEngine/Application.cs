@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Application: the platform the host sets, quitting, and the level loads, which the
 // engine carries out at the end of the frame with the builder the host registered for that scene name; the folder
 // for the player's files (under the system temp folder) and the camera and microphone permissions, which the player
-// grants when asked; the device's language, the system's (the process's UI culture).
+// grants when asked, the prompt closing in the next frame; the device's language, the system's (the process's UI culture).
 namespace UnityEngine
 {
     public static class Application
@@ -35,6 +35,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
 
         static UserAuthorization granted;
+        static readonly System.Collections.Generic.List<AsyncOperation> prompts = new System.Collections.Generic.List<AsyncOperation>();
 
         /// <summary>A folder for the player's files that outlives the run.</summary>
         public static string persistentDataPath
@@ -47,13 +48,30 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Asks the player for the permissions; the player grants them.</summary>
+        /// <summary>Asks the player for the permissions; the player grants them, and the prompt closes in the next frame.</summary>
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
         {
             if ((granted & mode) != mode)
                 Debug.Log("Permission prompt: the player allows " + mode);
             granted |= mode;
-            return new AsyncOperation { isDone = true };
+            var prompt = new AsyncOperation();
+            prompts.Add(prompt);
+            return prompt;
+        }
+
+        /// <summary>Engine-facing: a new frame closes the prompts open.</summary>
+        internal static void ClosePrompts()
+        {
+            foreach (var prompt in prompts)
+                prompt.isDone = true;
+            prompts.Clear();
+        }
+
+        /// <summary>Engine-facing: as the phone first is, nothing allowed and no prompt open.</summary>
+        internal static void Reset()
+        {
+            granted = 0;
+            prompts.Clear();
         }
 
         public static bool HasUserAuthorization(UserAuthorization mode)

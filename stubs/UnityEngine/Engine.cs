@@ -114,6 +114,7 @@ namespace UnityEngine
         {
             Time.Advance(seconds);
             Input.NewFrame();
+            Application.ClosePrompts();
             foreach (var behaviour in LiveBehaviours())
                 if (!behaviour.started && behaviour.isActiveAndEnabled)
                 {
@@ -164,7 +165,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Starts from an empty world: no objects, scenes, coroutines or input, the clock at zero, the cameras and
-        /// microphone as the phone first has them, and no Facebook or ads session.
+        /// microphone and their permissions as the phone first has them, and no Facebook or ads session.
         /// </summary>
         public static void Reset()
         {
@@ -187,6 +188,7 @@ namespace UnityEngine
             WebCamTexture.view = null;
             WebCamTexture.upsideDown = false;
             Microphone.Reset();
+            Application.Reset();
             Facebook.Unity.FB.Reset();
             FuseSDK.Reset();
             AndroidJavaObject.deviceLocale = null;

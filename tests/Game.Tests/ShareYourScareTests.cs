@@ -200,6 +200,33 @@ public class ShareYourScareTests
     }
 
     [Fact]
+    public void ACameraStoppedWhileItStartsDoesNotStartLater()
+    {
+        var camera = DeviceCamera.instance;
+        var ready = new List<int>();
+        using (var console = new ConsoleCapture())
+        {
+            // Stopped while the permission prompt is open, and started again: only the second start plays.
+            camera.StartCamera(DeviceCamera_WebCamTexture.CameraPosition.FRONT, () => ready.Add(1), Assert.Fail);
+            camera.StopCamera();
+            camera.StartCamera(DeviceCamera_WebCamTexture.CameraPosition.BACK, () => ready.Add(2), Assert.Fail);
+            var playing = camera.WebCamTexture;
+            Run(0.5f);
+            Assert.Equal(new[] { 2 }, ready);
+            Assert.Same(playing, camera.WebCamTexture);
+
+            // Stopped while it waits for the camera's first frame.
+            camera.StopCamera();
+            camera.StartCamera(DeviceCamera_WebCamTexture.CameraPosition.FRONT, () => ready.Add(3), Assert.Fail);
+            camera.StopCamera();
+            Run(0.5f);
+            Assert.DoesNotContain("Exception", console.Text);
+        }
+        Assert.Equal(new[] { 2 }, ready);
+        Assert.False(camera.IsCameraStarted);
+    }
+
+    [Fact]
     public void RecordsTheMicrophoneTrimsTheSilenceAndSavesAWavThatReadsBackTheSamples()
     {
         var scream = new float[8000];
@@ -238,6 +265,14 @@ public class ShareYourScareTests
         // The same samples, to a 16-bit step.
         for (var i = 0; i < scream.Length; i++)
             Assert.InRange(BitConverter.ToInt16(wav, 44 + 2 * i) / 32767f - scream[i], -1f / 32767, 1f / 32767);
+
+        // A stereo clip keeps both channels of the frames it trims to.
+        var stereo = AudioClip.Create("stereo", 4, 2, 44100, false);
+        stereo.SetData(new[] { 0f, 0f, 0.5f, -0.5f, 0.3f, 0.2f, 0f, 0f }, 0);
+        trimmed = DeviceMicrophone.TrimSilence(stereo);
+        samples = new float[trimmed.samples * trimmed.channels];
+        trimmed.GetData(samples, 0);
+        Assert.Equal(new[] { 0.5f, -0.5f, 0.3f, 0.2f }, samples);
     }
 
     [Fact]
@@ -408,6 +443,24 @@ public class ShareYourScareTests
     }
 
     [Fact]
+    public void SharingLoggedOutLogsInForThePublishPermission()
+    {
+        var errors = new List<string>();
+        var shared = 0;
+        string posted;
+        using (var console = new ConsoleCapture())
+        {
+            FBUtil.instance.SharePhoto_Facebook(Picture(64, 48), ShareYourScareDialog.PhotoName, "", () => shared++, errors.Add);
+            FBUtil.instance.Logout();
+            FBUtil.instance.ShareVideo_Facebook(ShareYourScareDialog.VideoFilename, new byte[10], "", "", () => shared++, errors.Add);
+            posted = console.Text;
+        }
+        Assert.Empty(errors);
+        Assert.Equal(2, shared);
+        Assert.Contains("posts a video", posted);
+    }
+
+    [Fact]
     public void TheMicrophoneAndTheCameraRefuseWhatTheyCannotDo()
     {
         var microphone = DeviceMicrophone.instance;
@@ -424,6 +477,9 @@ public class ShareYourScareTests
         Run(0.5f);
         var silence = microphone.StopRecordingMicrophone();
         Assert.Same(silence, DeviceMicrophone.TrimSilence(silence));
+        // Stopped before a frame has heard anything: no recording.
+        microphone.StartRecordingMicrophone();
+        Assert.Null(microphone.StopRecordingMicrophone());
 
         var camera = DeviceCamera.instance;
         var failures = new List<string>();
