@@ -126,9 +126,9 @@ public class MergeInputModule : BaseInputModule {
 
         currentFocusedObject = cursorEventData.pointerCurrentRaycast.gameObject;
 
-        // When the ray hits nothing, all press, drag and selection state is dropped and the rest
-        // of the frame is skipped. No pointer-up, end-drag or drop is sent for a press held at
-        // that moment.
+        // When the ray hits nothing, a press or drag held at that moment ends (end-drag and
+        // pointer-up, with no drop or click), all press, drag and selection state is dropped and
+        // the rest of the frame is skipped.
         if (currentFocusedObject != null) {
             currentCanvas = FindInHierarchy<Canvas>(currentFocusedObject);
 
@@ -138,6 +138,11 @@ public class MergeInputModule : BaseInputModule {
             }
         }
         else {
+            if (currentDraggedObject != null)
+                ExecuteEvents.ExecuteHierarchy(currentDraggedObject, cursorEventData, ExecuteEvents.endDragHandler);
+            if (currentPressedObject != null)
+                ExecuteEvents.ExecuteHierarchy(currentPressedObject, cursorEventData, ExecuteEvents.pointerUpHandler);
+            cursorObject.GetComponent<Animator>().SetBool("select", false);
             ClearAll();
 
             if (hideCursorOnUnFocus)
@@ -150,9 +155,8 @@ public class MergeInputModule : BaseInputModule {
         if (this.GetSubmitDown() && currentFocusedObject != null) {
             cursorObject.GetComponent<Animator>().SetBool("select", true);
 
-            // Drag delta is measured from this press point and not from the previous frame. A
-            // press at canvas-local (10,0) with the cursor now at (25,0) gives a delta of (15,0)
-            // every frame until the next press.
+            // Drag delta is measured from this press point in the next frame, and from the
+            // previous frame after that.
             lastCursorScreenPosition = GetCursorScreenPosition();
 
             // First Select
@@ -189,7 +193,7 @@ public class MergeInputModule : BaseInputModule {
 
         // Get Input Holding
         if (currentPressedObject != null) {
-            ExecuteEvents.ExecuteHierarchy(currentSelectedObject, cursorEventData, ExecuteEvents.scrollHandler);
+            ExecuteEvents.ExecuteHierarchy(currentPressedObject, cursorEventData, ExecuteEvents.scrollHandler);
         }
 
         // Set selected object
@@ -274,6 +278,7 @@ public class MergeInputModule : BaseInputModule {
         // This uses the canvas from the previous frame because currentCanvas is only updated later
         // in Process. With no canvas the position is (0,0).
         cursorEventData.delta = GetCursorScreenPosition() - lastCursorScreenPosition;
+        lastCursorScreenPosition += cursorEventData.delta;
 
         cursorEventData.scrollDelta = cursorEventData.delta;
 
@@ -374,9 +379,8 @@ public class MergeInputModule : BaseInputModule {
         // are using Head Mounted Display;
         if (camRaycast) {
             camRaycast.transform.parent = this.controllerNull;
-            // This sets world rotation, not local rotation. The ray points along world forward at
-            // the moment of parenting and then turns with the controller.
-            camRaycast.transform.eulerAngles = new Vector3(0, 0, 0);
+            // Local rotation: the ray points where the controller points and turns with it.
+            camRaycast.transform.localEulerAngles = new Vector3(0, 0, 0);
         }
     }
 

@@ -42,6 +42,15 @@ public class HeadsetTests
         public void OnEndDrag(PointerEventData e) { Add("end drag"); }
     }
 
+    /// <summary>Adds up the drags and scrolls it is sent.</summary>
+    class Scroller : MonoBehaviour, IDragHandler, IScrollHandler
+    {
+        public Vector2 dragged, scrolled;
+
+        public void OnDrag(PointerEventData e) { dragged += e.delta; }
+        public void OnScroll(PointerEventData e) { scrolled += e.scrollDelta; }
+    }
+
     /// <summary>Counts the gaze activations of its object.</summary>
     class Bell : MonoBehaviour
     {
@@ -208,9 +217,10 @@ public class HeadsetTests
         Frames(2);
         Assert.Equal("exit", play[play.Count - 1]);
 
-        // A controller takes the pointer: it now points where the hand points, whatever the head does.
-        MSDK.Instance.ConnectController();
+        // A controller, held turned as it pairs, takes the pointer: it now points where the hand points, whatever the
+        // head does.
         GameObject.Find("ControllerNull").transform.rotation = Quaternion.Euler(0, 36.87f, 0);
+        MSDK.Instance.ConnectController();
         Frames(2);
         Controller().Press("circle");
         Frames(2);
@@ -238,13 +248,38 @@ public class HeadsetTests
         Assert.Equal(new[] { "enter", "down", "begin drag", "drag", "end drag", "up", "exit" }, play);
         Assert.Equal(new[] { "enter" }, quit);
 
-        // Released on nothing: the press is dropped without a release.
+        // Turned off every target while pressed: the drag and the press end there, without a click.
         Controller().Hold("circle", true);
         Frames(2);
         hand.rotation = Quaternion.Euler(0, 180, 0);
+        Frames(2);
+        Assert.Equal(new[] { "enter", "down", "begin drag", "drag", "end drag", "up", "exit" }, quit);
+        Assert.False(GameObject.Find("MergeCursor").GetComponent<Animator>().GetBool("select"));
         Controller().Hold("circle", false);
         Frames(2);
-        Assert.Equal(new[] { "enter", "down", "begin drag", "drag", "exit" }, quit);
+        Assert.Equal("exit", quit[quit.Count - 1]);
+    }
+
+    [Fact]
+    public void ADragAndAScrollMoveAsFarAsThePointerDoes()
+    {
+        var play = BuildMenu()["Play"].gameObject.AddComponent<Scroller>();
+        var hand = GameObject.Find("ControllerNull").transform;
+        Frames(2);
+        MSDK.Instance.ConnectController();
+        Controller().Hold("circle", true);
+        Frames(2);
+
+        // Held on Play, the pointer moves 5 units a frame for five frames across it, then stays.
+        for (var i = 1; i <= 5; i++)
+        {
+            hand.rotation = Quaternion.Euler(0, (float)(System.Math.Atan(0.025 * i) * Mathf.Rad2Deg), 0);
+            Engine.Frame();
+        }
+        Frames(5);
+        Assert.Equal(25f, play.dragged.x, 1);
+        Assert.Equal(25f, play.scrolled.x, 1);
+        Assert.Equal(0f, play.dragged.y, 1);
     }
 
     [Fact]
