@@ -217,6 +217,12 @@ namespace UnityEngine
             Input.mousePosition = screenPosition;
         }
 
+        /// <summary>Turns the mouse wheel in the next frame (positive away from the user, as Unity's axis).</summary>
+        public static void ScrollMouse(float amount)
+        {
+            Input.Scroll(amount);
+        }
+
         /// <summary>A click of a mouse button (0 left, 1 right, 2 middle) at a point of the screen, down next frame and up the frame after.</summary>
         public static void Click(Vector2 screenPosition, int button)
         {

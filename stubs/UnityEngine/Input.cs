@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Input: the keys, mouse buttons, touches and gyroscope attitude that the host feeds
 // in. A press is down in the next frame and up in the frame after; touches pressed together are fingers down
-// together; a finger put on the screen stays down until lifted. Axes and buttons are those of Unity's default input
-// settings, read from the keys and the mouse.
+// together; a finger put on the screen stays down until lifted; a turn of the mouse wheel counts in the next frame.
+// Axes and buttons are those of Unity's default input settings, read from the keys and the mouse.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +26,8 @@ namespace UnityEngine
         static bool fingerUp;
         static Vector3 lastMousePosition;
         static Vector2 mouseDelta;
+        static float queuedWheel;
+        static float wheel;
         static readonly Dictionary<string, float> smoothed = new Dictionary<string, float>();
 
         /// <summary>Unity's default buttons, each with the keys that press it.</summary>
@@ -86,6 +88,12 @@ namespace UnityEngine
                 holding.Remove(key);
         }
 
+        /// <summary>A turn of the mouse wheel in the next frame (positive away from the user).</summary>
+        internal static void Scroll(float amount)
+        {
+            queuedWheel += amount;
+        }
+
         /// <summary>Text typed on the keyboard, all in the next frame ("\n" for Return).</summary>
         internal static void Type(string text)
         {
@@ -115,6 +123,8 @@ namespace UnityEngine
                 HoldFinger();
             mouseDelta = mousePosition - lastMousePosition;
             lastMousePosition = mousePosition;
+            wheel = queuedWheel;
+            queuedWheel = 0;
             // Key axes move toward their keys at 3 units a second, fall back to 0 as fast, and snap over 0.
             foreach (var axis in keyAxes.Keys)
             {
@@ -188,6 +198,7 @@ namespace UnityEngine
             touchesHeld = new Vector2[0];
             mousePosition = lastMousePosition = Vector3.zero;
             mouseDelta = Vector2.zero;
+            queuedWheel = wheel = 0;
             smoothed.Clear();
             gyro.enabled = false;
             gyro.attitude = Quaternion.identity;
@@ -215,7 +226,7 @@ namespace UnityEngine
                 case "Mouse Y":
                     return mouseDelta.y * 0.1f;
                 case "Mouse ScrollWheel":
-                    return 0f; // The host's mouse has no wheel.
+                    return wheel;
             }
             throw new ArgumentException("Input Axis " + axisName + " is not setup.");
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DALVERO.Core;
 using DALVERO.Core.UI;
+using DALVERO.Core.UI.Internal;
 using DALVERO.SharedCore;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -186,6 +187,17 @@ public class DialogAndListTests
         Frames(60);
         Assert.Equal(Vector2.zero, grid.anchoredPosition, new Near());
         Assert.Equal(new[] { "Page 5", "Page 4", "Page 3", "Page 2" }, Page(list));
+
+        dialog.SetData(Items(20));
+        Frames();
+        grab = handle.TransformPoint(Vector3.zero);
+        World.DragMouse(grab, handle.parent.TransformPoint(Vector3.zero));
+        Assert.Equal(new[] { "Page 9", "Page 10", "Page 11", "Page 12" }, Page(list));
+        Engine.MoveMouse(list.GetElements<UI_ClickableDataElement>().First().transform.position);
+        Frames();
+        Engine.ScrollMouse(-0.1f);
+        Frames();
+        Assert.Equal(new[] { "Page 11", "Page 12", "Page 13", "Page 14" }, Page(list));
     }
 
     static string[] InView(ScrollingPoolList list)
@@ -193,8 +205,8 @@ public class DialogAndListTests
         return list.GetListElements<PoolListElement_ClickableDataElement>().Where(e => e.IsSpawned()).Select(e => e.GetComponentInChildren<UIText>().text).ToArray();
     }
 
-    [Fact]
-    public void AScrollingListSpawnsWhatComesIntoViewAndItsScrollbarFollowsAndDrivesIt()
+    /// <summary>A scrolling list on a 320 x 200 panel of an overlay canvas.</summary>
+    static ScrollingPoolList ListOnPanel(bool mask = true)
     {
         ScrollingPoolList list = null;
         Engine.Build(() =>
@@ -203,8 +215,15 @@ public class DialogAndListTests
             panel.SetParent(World.OverlayCanvas(), false);
             panel.sizeDelta = new Vector2(320, 200);
             list = panel.gameObject.AddComponent<ScrollingPoolList>();
-            Scenes.Set(list, "_maskEnabled", false); // a mask would clip the bar, which sits beside the list
+            Scenes.Set(list, "_maskEnabled", mask);
         });
+        return list;
+    }
+
+    [Fact]
+    public void AScrollingListSpawnsWhatComesIntoViewAndItsScrollbarFollowsAndDrivesIt()
+    {
+        var list = ListOnPanel(mask: false); // a mask would clip the bar, which sits beside the list
         var element = new AssetManagerRef(UiPrefabs.Element);
         var items = Items(10);
         foreach (var item in items)
@@ -243,6 +262,58 @@ public class DialogAndListTests
         Frames();
         Assert.Equal(0, list.ElementCount);
         Assert.Empty(list.GetComponentsInChildren<UI_ClickableDataElement>());
+        list.ScrollToElement(0);
+    }
+
+    static string[] Names(IEnumerable<IListElement> elements)
+    {
+        return elements.Select(e => ((Item)((BaseScrollingPoolListElement)e).GetData()).DisplayName).ToArray();
+    }
+
+    [Fact]
+    public void AListInRowsGivesItsElementsAndRebuildsItsRowsWhenTheCountPerRowChanges()
+    {
+        var list = ListOnPanel();
+        list.MaxElementsPerRow = 2;
+        var element = new AssetManagerRef(UiPrefabs.Element);
+        var items = Items(14);
+        foreach (var item in items)
+            list.Add<PoolListElement_ClickableDataElement>(element).SetData(item);
+        Frames();
+        var rows = list.GetListElements<PoolListElement_ScrollingPoolList>();
+        Assert.Equal(7, rows.Count);
+        Assert.False(rows[6].IsSpawned());
+        Assert.All(rows, row => Assert.Equal(new Vector2(320, 40), row.rectTransform.rect.size)); // two elements of 160 x 40
+        Assert.Equal(items.Select(i => i.DisplayName), Names(list.GetListElements()));
+        rows[6].SetData(new List<IListElement>(rows[6].Data));
+        Assert.Equal(2, rows[6].Count);
+        BaseScrollingPoolListElement.Create<PoolListElement_ScrollingPoolList>(null, list.transform).Despawn();
+
+        list.MaxElementsPerRow = 1;
+        Frames();
+        var kept = list.GetListElements();
+        Assert.Equal(14, list.ElementCount);
+        var added = list.Add<PoolListElement_ClickableDataElement>(element);
+        Assert.DoesNotContain(added, kept);
+        added.SetData(new Item { DisplayName = "Cover" });
+        list.MaxElementsPerRow = 3;
+        Frames();
+        Assert.Equal(new[] { 3, 3, 3, 3, 3 }, list.GetListElements<PoolListElement_ScrollingPoolList>().Select(row => row.Count));
+        Assert.Equal(items.Select(i => i.DisplayName).Concat(new[] { "Cover" }), Names(list.GetListElements()));
+        Assert.Equal(15, list.GetComponentsInChildren<UI_ClickableDataElement>().Length);
+    }
+
+    [Fact]
+    public void AListExpandedToItsElementsTakesTheirWidthAtTheScaleOfItsContent()
+    {
+        var list = ListOnPanel();
+        list.ExpandListToElements = true;
+        list.GetComponentInChildren<ScrollRect>().transform.localScale = new Vector3(2, 2, 1);
+        var element = new AssetManagerRef(UiPrefabs.Element);
+        foreach (var item in Items(3))
+            list.Add<PoolListElement_ClickableDataElement>(element).SetData(item);
+        Frames();
+        Assert.Equal(320, ((RectTransform)list.transform).rect.width, 1); // 160 wide at twice its size
     }
 
     [Fact]
@@ -303,6 +374,14 @@ public class DialogAndListTests
         Frames(50);
         Assert.Equal(1, bar.value);
         Assert.InRange(view.InverseTransformPoint(entries["Touch"].transform.position).y, -60, 60);
+
+        tiles.enabled = false;
+        EntryManager.instance.Add(new ListInitializerData { id = 3099 });
+        tiles.list = new ManagedEntryRef(3099, null);
+        bar.value = 0;
+        tiles.enabled = true;
+        Frames(3);
+        Assert.Equal(1, bar.value);
     }
 
     class MeshView : UIMeshGraphic

@@ -1549,9 +1549,9 @@ namespace DALVERO.Core.UI
     UnityEngine.Vector2 _parentPosEnd;
     protected bool _IsMouseInRect()
     {
-      // This is false with no UI camera (for example a screen-space overlay canvas with no
-      // worldCamera), so wheel input is ignored there.
-      return _UICamera != null && UnityEngine.RectTransformUtility.RectangleContainsScreenPoint(rectTransform, UnityEngine.Input.mousePosition, _UICamera);
+      // With no UI camera (a screen-space overlay canvas has no worldCamera) the hit test takes
+      // the mouse position as it is on the screen.
+      return UnityEngine.RectTransformUtility.RectangleContainsScreenPoint(rectTransform, UnityEngine.Input.mousePosition, _UICamera);
     }
     #endregion //update methods
 
@@ -1641,9 +1641,9 @@ namespace DALVERO.Core.UI
       }
       else
       {
-        // Maps the bar fraction straight onto a data index. SetStartingIndex then clamps and snaps
-        // it, so 1.0 lands on LastStartingIndex, not on _data.Count.
-        SetStartingIndex((int)(_data.Count * percent_));
+        // Maps the bar fraction onto the range of starting indices, as Refresh maps the index back
+        // onto the bar: 1.0 lands on LastStartingIndex. SetStartingIndex then clamps and snaps it.
+        SetStartingIndex((int)(LastStartingIndex * percent_));
       }
     }
     #endregion

@@ -53,8 +53,8 @@ public class PoolListElement_ScrollingPoolList : BaseScrollingPoolListElement, I
 
     #region IScrollingListObject<IList<IListElement>> Implementation
     /// <summary>
-    /// Resets extents so _UpdateExtents recomputes them from scratch, clears the child list, then
-    /// appends the new data; the child list itself is refreshed in the next LateUpdate.
+    /// Resets extents so _UpdateExtents recomputes them from scratch, clears the child list and the
+    /// old data, then takes the new data; the child list itself is refreshed in the next LateUpdate.
     /// </summary>
     public virtual void SetData(IList<IListElement> data_)
     {
@@ -63,6 +63,7 @@ public class PoolListElement_ScrollingPoolList : BaseScrollingPoolListElement, I
         _isListSpawned = true;
         _needsUpdate = true;
         ScrollingPoolList.Clear();
+        _data = new List<IListElement>();
         this.Add(data_);
     }
     #endregion
@@ -144,13 +145,12 @@ public class PoolListElement_ScrollingPoolList : BaseScrollingPoolListElement, I
     }
 
     /// <summary>
-    /// Children are despawned only when the child list exists; Data must be non-null then, or the
-    /// loop throws.
+    /// Children are despawned only when the child list exists and there is data.
     /// </summary>
     public override void Despawn()
     {
         _isListSpawned = false;
-        if (_poolObject != null)
+        if (_poolObject != null && Data != null)
         {
             foreach (IListElement ele_i in Data)
             {
@@ -237,8 +237,8 @@ public class PoolListElement_ScrollingPoolList : BaseScrollingPoolListElement, I
                 0f));
         }
 
-        // sizeDelta receives the half-extents, so the rect is half the computed bounds.
-        rectTransform.sizeDelta = _extents.Bounds.extents;
+        // The rect takes the full size of the computed bounds.
+        rectTransform.sizeDelta = _extents.Bounds.size;
     }
 
     void _CreateChildList()

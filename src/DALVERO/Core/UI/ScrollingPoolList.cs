@@ -452,9 +452,13 @@ namespace DALVERO.Core.UI
 				{
 					var elem = _elements[i];
 					var checkType = elem.GetType();
-					// Only direct children are matched here. Row wrappers are not unpacked,
-					// despite the summary above.
-					if (myType == checkType || myType.IsAssignableFrom(checkType))
+					// Row wrappers are unpacked into their leaf elements, as GetElements does,
+					// unless rows are what is asked for.
+					if (elem is PoolListElement_ScrollingPoolList && !typeof(PoolListElement_ScrollingPoolList).IsAssignableFrom(myType))
+					{
+						ret.AddRange(((PoolListElement_ScrollingPoolList)elem).ScrollingPoolList.GetListElements<ELEM>(inReverse_));
+					}
+					else if (myType == checkType || myType.IsAssignableFrom(checkType))
 					{
 						ret.Add((ELEM)elem);
 					}
@@ -466,7 +470,11 @@ namespace DALVERO.Core.UI
 				{
 					var elem = _elements[i];
 					var checkType = elem.GetType();
-					if (myType == checkType || myType.IsAssignableFrom(checkType))
+					if (elem is PoolListElement_ScrollingPoolList && !typeof(PoolListElement_ScrollingPoolList).IsAssignableFrom(myType))
+					{
+						ret.AddRange(((PoolListElement_ScrollingPoolList)elem).ScrollingPoolList.GetListElements<ELEM>(inReverse_));
+					}
+					else if (myType == checkType || myType.IsAssignableFrom(checkType))
 					{
 						ret.Add((ELEM)elem);
 					}
@@ -775,7 +783,11 @@ namespace DALVERO.Core.UI
 
 		public void ScrollToElement(int elementIndex)
 		{
-			// Clamped to the valid range; on an empty list this indexes -1 and throws.
+			// Clamped to the valid range; an empty list has nothing to scroll to.
+			if (_elements.Count == 0)
+			{
+				return;
+			}
 			elementIndex = elementIndex < 0 ? 0 : (elementIndex < _elements.Count ? elementIndex : _elements.Count - 1);
 			var scale = _scrollRectTransform.localScale;
 			// Y is flipped so that an element below the origin scrolls the content upward to show
@@ -1274,19 +1286,22 @@ namespace DALVERO.Core.UI
 		private void _SetMaxElementsPerRow(int numRows_)
 		{
 			// Flattens existing rows into their leaf elements and sets the new per-row count
-			// before rebuilding through SetData. Elements that are already direct children keep
-			// their place, and only the differences are removed or added.
+			// before rebuilding through SetData. The leaves move, so the old rows let go of them
+			// and are removed without sending them to the cache. With one per row the leaves
+			// become direct children; with more they are wrapped in new rows of numRows_ each.
 			List<IListElement> elements = new List<IListElement>();
 			for (int i = 0; i < _elements.Count; ++i)
 			{
 				if (_elements[i] is PoolListElement_ScrollingPoolList)
 				{
 					((PoolListElement_ScrollingPoolList)_elements[i]).ScrollingPoolList.MinimumExpandCount = numRows_;
-					var iter = ((PoolListElement_ScrollingPoolList)_elements[i]).Data.GetEnumerator();
+					var iter = (((PoolListElement_ScrollingPoolList)_elements[i]).Data ?? new List<IListElement>()).GetEnumerator();
 					while (iter.MoveNext())
 					{
 						elements.Add(iter.Current);
 					}
+					((PoolListElement_ScrollingPoolList)_elements[i]).Data = new List<IListElement>();
+					((PoolListElement_ScrollingPoolList)_elements[i]).ScrollingPoolList._elements.Clear();
 				}
 				else
 				{
@@ -1294,6 +1309,22 @@ namespace DALVERO.Core.UI
 				}
 			}
 			_maxElementsPerRow = numRows_;
+			if (numRows_ > 1)
+			{
+				// Direct children go into the new rows, so they leave this list as they are.
+				_elements.RemoveAll(elem => !(elem is PoolListElement_ScrollingPoolList));
+				List<IListElement> rows = new List<IListElement>();
+				for (int i = 0; i < elements.Count; i += numRows_)
+				{
+					var rowList = _CreateElem<PoolListElement_ScrollingPoolList>(null, _elementParentTransform);
+					rowList.ScrollingPoolList.MinimumExpandCount = numRows_;
+					rowList.ScrollingPoolList._scrollingDirection = this._scrollingDirection == ScrollingPoolList.ScrollingDirection.Horizontal ? ScrollingDirection.Vertical : ScrollingDirection.Horizontal;
+					rowList.ScrollingPoolList.MaskEnabled = false;
+					rowList.Add(elements.GetRange(i, Math.Min(numRows_, elements.Count - i)));
+					rows.Add(rowList);
+				}
+				elements = rows;
+			}
 			this.SetData(elements);
 			DoUpdate(true);
 		}
@@ -1659,10 +1690,10 @@ namespace DALVERO.Core.UI
 					for (int i = 0; i < this._elements.Count; ++i)
 					{
 						totalExtents += this._elements[i].Extents.Bounds.size.y;
-						// The multiply sits inside the loop, so the scale factors compound with
-						// each element when they are not 1.
-						maxPerpendicularExtents = Mathf.Max(maxPerpendicularExtents, this._elements[i].Extents.Bounds.size.x) * this._elementParentTransform.localScale.x * _scrollRectTransform.localScale.x;
+						maxPerpendicularExtents = Mathf.Max(maxPerpendicularExtents, this._elements[i].Extents.Bounds.size.x);
 					}
+					// The parent and scroll scales apply once, to the widest element.
+					maxPerpendicularExtents *= this._elementParentTransform.localScale.x * _scrollRectTransform.localScale.x;
 					float minimumExtents = 0.0f;
 					// Pads a partly filled row up to MinimumExpandCount using the last element's
 					// size. Example: 2 of 3 elements of height 40 add 40 of padding.
@@ -1677,8 +1708,9 @@ namespace DALVERO.Core.UI
 					for (int i = 0; i < this._elements.Count; ++i)
 					{
 						totalExtents += this._elements[i].Extents.Bounds.size.x;
-						maxPerpendicularExtents = Mathf.Max(maxPerpendicularExtents, this._elements[i].Extents.Bounds.size.y) * this._elementParentTransform.localScale.y * _scrollRectTransform.localScale.y;
+						maxPerpendicularExtents = Mathf.Max(maxPerpendicularExtents, this._elements[i].Extents.Bounds.size.y);
 					}
+					maxPerpendicularExtents *= this._elementParentTransform.localScale.y * _scrollRectTransform.localScale.y;
 					float minimumExtents = 0.0f;
 					if (this._elements.Count > 0 && this._elements.Count < this._minimumExpandCount)
 					{

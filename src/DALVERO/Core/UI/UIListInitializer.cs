@@ -187,9 +187,13 @@ namespace DALVERO.Core.UI
             // needs an Image component.
             Image i = scrollRect.content.GetComponent<Image>();
 
-            // find the 'end' rect to calculate from
+            // find the 'end' rect to calculate from; with no entries there is nothing to lay out
             RectTransform end = null;
             int c;
+            if (rects.Count == 0)
+            {
+                return;
+            }
             if (scrollRect.horizontal)
             {
                 for (c = 0; c < rects.Count; c++)
