@@ -156,6 +156,7 @@ public class CameraController : MonoBehaviour
     private void Update()
     {
         UpdateBlink();
+        UpdateLunge();
         // Cleared every frame and set again by VrPeek or the touch peek branch. It is true only on
         // frames where a peek is actually applied.
         hiding = false;
@@ -854,6 +855,8 @@ public class CameraController : MonoBehaviour
         List<LookyLoo> lookyloos = PlayerNodeController.instance.GetActiveNodes();
         // Includes creatures in motion as well as the ones at active nodes.
         lookyloos.AddRange(PlayerNodeController.instance.movingLoos);
+        LookyLoo closest = null;
+        float closestDistance = marginDPISquared;
         for (int i = 0; i < lookyloos.Count; ++i)
         {
             LookyLoo current = lookyloos[i];
@@ -887,8 +890,6 @@ public class CameraController : MonoBehaviour
             }
             else
             {
-                LookyLoo closest = null;
-                float closestDistance = marginDPISquared;
                 Vector3 rhs;
                 rhs = current.transform.position - activeCamera.position;
                 // Skips creatures behind the camera. Their screen projection would otherwise
@@ -897,8 +898,8 @@ public class CameraController : MonoBehaviour
                 {
                     continue;
                 }
-                // The nearest on-screen creature within the margin is clicked. Because closest
-                // resets for each creature, any creature within the margin is clicked.
+                // The nearest on-screen creature within the margin is clicked, once all have
+                // been measured.
                 Vector3 d = activeCamera.GetComponentInChildren<Camera>().WorldToScreenPoint(current.transform.position);
                 rhs = (Vector3)d - fingerPos;
                 rhs.z = 0f;
@@ -907,11 +908,11 @@ public class CameraController : MonoBehaviour
                     closestDistance = rhs.sqrMagnitude;
                     closest = lookyloos[i];
                 }
-                if (closest != null)
-                {
-                    closest.Click(false);
-                }
             }
+        }
+        if (closest != null)
+        {
+            closest.Click(false);
         }
     }
     public void Trigger()

@@ -710,7 +710,7 @@ public class LookyLoo : MonoBehaviour
                 if (flare != null)
                 {
                     SetFlare();
-                    flare.brightness = 1;
+                    flare.brightness = p;
                     // Faint values are clamped to a floor of 0.1 brightness.
                     if (p <= .1f) flare.brightness = .1f;
 
@@ -848,8 +848,9 @@ public class LookyLoo : MonoBehaviour
         // A run move leaves the looky untriggered.
         Triggered = !secondaryMove;
 
-        if (triggerLooky != null)
-            triggerLooky.Activate(!triggerLooky.Triggered);
+        // A chained looky fires along with this one, as a plain activation, unless it already has.
+        if (triggerLooky != null && !triggerLooky.Triggered)
+            triggerLooky.Activate();
     }
 
     public bool IsTriggerable()

@@ -94,6 +94,7 @@ public class MenuButton : MonoBehaviour
         if( Application.isLoadingLevel )
         {
              gameObject.SetActive( false );
+             return;
         }
 
         // A negative timer is the cooldown after firing: at -1 it takes about one second of frames

@@ -2515,12 +2515,14 @@ public class Monster : MonoBehaviour
 	{
 		HideExit();
 		if(state==State.Hide) {
-			// The clown is placed on a hiding place in its room; with none available it despawns.
-			currentNode=lastNode=currentNode.room.GetMonsterHidingPlace(type,currentNode);
-			if(currentNode==null) {
+			// The clown is placed on a hiding place in its room; with none available it despawns,
+			// keeping its node for Hide's Enter and Exit.
+			MonsterNode hp=currentNode.room.GetMonsterHidingPlace(type,currentNode);
+			if(hp==null) {
 				Restart();
 				return;
 			}
+			currentNode=lastNode=hp;
 			transform.position=currentNode.transform.position;
 			transform.rotation=currentNode.transform.rotation;
 		}

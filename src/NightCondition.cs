@@ -173,6 +173,7 @@ public class NightCondition
                 if(triggerObject == null)
                 {
                     Debug.LogError("door condition require trigger object "+Progression.instance.GetNight().currentlyCalculatingEvent.name);
+                    return false;
                 }
                 Door door = triggerObject.GetComponent<Door>();
                 if (door.open && not)

@@ -36,7 +36,7 @@ public class PlayerDetector : MonoBehaviour {
 		var fromMe = v - transform.position;
 		fromMe.y = 0;
 		float flatDist = fromMe.magnitude;
-		if (Input.GetKey(KeyCode.Space)) {	// For editor hiding!
+		if (Application.isEditor && Input.GetKey(KeyCode.Space)) {	// For editor hiding!
 			return;
 		}
 		if(player==null){

@@ -145,7 +145,7 @@ public class ReticleFiller : MonoBehaviour {
         if (!prev && draw) {
             // started clicking
             timeAccrued = 0f;
-            fader.FadeIn(zoomTime);
+            if (fader) { fader.FadeIn(zoomTime); }
         }
 
         // Holding the button caps timeAccrued at zoomTime, so factor stays at 1; after release it
@@ -158,7 +158,7 @@ public class ReticleFiller : MonoBehaviour {
 
         if (prev && !draw) {
             // stopped clicking
-            fader.FadeOut(zoomTime, true);
+            if (fader) { fader.FadeOut(zoomTime, true); }
         }
 
         if (!center) {

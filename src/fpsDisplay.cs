@@ -42,15 +42,11 @@ public class fpsDisplay : MonoBehaviour {
 		runningAvg = Mathf.Lerp(runningAvg, currentFps, .1f);
 		int round = Mathf.RoundToInt(runningAvg);
 
-		// Text and colour only change when the rounded average changes, so a steady rate leaves
-		// the display untouched.
-		if (round == oldRunningAvg)
-		{
-			return;
-		}
+		// The text only changes when the rounded average changes; the spike colour and its timer
+		// run every frame, so a spike's colour goes back even while the rate holds steady.
 		// Strings are cached per integer rate across all instances, so a repeated value reuses one
 		// string instead of allocating.
-		if (!Statics.MemoizedFps.TryGetValue(round, out fpsText))
+		if (round != oldRunningAvg && !Statics.MemoizedFps.TryGetValue(round, out fpsText))
 		{
 			fpsText = round.ToString();
 			Statics.MemoizedFps.Add(round, fpsText);

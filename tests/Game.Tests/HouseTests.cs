@@ -217,6 +217,55 @@ public class HouseTests
     }
 
     [Fact]
+    public void OfTargetsTappedCloseTogetherOnlyTheNearestActsAndAReticleWithoutAFaderFollowsTheFinger()
+    {
+        Enter();
+        // The burned book, made small, lies just above the page: on screen within a tap's margin of it.
+        var book = GameObject.Find("Burned Book");
+        book.transform.position = new Vector3(1.5f, 1.1f, 2);
+        book.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
+        var reticle = GameObject.Find("Reticle").GetComponent<ReticleFiller>();
+        Scenes.Set(reticle, "fader", null);
+        using (var console = new ConsoleCapture())
+        {
+            Program.Run("tap Page 1");
+            Wait(0.5f);
+            Assert.Contains("fx_page", console.Text);
+            Assert.DoesNotContain("vo_burned_book", console.Text);
+
+            Program.Run("hold Hall Switch 0.5");
+            Assert.DoesNotContain("Exception", console.Text);
+        }
+        var cursor = (Vector2)Camera.main.WorldToScreenPoint(GameObject.Find("Cursor").transform.position);
+        Assert.True(Vector2.Distance(Program.OnScreen(GameObject.Find("Hall Switch")), cursor) < 2, "the cursor is where the finger was");
+    }
+
+    [Fact]
+    public void ALungeGoesOutAndBackAndAChainedTargetFiresAsAPlainActivation()
+    {
+        Enter();
+        var cc = CameraController.instance;
+        var start = cc.transform.position;
+        cc.Lunge(start + new Vector3(0, 0, 2), 1, 0.5f);
+        Wait(0.5f);
+        Assert.True(Vector3.Distance(start + new Vector3(0, 0, 1), cc.transform.position) < 0.05f);
+        Wait(0.6f);
+        Assert.Equal(start, cc.transform.position);
+
+        // The hall's switch passes its activation on to the node by the door: the player walks there.
+        var byTheDoor = GameObject.Find("Hall By The Door").GetComponent<LookyLoo>();
+        GameObject.Find("Hall Switch").GetComponent<LookyLoo>().triggerLooky = byTheDoor;
+        using (var console = new ConsoleCapture())
+        {
+            Gaze("Hall Switch");
+            Assert.False(GameObject.Find("Hall").GetComponent<Room>().Lit);
+            Assert.DoesNotContain("fx_player_run", console.Text);
+        }
+        Assert.True(byTheDoor.Triggered);
+        Assert.Equal("Hall By The Door", Node.name);
+    }
+
+    [Fact]
     public void AtAHidingPlaceThePlayerHidesAndPeekingMovesTheHeadToThePeekBoxsFace()
     {
         Enter();

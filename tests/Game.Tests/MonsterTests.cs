@@ -216,8 +216,11 @@ public class MonsterTests
         Fire(NightAction.Type.MONSTER_SPAWN_AI_PATROL, Monster.Type.Zombie, "MN Hall Corner");
         Wait(0.5f);
         Assert.Equal(Monster.State.Idle, State(zombie));
+        // Space, the editor's key for hiding, hides nobody on the phone.
+        Engine.HoldKey(KeyCode.Space, true);
         Face(zombie, Camera.main.transform.position);
         Assert.True(WaitFor(zombie, Monster.State.GoIntoRoom, 1));
+        Engine.HoldKey(KeyCode.Space, false);
 
         // Heard: a page collected near it alerts a patrolling monster.
         Fire(NightAction.Type.MONSTER_DESPAWN, Monster.Type.Zombie);
@@ -358,6 +361,34 @@ public class MonsterTests
         Fire(NightAction.Type.MONSTER_SPAWN_HIDE, Monster.Type.Clown, "MN Wardrobe");
         Assert.True(WaitFor(clown, Monster.State.Hide, 1));
         Assert.True(clown.GetComponent<Animator>().GetBool("HideCabinet"));
+    }
+
+    [Fact]
+    public void AClownLeftInItsRoomsOnlyHidingPlaceGoesAndHidesAgainWhenNextSpawned()
+    {
+        Enter();
+        Node("MN Under The Bed").hidingType = MonsterNode.HidingType.None;
+        foreach (var node in new[] { "Hall By The Door", "Door", "Bedroom Middle" })
+        {
+            Look(node);
+            Wait(1.8f);
+        }
+        var clown = Get(Monster.Type.Clown);
+        using (var console = new ConsoleCapture())
+        {
+            Fire(NightAction.Type.MONSTER_SPAWN_HIDE, Monster.Type.Clown, "MN Wardrobe");
+            Wait(0.05f);
+            Face(clown, Camera.main.transform.position);
+            Assert.True(WaitFor(clown, Monster.State.HideFound, 0.5f));
+            // The player runs for the closet: the clown draws back, then has no other place to hide in.
+            Look("Closet");
+            Assert.True(WaitFor(clown, Monster.State.HideRetreat, 1));
+            Wait(2);
+            Assert.False(clown.gameObject.activeSelf);
+            Fire(NightAction.Type.MONSTER_SPAWN_HIDE, Monster.Type.Clown, "MN Wardrobe");
+            Assert.True(WaitFor(clown, Monster.State.Hide, 1));
+            Assert.DoesNotContain("Exception", console.Text);
+        }
     }
 
     [Fact]

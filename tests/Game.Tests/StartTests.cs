@@ -129,7 +129,16 @@ public class StartTests
         toggle.isOn = true;
 
         Assert.True(LevelLogic.instance.reverseControls);
-        Assert.Equal("60", GameObject.Find("FPS").GetComponent<Text>().text);
+        var fps = GameObject.Find("FPS").GetComponent<Text>();
+        Assert.Equal("60", fps.text);
+
+        // A slow frame shows its colour until the rate has been steady for popDisplayTime.
+        fps.GetComponent<fpsDisplay>().popDisplayTime = 1;
+        Engine.Frame(0.2f);
+        Assert.Equal(Color.red, fps.color);
+        Frames(90);
+        Assert.Equal("60", fps.text);
+        Assert.Equal(Color.grey, fps.color);
     }
 
     [Fact]
