@@ -21,9 +21,11 @@ public class BurnedBook : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// An empty nights list means the book appears on every night.
+	/// An empty nights list means the book appears on every night. A reading still under way from
+	/// before is stopped, so it does not hide the book again.
 	/// </summary>
 	public void StartOver() {
+		StopAllCoroutines();
 		if (nights.Count == 0 || nights.Contains(Progression.instance.night))
 			gameObject.SetActive(true);
 		else

@@ -449,7 +449,7 @@ namespace UnityEngine
             return coroutine;
         }
 
-        static void StopCoroutines(Component owner)
+        internal static void StopCoroutines(Component owner)
         {
             foreach (var coroutine in coroutines.Where(c => c.owner == (object)owner).ToArray())
             {

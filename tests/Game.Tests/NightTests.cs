@@ -128,6 +128,12 @@ public class NightTests : System.IDisposable
         Assert.Equal(0.1f, (float)Get(night, "timeOfNight"), 2);
         Wait(1);
         Assert.Equal("Chapter 1: The Hall", Subtitle);
+
+        // The book read just before a restart stays for the night started again.
+        Gaze("Burned Book", 1);
+        Progression.RetryButton();
+        Gaze("Door", 5);
+        Assert.True(GameObject.Find("Burned Book"));
     }
 
     /// <summary>An event that plays the playlist clip of its name once its condition holds.</summary>
