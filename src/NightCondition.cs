@@ -189,6 +189,7 @@ public class NightCondition
                 if (room == null)
                 {
                     Debug.LogError("light condition requires trigger with room component"+ Progression.instance.GetNight().currentlyCalculatingEvent.name);
+                    return false;
                 }
                 bool on = room.IsLightOn(false);
                 if (not)
@@ -207,6 +208,7 @@ public class NightCondition
                 if(monsterTyped == null)
                 {
                     Debug.LogError("monster condition requires monster selection"+ Progression.instance.GetNight().currentlyCalculatingEvent.name);
+                    return false;
                 }
                 if (not && monsterTyped.gameObject.activeSelf)
                 {
@@ -221,6 +223,7 @@ public class NightCondition
                 if (monsterTyped == null)
                 {
                     Debug.LogError("monster condition requires monster selection"+ Progression.instance.GetNight().currentlyCalculatingEvent.name);
+                    return false;
                 }
                 // An inactive monster fails in either polarity, so `not` means active but not
                 // puppeting.
@@ -241,6 +244,7 @@ public class NightCondition
                 if (monsterTyped == null)
                 {
                     Debug.LogError("monster condition requires monster selection"+ Progression.instance.GetNight().currentlyCalculatingEvent.name);
+                    return false;
                 }
                 // An inactive monster fails in either polarity. `not` means active and outside
                 // room.
@@ -262,6 +266,7 @@ public class NightCondition
                 if (triggerObject == null)
                 {
                     Debug.LogError("collection condition require trigger object"+ Progression.instance.GetNight().currentlyCalculatingEvent.name);
+                    return false;
                 }
                 Collectible c = triggerObject.GetComponent<Collectible>();
                 if (not && c.collected)
@@ -312,6 +317,7 @@ public class NightCondition
                 if (triggerObject == null)
                 {
                     Debug.LogError("object seen condition requires trigger object"+ Progression.instance.GetNight().currentlyCalculatingEvent.name);
+                    return false;
                 }
                 if (f == 0.0f)
                 {
@@ -379,11 +385,13 @@ public class NightCondition
                 if(triggerObject == null)
                 {
                     Debug.LogError("Night Event Collider Camera Cast need object with collider"+ Progression.instance.GetNight().currentlyCalculatingEvent.name);
+                    return false;
                 }
                 Collider targetCollider =  triggerObject.GetComponent<Collider>();
                 if(targetCollider == null)
                 {
                     Debug.LogError("Night Event Collider Camera Cast need object with collider" + Progression.instance.GetNight().currentlyCalculatingEvent.name);
+                    return false;
                 }
                 RaycastHit hit;
                 Vector3 cameraPos = CameraController.instance.activeCamera.position;
@@ -434,6 +442,7 @@ public class NightCondition
                 if (monsterTyped == null)
                 {
                     Debug.LogError("monster condition requires monster selection"+ Progression.instance.GetNight().currentlyCalculatingEvent.name);
+                    return false;
                 }
                 // An active monster fails even with `not`, so the inverse means despawned for at
                 // most f seconds.
