@@ -325,7 +325,7 @@ public class FBUtil : MonoBehaviour
 	/// </summary>
 	private void CheckPermissions(Action successCallback, Action<Dictionary<string, PermissionAuthorization>> errorCallback, params string[] requiredPermissions)
 	{
-		GetPermissions(delegate(Dictionary<string, PermissionAuthorization> permissions)
+		Action<Dictionary<string, PermissionAuthorization>> check = delegate(Dictionary<string, PermissionAuthorization> permissions)
 		{
 
 			Dictionary<string, PermissionAuthorization> currentAuthorization = new Dictionary<string, PermissionAuthorization>(permissions);
@@ -352,27 +352,10 @@ public class FBUtil : MonoBehaviour
 			{
 				successCallback();
 			}
-		}, delegate(string error)
-		{
-			// Permissions that cannot be fetched count as not specified, as missing ones do; with none
-			// required there is nothing to check.
-			Dictionary<string, PermissionAuthorization> unknownAuthorization = new Dictionary<string, PermissionAuthorization>();
-			foreach (string permission in requiredPermissions)
-			{
-				unknownAuthorization[permission] = PermissionAuthorization.NotSpecified;
-			}
-			if (unknownAuthorization.Count == 0)
-			{
-				if (successCallback != null)
-				{
-					successCallback();
-				}
-			}
-			else if (errorCallback != null)
-			{
-				errorCallback(unknownAuthorization);
-			}
-		});
+		};
+		// Permissions that cannot be fetched count as not specified, as missing ones do: the check
+		// runs on an empty list.
+		GetPermissions(check, delegate(string error) { check(new Dictionary<string, PermissionAuthorization>()); });
 	}
 
 	private void GetPermissions(Action<Dictionary<string, PermissionAuthorization>> doneCallback, Action<string> errorCallback)
