@@ -1631,7 +1631,7 @@ namespace DALVERO.Core.UI
 		internal int GetInsertIndexForPosition(Vector3 localPos)
 		{
 			var minimumDistance = float.MaxValue;
-			var returnDrag = -1;
+			var insertIndex = -1;
 			for (int i = 0; i < _elements.Count; ++i)
 			{
 				var elem = _elements[i];
@@ -1649,15 +1649,15 @@ namespace DALVERO.Core.UI
 				if (mag < minimumDistance)
 				{
 					minimumDistance = mag;
-					returnDrag = i;
+					insertIndex = i;
 					// A drop below the nearest element's centre inserts after it.
 					if (pos.y > localPos.y)
 					{
-						++returnDrag;
+						++insertIndex;
 					}
 				}
 			}
-			return returnDrag;
+			return insertIndex;
 		}
 		
 		internal Vector3 GetCursorPosForInsertIndex(int listDragIndex)
