@@ -1283,18 +1283,18 @@ namespace DALVERO.Core.UI
 		/// The parameter is the per-row element count, applied to existing rows and to later
 		/// inserts.
 		/// </summary>
-		private void _SetMaxElementsPerRow(int numRows_)
+		private void _SetMaxElementsPerRow(int elementsPerRow_)
 		{
 			// Flattens existing rows into their leaf elements and sets the new per-row count
 			// before rebuilding through SetData. The leaves move, so the old rows let go of them
 			// and are removed without sending them to the cache. With one per row the leaves
-			// become direct children; with more they are wrapped in new rows of numRows_ each.
+			// become direct children; with more they are wrapped in new rows of elementsPerRow_ each.
 			List<IListElement> elements = new List<IListElement>();
 			for (int i = 0; i < _elements.Count; ++i)
 			{
 				if (_elements[i] is PoolListElement_ScrollingPoolList)
 				{
-					((PoolListElement_ScrollingPoolList)_elements[i]).ScrollingPoolList.MinimumExpandCount = numRows_;
+					((PoolListElement_ScrollingPoolList)_elements[i]).ScrollingPoolList.MinimumExpandCount = elementsPerRow_;
 					var iter = (((PoolListElement_ScrollingPoolList)_elements[i]).Data ?? new List<IListElement>()).GetEnumerator();
 					while (iter.MoveNext())
 					{
@@ -1308,19 +1308,19 @@ namespace DALVERO.Core.UI
 					elements.Add(_elements[i]);
 				}
 			}
-			_maxElementsPerRow = numRows_;
-			if (numRows_ > 1)
+			_maxElementsPerRow = elementsPerRow_;
+			if (elementsPerRow_ > 1)
 			{
 				// Direct children go into the new rows, so they leave this list as they are.
 				_elements.RemoveAll(elem => !(elem is PoolListElement_ScrollingPoolList));
 				List<IListElement> rows = new List<IListElement>();
-				for (int i = 0; i < elements.Count; i += numRows_)
+				for (int i = 0; i < elements.Count; i += elementsPerRow_)
 				{
 					var rowList = _CreateElem<PoolListElement_ScrollingPoolList>(null, _elementParentTransform);
-					rowList.ScrollingPoolList.MinimumExpandCount = numRows_;
+					rowList.ScrollingPoolList.MinimumExpandCount = elementsPerRow_;
 					rowList.ScrollingPoolList._scrollingDirection = this._scrollingDirection == ScrollingPoolList.ScrollingDirection.Horizontal ? ScrollingDirection.Vertical : ScrollingDirection.Horizontal;
 					rowList.ScrollingPoolList.MaskEnabled = false;
-					rowList.Add(elements.GetRange(i, Math.Min(numRows_, elements.Count - i)));
+					rowList.Add(elements.GetRange(i, Math.Min(elementsPerRow_, elements.Count - i)));
 					rows.Add(rowList);
 				}
 				elements = rows;
