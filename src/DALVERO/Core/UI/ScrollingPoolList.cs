@@ -386,18 +386,17 @@ namespace DALVERO.Core.UI
 				}
 				else
 				{
-					var asAdjusterList = elem_ as IListElement;
-					if (!_elementCache.ContainsKey(asAdjusterList.GetType()))
+					if (!_elementCache.ContainsKey(elem_.GetType()))
 					{
-						_elementCache[asAdjusterList.GetType()] = new List<IListElement>();
+						_elementCache[elem_.GetType()] = new List<IListElement>();
 					}
-					_elementCache[asAdjusterList.GetType()].Add(asAdjusterList);
-					asAdjusterList.Despawn();
+					_elementCache[elem_.GetType()].Add(elem_);
+					elem_.Despawn();
 					// Pooled elements are reparented under this object and parked far outside any
 					// viewport, so they neither render in view nor take part in layout until
 					// _CreateElem reuses them.
-					asAdjusterList.transform.SetParent(transform);
-					asAdjusterList.transform.localPosition = new Vector3(99999.0f, 99999.0f, 0.0f);
+					elem_.transform.SetParent(transform);
+					elem_.transform.localPosition = new Vector3(99999.0f, 99999.0f, 0.0f);
 				}
 			}
 		}
