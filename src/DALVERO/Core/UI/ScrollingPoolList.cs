@@ -1183,8 +1183,8 @@ namespace DALVERO.Core.UI
 
 			// Z is flattened every frame whether or not anything changed. This keeps content and
 			// elements on the canvas plane after drags or external moves.
-			_scrollRectTransform.localPosition = Vector3.Scale(_scrollRectTransform.localPosition, new Vector3(1, 1, 0));
-			_elementParentTransform.localPosition = Vector3.Scale(_elementParentTransform.localPosition, new Vector3(1, 1, 0));
+			_scrollRectTransform.localPosition = Vector3.Scale(_scrollRectTransform.localPosition, _vec3_noZ);
+			_elementParentTransform.localPosition = Vector3.Scale(_elementParentTransform.localPosition, _vec3_noZ);
 
 			// Cleared last, so every branch above that tests _needsUpdate sees the same value
 			// during this call.
