@@ -342,8 +342,7 @@ namespace DALVERO.Core.UI
 
         // With an interval of 1 the last window ends exactly on the last item. This is negative
         // when there are fewer items than spawners, and the clamp then keeps the index at 0.
-        int start = _data.Count - _elementSpawners.Count;
-        return start;
+        return _data.Count - _elementSpawners.Count;
       }
     }
     
