@@ -2638,7 +2638,7 @@ public class Monster : MonoBehaviour
 	/// </summary>
 	void RetreatEnter()
 	{
-		if((int)type==(int)Type.Zombie)
+		if(type==Type.Zombie)
 			anim.speed=2;
 		if(type == Type.Clown) {
 			seekNode=MonsterNodeController.instance.GetClosestNodeToPlayerNode(PlayerNodeController.instance.currentNode,currentNode,Monster.Type.Clown);
@@ -2687,7 +2687,7 @@ public class Monster : MonoBehaviour
 
 	void RetreatExit()
 	{
-		if((int)type==(int)Type.Zombie)
+		if(type==Type.Zombie)
 			anim.speed=1;
 		anim.SetBool(walkInput, false);
 		AnimRun(false);
