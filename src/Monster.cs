@@ -1570,14 +1570,14 @@ public class Monster : MonoBehaviour
 			iNearLightSwitch=currentNode.GetAdjacentLightSwitch()!=null;
 		}
 		//distance to player
-		Vector3 delta2 = CameraController.instance.activeCamera.position - transform.position;		
-		delta2.y=0;
-		flatDistanceToPlayer=(delta2.magnitude);
+		Vector3 flatDelta = CameraController.instance.activeCamera.position - transform.position;		
+		flatDelta.y=0;
+		flatDistanceToPlayer=(flatDelta.magnitude);
 		// Node-to-node distance, used by the clown to tell whether the player stands on the node
 		// next to its hiding place regardless of exact camera position.
-		delta2 = currentNode.transform.position - PlayerNodeController.instance.currentNode.transform.position;
-		delta2.y=0;
-		flatDistanceToPlayerNode=(delta2.magnitude);
+		flatDelta = currentNode.transform.position - PlayerNodeController.instance.currentNode.transform.position;
+		flatDelta.y=0;
+		flatDistanceToPlayerNode=(flatDelta.magnitude);
 
 	}
 
@@ -1712,15 +1712,15 @@ public class Monster : MonoBehaviour
 		}
 		//scan a few points spread across the monster's width at head and feet
 		Vector3 mask = Vector3.one; mask.y=0;
-		Vector3 dp2 = Vector3.Cross(d.normalized, Vector3.up);
+		Vector3 side = Vector3.Cross(d.normalized, Vector3.up);
 		float span = .25f;
 		if(IsGnome() || type == Monster.Type.Slappy)
 			span=0.1f;
 		Vector3[] pos=new Vector3[4];
-		pos[0]=(head.position-dp2*span);
-		pos[1]=(head.position+dp2*span);
-		pos[2]=transform.position+dp2*span;
-		pos[3]=transform.position-dp2*span;
+		pos[0]=(head.position-side*span);
+		pos[1]=(head.position+side*span);
+		pos[2]=transform.position+side*span;
+		pos[3]=transform.position-side*span;
 		int nSeeTotal=0;
 		for(int i=0; i<4; i++){
 			Vector3 v = pos[i]-ppos;
