@@ -13,7 +13,7 @@ public class PlayerDetector : MonoBehaviour {
 	public float smellFlatRange = 0.0f;
 	public Transform head;
 	Monster monster;
-	LayerMask mask2 = -1;
+	LayerMask sightMask = -1;
 	RaycastHit[] hits;
 	
 	void Start()
@@ -24,8 +24,8 @@ public class PlayerDetector : MonoBehaviour {
 		monster = GetComponent<Monster>();
 		// Sight rays skip the Monster and LookyLoo layers, so other monsters and interactive props
 		// never block vision.
-		mask2 &= ~(1 << LayerMask.NameToLayer("Monster"));
-		mask2 &= ~(1 << LayerMask.NameToLayer("LookyLoo"));
+		sightMask &= ~(1 << LayerMask.NameToLayer("Monster"));
+		sightMask &= ~(1 << LayerMask.NameToLayer("LookyLoo"));
 	}
 	void Update() {
 		if (Progression.instance.paused) {
@@ -75,7 +75,7 @@ public class PlayerDetector : MonoBehaviour {
 		if (monster.IsRobot() && fromMe.y > 0) {
 			fromMe.y = 0;
 		}
-		hits = Physics.RaycastAll(head.position, fromMe.normalized, fromMe.magnitude, mask2);
+		hits = Physics.RaycastAll(head.position, fromMe.normalized, fromMe.magnitude, sightMask);
 		// Do not allow vision through another player box
 		if(hits.Length > 0)
 		{
