@@ -729,8 +729,8 @@ public class NightAction
                 else
                 {
                     //haven't called this in a while
-                    bool shouldBeFar = (type == Type.MONSTER_SPAWN_AI_HUNTER_NEAR);
-                    spawnPoint = MonsterNodeController.instance.ChooseGeneralSpawnPoint(monster.type, shouldBeFar);
+                    bool shouldBeNear = (type == Type.MONSTER_SPAWN_AI_HUNTER_NEAR);
+                    spawnPoint = MonsterNodeController.instance.ChooseGeneralSpawnPoint(monster.type, shouldBeNear);
                     // Having no free general spawn point is not an error. Clearing both flags
                     // makes FireActions keep this action pending, and it is retried every frame
                     // until a point becomes available.
