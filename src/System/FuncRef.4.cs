@@ -16,18 +16,18 @@ namespace System
 		/// This field is only assigned in the static constructor, so the null check there always
 		/// passes once for each closed generic type.
 		/// </summary>
-		static Func<ARG0,ARG1,ARG2,ARG3,ARG4,ARG5,RET> rh;
+		static Func<ARG0,ARG1,ARG2,ARG3,ARG4,ARG5,RET> defaultFunction;
 
 		public FuncRef(Func<ARG0,ARG1,ARG2,ARG3,ARG4,ARG5,RET> func_)
 		{	function = func_;
 		}
 
 		static FuncRef()
-		{	if (rh == null)
-			{	rh = (a,b,c,d,e,f) => default(RET);
+		{	if (defaultFunction == null)
+			{	defaultFunction = (a,b,c,d,e,f) => default(RET);
 			}
 
-			Default = new FuncRef<ARG0,ARG1,ARG2,ARG3,ARG4,ARG5,RET>(rh);
+			Default = new FuncRef<ARG0,ARG1,ARG2,ARG3,ARG4,ARG5,RET>(defaultFunction);
 		}
 
 		/// <summary>

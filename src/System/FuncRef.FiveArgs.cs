@@ -4,7 +4,7 @@ namespace System {
         /// A null value here means unset; every call path checks for it or substitutes Default.
         /// </summary>
         public readonly Func<ARG0, ARG1, ARG2, ARG3, ARG4, RET> function;
-        static Func<ARG0, ARG1, ARG2, ARG3, ARG4, RET> rf;
+        static Func<ARG0, ARG1, ARG2, ARG3, ARG4, RET> defaultFunction;
 
         public FuncRef(Func<ARG0, ARG1, ARG2, ARG3, ARG4, RET> func_) {
             this.function = func_;
@@ -14,10 +14,10 @@ namespace System {
         static FuncRef() {
             // The static constructor runs once per closed generic type, so each combination of
             // type arguments gets its own default function and Default.
-            if (rf == null)
-                rf = (a, b, c, d, e) => default(RET);
+            if (defaultFunction == null)
+                defaultFunction = (a, b, c, d, e) => default(RET);
 
-            Default = new FuncRef<ARG0, ARG1, ARG2, ARG3, ARG4, RET>(rf);
+            Default = new FuncRef<ARG0, ARG1, ARG2, ARG3, ARG4, RET>(defaultFunction);
         }
 
     }
