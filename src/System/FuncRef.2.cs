@@ -55,12 +55,12 @@ namespace System
             	// function(x, y, default, default). Entries beyond the fourth are ignored.
             	return function == null ? default(RET) : args_ == null ? function.
             	    Invoke(default(ARG0), default(ARG1), default(ARG2), default(ARG3)) : function(
-            	    args_.Length > 0 ? (ARG0)_FuncUtil.DynamicCast<ARG0>(args_[0]) : default(ARG0), 
-            	    args_.Length > 1 ? (ARG1)_FuncUtil.DynamicCast<ARG1>(args_[1]) : default(ARG1) 
+            	    args_.Length > 0 ? _FuncUtil.DynamicCast<ARG0>(args_[0]) : default(ARG0), 
+            	    args_.Length > 1 ? _FuncUtil.DynamicCast<ARG1>(args_[1]) : default(ARG1) 
             	    , 
-            	    args_.Length > 2 ? (ARG2)_FuncUtil.DynamicCast<ARG2>(args_[2]) : default(ARG2) 
+            	    args_.Length > 2 ? _FuncUtil.DynamicCast<ARG2>(args_[2]) : default(ARG2) 
             	    , 
-            	    args_.Length > 3 ? (ARG3)_FuncUtil.DynamicCast<ARG3>(args_[3]) : default(ARG3) 
+            	    args_.Length > 3 ? _FuncUtil.DynamicCast<ARG3>(args_[3]) : default(ARG3) 
             	    );
             }
         }
@@ -72,7 +72,7 @@ namespace System
             var func = (function ?? Default.function);
             // All four arguments are read from tempArgs at call time, so the result depends on
             // whatever Invoke ran last on any FuncRef.
-            return new FuncRef<RET_>(() => _FuncUtil.DynamicCast<RET_>((object)func(
+            return new FuncRef<RET_>(() => _FuncUtil.DynamicCast<RET_>(func(
                 _FuncUtil.DynamicCast<ARG0>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[0]), 
             	_FuncUtil.DynamicCast<ARG1>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[1]) 
                 , 
@@ -86,8 +86,8 @@ namespace System
         {
             var func = (function ?? Default.function);
             // Arguments two to four come from tempArgs; only the first is taken from the caller.
-            return new FuncRef<ARG0_, RET_>((a0) => _FuncUtil.DynamicCast<RET_>((object)func(
-                _FuncUtil.DynamicCast<ARG0>((object)a0), 
+            return new FuncRef<ARG0_, RET_>((a0) => _FuncUtil.DynamicCast<RET_>(func(
+                _FuncUtil.DynamicCast<ARG0>(a0), 
             	_FuncUtil.DynamicCast<ARG1>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[1]) 
                 , 
             	_FuncUtil.DynamicCast<ARG2>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[2]) 
@@ -100,9 +100,9 @@ namespace System
         {
             var func = (function ?? Default.function);
             // The third and fourth arguments come from the last stored tempArgs.
-            return new FuncRef<ARG0_, ARG1_, RET_>((a0, a1) => _FuncUtil.DynamicCast<RET_>((object)func(
-                _FuncUtil.DynamicCast<ARG0>((object)a0), 
-            	_FuncUtil.DynamicCast<ARG1>((object)a1) 
+            return new FuncRef<ARG0_, ARG1_, RET_>((a0, a1) => _FuncUtil.DynamicCast<RET_>(func(
+                _FuncUtil.DynamicCast<ARG0>(a0), 
+            	_FuncUtil.DynamicCast<ARG1>(a1) 
                 , 
             	_FuncUtil.DynamicCast<ARG2>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[2]) 
             	, 
@@ -114,11 +114,11 @@ namespace System
         {
             var func = (function ?? Default.function);
             // Only the fourth argument is filled from tempArgs.
-            return new FuncRef<ARG0_, ARG1_, ARG2_, RET_>((a0, a1, a2) => _FuncUtil.DynamicCast<RET_>((object)func(
-                _FuncUtil.DynamicCast<ARG0>((object)a0), 
-            	_FuncUtil.DynamicCast<ARG1>((object)a1) 
+            return new FuncRef<ARG0_, ARG1_, ARG2_, RET_>((a0, a1, a2) => _FuncUtil.DynamicCast<RET_>(func(
+                _FuncUtil.DynamicCast<ARG0>(a0), 
+            	_FuncUtil.DynamicCast<ARG1>(a1) 
                 , 
-            	_FuncUtil.DynamicCast<ARG2>((object)a2) 
+            	_FuncUtil.DynamicCast<ARG2>(a2) 
             	, 
             	_FuncUtil.DynamicCast<ARG3>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[3]) 
             	)));
@@ -127,13 +127,13 @@ namespace System
         public FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, RET_> Convert<ARG0_, ARG1_, ARG2_, ARG3_, RET_>()
         {
             var func = (function ?? Default.function);
-            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, RET_>((a0, a1, a2, a3) => _FuncUtil.DynamicCast<RET_>((object)func(
-                _FuncUtil.DynamicCast<ARG0>((object)a0), 
-            	_FuncUtil.DynamicCast<ARG1>((object)a1) 
+            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, RET_>((a0, a1, a2, a3) => _FuncUtil.DynamicCast<RET_>(func(
+                _FuncUtil.DynamicCast<ARG0>(a0), 
+            	_FuncUtil.DynamicCast<ARG1>(a1) 
                 , 
-            	_FuncUtil.DynamicCast<ARG2>((object)a2) 
+            	_FuncUtil.DynamicCast<ARG2>(a2) 
             	, 
-            	_FuncUtil.DynamicCast<ARG3>((object)a3) 
+            	_FuncUtil.DynamicCast<ARG3>(a3) 
             	)));
         }
 
@@ -141,13 +141,13 @@ namespace System
         {
             var func = (function ?? Default.function);
             // The fifth argument is accepted and dropped.
-            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, ARG4_, RET_>((a0, a1, a2, a3, a4) => _FuncUtil.DynamicCast<RET_>((object)func(
-                _FuncUtil.DynamicCast<ARG0>((object)a0), 
-            	_FuncUtil.DynamicCast<ARG1>((object)a1) 
+            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, ARG4_, RET_>((a0, a1, a2, a3, a4) => _FuncUtil.DynamicCast<RET_>(func(
+                _FuncUtil.DynamicCast<ARG0>(a0), 
+            	_FuncUtil.DynamicCast<ARG1>(a1) 
                 , 
-            	_FuncUtil.DynamicCast<ARG2>((object)a2) 
+            	_FuncUtil.DynamicCast<ARG2>(a2) 
             	, 
-            	_FuncUtil.DynamicCast<ARG3>((object)a3) 
+            	_FuncUtil.DynamicCast<ARG3>(a3) 
             	)));
         }
 

@@ -56,10 +56,10 @@ namespace System
             	// as {5} runs function(5, default, default).
             	return function == null ? default(RET) : args_ == null ? function.
             	    Invoke(default(ARG0), default(ARG1), default(ARG2)) : function(
-            	    args_.Length > 0 ? (ARG0)_FuncUtil.DynamicCast<ARG0>(args_[0]) : default(ARG0), 
-            	    args_.Length > 1 ? (ARG1)_FuncUtil.DynamicCast<ARG1>(args_[1]) : default(ARG1) 
+            	    args_.Length > 0 ? _FuncUtil.DynamicCast<ARG0>(args_[0]) : default(ARG0), 
+            	    args_.Length > 1 ? _FuncUtil.DynamicCast<ARG1>(args_[1]) : default(ARG1) 
             	    , 
-            	    args_.Length > 2 ? (ARG2)_FuncUtil.DynamicCast<ARG2>(args_[2]) : default(ARG2) 
+            	    args_.Length > 2 ? _FuncUtil.DynamicCast<ARG2>(args_[2]) : default(ARG2) 
             	    );
             }
         }
@@ -71,7 +71,7 @@ namespace System
             var func = (function ?? Default.function);
             // Every argument comes from tempArgs as it stands when the result is called, not when
             // Convert was called.
-            return new FuncRef<RET_>(() => _FuncUtil.DynamicCast<RET_>((object)func(
+            return new FuncRef<RET_>(() => _FuncUtil.DynamicCast<RET_>(func(
                 _FuncUtil.DynamicCast<ARG0>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[0]), 
             	_FuncUtil.DynamicCast<ARG1>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[1]) 
                 , 
@@ -84,8 +84,8 @@ namespace System
             var func = (function ?? Default.function);
             // Only the first argument is supplied; the second and third come from the last stored
             // tempArgs.
-            return new FuncRef<ARG0_, RET_>((a0) => _FuncUtil.DynamicCast<RET_>((object)func(
-                _FuncUtil.DynamicCast<ARG0>((object)a0), 
+            return new FuncRef<ARG0_, RET_>((a0) => _FuncUtil.DynamicCast<RET_>(func(
+                _FuncUtil.DynamicCast<ARG0>(a0), 
             	_FuncUtil.DynamicCast<ARG1>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[1]) 
                 , 
             	_FuncUtil.DynamicCast<ARG2>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[2]) 
@@ -95,9 +95,9 @@ namespace System
         public FuncRef<ARG0_, ARG1_, RET_> Convert<ARG0_, ARG1_, RET_>()
         {
             var func = (function ?? Default.function);
-            return new FuncRef<ARG0_, ARG1_, RET_>((a0, a1) => _FuncUtil.DynamicCast<RET_>((object)func(
-                _FuncUtil.DynamicCast<ARG0>((object)a0), 
-            	_FuncUtil.DynamicCast<ARG1>((object)a1) 
+            return new FuncRef<ARG0_, ARG1_, RET_>((a0, a1) => _FuncUtil.DynamicCast<RET_>(func(
+                _FuncUtil.DynamicCast<ARG0>(a0), 
+            	_FuncUtil.DynamicCast<ARG1>(a1) 
                 , 
             	_FuncUtil.DynamicCast<ARG2>(_FuncRef.Internal._FuncRefStaticArgs.tempArgs[2]) 
             	)));
@@ -106,11 +106,11 @@ namespace System
         public FuncRef<ARG0_, ARG1_, ARG2_, RET_> Convert<ARG0_, ARG1_, ARG2_, RET_>()
         {
             var func = (function ?? Default.function);
-            return new FuncRef<ARG0_, ARG1_, ARG2_, RET_>((a0, a1, a2) => _FuncUtil.DynamicCast<RET_>((object)func(
-                _FuncUtil.DynamicCast<ARG0>((object)a0), 
-            	_FuncUtil.DynamicCast<ARG1>((object)a1) 
+            return new FuncRef<ARG0_, ARG1_, ARG2_, RET_>((a0, a1, a2) => _FuncUtil.DynamicCast<RET_>(func(
+                _FuncUtil.DynamicCast<ARG0>(a0), 
+            	_FuncUtil.DynamicCast<ARG1>(a1) 
                 , 
-            	_FuncUtil.DynamicCast<ARG2>((object)a2) 
+            	_FuncUtil.DynamicCast<ARG2>(a2) 
             	)));
         }
 
@@ -118,11 +118,11 @@ namespace System
         {
             var func = (function ?? Default.function);
             // The extra fourth argument is accepted and dropped.
-            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, RET_>((a0, a1, a2, a3) => _FuncUtil.DynamicCast<RET_>((object)func(
-                _FuncUtil.DynamicCast<ARG0>((object)a0), 
-            	_FuncUtil.DynamicCast<ARG1>((object)a1) 
+            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, RET_>((a0, a1, a2, a3) => _FuncUtil.DynamicCast<RET_>(func(
+                _FuncUtil.DynamicCast<ARG0>(a0), 
+            	_FuncUtil.DynamicCast<ARG1>(a1) 
                 , 
-            	_FuncUtil.DynamicCast<ARG2>((object)a2) 
+            	_FuncUtil.DynamicCast<ARG2>(a2) 
             	)));
         }
 
@@ -130,11 +130,11 @@ namespace System
         {
             var func = (function ?? Default.function);
             // The extra fourth and fifth arguments are accepted and dropped.
-            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, ARG4_, RET_>((a0, a1, a2, a3, a4) => _FuncUtil.DynamicCast<RET_>((object)func(
-                _FuncUtil.DynamicCast<ARG0>((object)a0), 
-            	_FuncUtil.DynamicCast<ARG1>((object)a1) 
+            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, ARG4_, RET_>((a0, a1, a2, a3, a4) => _FuncUtil.DynamicCast<RET_>(func(
+                _FuncUtil.DynamicCast<ARG0>(a0), 
+            	_FuncUtil.DynamicCast<ARG1>(a1) 
                 , 
-            	_FuncUtil.DynamicCast<ARG2>((object)a2) 
+            	_FuncUtil.DynamicCast<ARG2>(a2) 
             	)));
         }
 

@@ -6,7 +6,7 @@ namespace System {
         /// Equal to calling with a null array, so every parameter gets its default value.
         /// </summary>
         public RET Invoke() {
-            return this.Invoke((object[])null);
+            return this.Invoke(null);
         }
 
         public RET Invoke(ARG0 arg0_, ARG1 arg1_, ARG2 arg2_, ARG3 arg3_, ARG4 arg4_) {
@@ -43,36 +43,36 @@ namespace System {
             // The wrapper has no parameters of its own, so all five arguments come from the shared
             // tempArgs slots at the moment it runs, not from when Convert was called. Whatever the
             // last Invoke stored there is what gets passed.
-            return new FuncRef<RET_>(delegate () { return _FuncUtil.DynamicCast<RET_>((object)f(_FuncUtil.DynamicCast<ARG0>((object)_FuncRefStaticArgs.tempArgs[0]), _FuncUtil.DynamicCast<ARG1>((object)_FuncRefStaticArgs.tempArgs[1]), _FuncUtil.DynamicCast<ARG2>((object)_FuncRefStaticArgs.tempArgs[2]), _FuncUtil.DynamicCast<ARG3>((object)_FuncRefStaticArgs.tempArgs[3]), _FuncUtil.DynamicCast<ARG4>((object)_FuncRefStaticArgs.tempArgs[4]))); });
+            return new FuncRef<RET_>(delegate () { return _FuncUtil.DynamicCast<RET_>(f(_FuncUtil.DynamicCast<ARG0>(_FuncRefStaticArgs.tempArgs[0]), _FuncUtil.DynamicCast<ARG1>(_FuncRefStaticArgs.tempArgs[1]), _FuncUtil.DynamicCast<ARG2>(_FuncRefStaticArgs.tempArgs[2]), _FuncUtil.DynamicCast<ARG3>(_FuncRefStaticArgs.tempArgs[3]), _FuncUtil.DynamicCast<ARG4>(_FuncRefStaticArgs.tempArgs[4]))); });
         }
 
         public FuncRef<ARG0_, RET_> Convert<ARG0_, RET_>() {
             var f = (this.function == null ? Default.function : this.function);
             // Only the first argument comes from the caller; the other four are read from the
             // shared tempArgs slots when the wrapper runs.
-            return new FuncRef<ARG0_, RET_>(delegate (ARG0_ a0) { return _FuncUtil.DynamicCast<RET_>((object)f(_FuncUtil.DynamicCast<ARG0>((object)a0), _FuncUtil.DynamicCast<ARG1>((object)_FuncRefStaticArgs.tempArgs[1]), _FuncUtil.DynamicCast<ARG2>((object)_FuncRefStaticArgs.tempArgs[2]), _FuncUtil.DynamicCast<ARG3>((object)_FuncRefStaticArgs.tempArgs[3]), _FuncUtil.DynamicCast<ARG4>((object)_FuncRefStaticArgs.tempArgs[4]))); });
+            return new FuncRef<ARG0_, RET_>(delegate (ARG0_ a0) { return _FuncUtil.DynamicCast<RET_>(f(_FuncUtil.DynamicCast<ARG0>(a0), _FuncUtil.DynamicCast<ARG1>(_FuncRefStaticArgs.tempArgs[1]), _FuncUtil.DynamicCast<ARG2>(_FuncRefStaticArgs.tempArgs[2]), _FuncUtil.DynamicCast<ARG3>(_FuncRefStaticArgs.tempArgs[3]), _FuncUtil.DynamicCast<ARG4>(_FuncRefStaticArgs.tempArgs[4]))); });
         }
 
         public FuncRef<ARG0_, ARG1_, RET_> Convert<ARG0_, ARG1_, RET_>() {
             var f = (this.function == null ? Default.function : this.function);
-            return new FuncRef<ARG0_, ARG1_, RET_>(delegate (ARG0_ a0, ARG1_ a1) { return _FuncUtil.DynamicCast<RET_>((object)f(_FuncUtil.DynamicCast<ARG0>((object)a0), _FuncUtil.DynamicCast<ARG1>((object)a1), _FuncUtil.DynamicCast<ARG2>((object)_FuncRefStaticArgs.tempArgs[2]), _FuncUtil.DynamicCast<ARG3>((object)_FuncRefStaticArgs.tempArgs[3]), _FuncUtil.DynamicCast<ARG4>((object)_FuncRefStaticArgs.tempArgs[4]))); });
+            return new FuncRef<ARG0_, ARG1_, RET_>(delegate (ARG0_ a0, ARG1_ a1) { return _FuncUtil.DynamicCast<RET_>(f(_FuncUtil.DynamicCast<ARG0>(a0), _FuncUtil.DynamicCast<ARG1>(a1), _FuncUtil.DynamicCast<ARG2>(_FuncRefStaticArgs.tempArgs[2]), _FuncUtil.DynamicCast<ARG3>(_FuncRefStaticArgs.tempArgs[3]), _FuncUtil.DynamicCast<ARG4>(_FuncRefStaticArgs.tempArgs[4]))); });
         }
 
         public FuncRef<ARG0_, ARG1_, ARG2_, RET_> Convert<ARG0_, ARG1_, ARG2_, RET_>() {
             var f = (this.function == null ? Default.function : this.function);
-            return new FuncRef<ARG0_, ARG1_, ARG2_, RET_>(delegate (ARG0_ a0, ARG1_ a1, ARG2_ a2) { return _FuncUtil.DynamicCast<RET_>((object)f(_FuncUtil.DynamicCast<ARG0>((object)a0), _FuncUtil.DynamicCast<ARG1>((object)a1), _FuncUtil.DynamicCast<ARG2>((object)a2), _FuncUtil.DynamicCast<ARG3>((object)_FuncRefStaticArgs.tempArgs[3]), _FuncUtil.DynamicCast<ARG4>((object)_FuncRefStaticArgs.tempArgs[4]))); });
+            return new FuncRef<ARG0_, ARG1_, ARG2_, RET_>(delegate (ARG0_ a0, ARG1_ a1, ARG2_ a2) { return _FuncUtil.DynamicCast<RET_>(f(_FuncUtil.DynamicCast<ARG0>(a0), _FuncUtil.DynamicCast<ARG1>(a1), _FuncUtil.DynamicCast<ARG2>(a2), _FuncUtil.DynamicCast<ARG3>(_FuncRefStaticArgs.tempArgs[3]), _FuncUtil.DynamicCast<ARG4>(_FuncRefStaticArgs.tempArgs[4]))); });
         }
 
         public FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, RET_> Convert<ARG0_, ARG1_, ARG2_, ARG3_, RET_>() {
             var f = (this.function == null ? Default.function : this.function);
-            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, RET_>(delegate (ARG0_ a0, ARG1_ a1, ARG2_ a2, ARG3_ a3) { return _FuncUtil.DynamicCast<RET_>((object)f(_FuncUtil.DynamicCast<ARG0>((object)a0), _FuncUtil.DynamicCast<ARG1>((object)a1), _FuncUtil.DynamicCast<ARG2>((object)a2), _FuncUtil.DynamicCast<ARG3>((object)a3), _FuncUtil.DynamicCast<ARG4>((object)_FuncRefStaticArgs.tempArgs[4]))); });
+            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, RET_>(delegate (ARG0_ a0, ARG1_ a1, ARG2_ a2, ARG3_ a3) { return _FuncUtil.DynamicCast<RET_>(f(_FuncUtil.DynamicCast<ARG0>(a0), _FuncUtil.DynamicCast<ARG1>(a1), _FuncUtil.DynamicCast<ARG2>(a2), _FuncUtil.DynamicCast<ARG3>(a3), _FuncUtil.DynamicCast<ARG4>(_FuncRefStaticArgs.tempArgs[4]))); });
         }
 
         public FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, ARG4_, RET_> Convert<ARG0_, ARG1_, ARG2_, ARG3_, ARG4_, RET_>() {
             var f = (this.function == null ? Default.function : this.function);
             // Every argument and the result go through DynamicCast, so the new parameter types
             // only need to be convertible to the old ones at call time.
-            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, ARG4_, RET_>(delegate (ARG0_ a0, ARG1_ a1, ARG2_ a2, ARG3_ a3, ARG4_ a4) { return _FuncUtil.DynamicCast<RET_>((object)f(_FuncUtil.DynamicCast<ARG0>((object)a0), _FuncUtil.DynamicCast<ARG1>((object)a1), _FuncUtil.DynamicCast<ARG2>((object)a2), _FuncUtil.DynamicCast<ARG3>((object)a3), _FuncUtil.DynamicCast<ARG4>((object)a4))); });
+            return new FuncRef<ARG0_, ARG1_, ARG2_, ARG3_, ARG4_, RET_>(delegate (ARG0_ a0, ARG1_ a1, ARG2_ a2, ARG3_ a3, ARG4_ a4) { return _FuncUtil.DynamicCast<RET_>(f(_FuncUtil.DynamicCast<ARG0>(a0), _FuncUtil.DynamicCast<ARG1>(a1), _FuncUtil.DynamicCast<ARG2>(a2), _FuncUtil.DynamicCast<ARG3>(a3), _FuncUtil.DynamicCast<ARG4>(a4))); });
         }
 
         public static implicit operator Func<ARG0, ARG1, ARG2, ARG3, ARG4, RET>(FuncRef<ARG0, ARG1, ARG2, ARG3, ARG4, RET> this_) {
