@@ -66,8 +66,8 @@ namespace DALVERO.Core {
             // callbacks run for every entry, even ones that already succeeded.
             if (callFailures_) {
                 for (int i = _results.Count - 1; i >= 0; --i) {
-                    KeyTuple<IAsynchronousResult, Action, Action> tmp = _results[i];
-                    if (tmp.Item3 != null) { _results[i].Item3(); }
+                    KeyTuple<IAsynchronousResult, Action, Action> entry = _results[i];
+                    if (entry.Item3 != null) { _results[i].Item3(); }
                     _results.RemoveAt(i);
                 }
             } else {
@@ -84,12 +84,12 @@ namespace DALVERO.Core {
             // callback that adds to this container during Update adds past i, so the new entry
             // waits for the next Update.
             for(int i = _results.Count - 1; i >= 0; --i) {
-                KeyTuple<IAsynchronousResult, Action, Action> tmp = _results[i];
+                KeyTuple<IAsynchronousResult, Action, Action> entry = _results[i];
 
                 // Each finished entry runs exactly one callback and is removed, so it is never
                 // handled twice. An exception from a callback stops the loop and leaves that entry
                 // in the list.
-                if(tmp.Item1.IsDone) {
+                if(entry.Item1.IsDone) {
                     if(_results[i].Item1.IsSuccess) {
                         if (_results[i].Item2 != null) { _results[i].Item2(); }
                     } else {
