@@ -222,12 +222,12 @@ namespace DALVERO.Core {
         public virtual object GetValue(int index) {
             // Index 0 reads Value1, and so on. The base type carries no values, so every index is
             // out of range.
-            var value = index >= 0 && index < ParameterTypes.Length ? GetType().GetProperty("Value" + (index + 1)) : null;
-            if (value == null) {
+            var valueProperty = index >= 0 && index < ParameterTypes.Length ? GetType().GetProperty("Value" + (index + 1)) : null;
+            if (valueProperty == null) {
                 throw new ArgumentOutOfRangeException("Attempted to return an asynchronous value from a parameterless AsynchronousResult");
             }
             ThrowIfNotSuccess();
-            return value.GetValue(this, null);
+            return valueProperty.GetValue(this, null);
         }
 
         /// <summary>
