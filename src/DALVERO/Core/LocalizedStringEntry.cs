@@ -151,7 +151,7 @@ namespace DALVERO.Core
 							{
 								if(words[wordsIdx] != null)
 								{
-									StringBuilder result2 = new StringBuilder(words[wordsIdx].Length);
+									StringBuilder capitalizedWord = new StringBuilder(words[wordsIdx].Length);
 
 									// A word counts as important unless its lower-cased form
 									// matches an entry in the minor-word set. Matching is
@@ -160,9 +160,9 @@ namespace DALVERO.Core
 									{
 										for(int i = 0; i < words[wordsIdx].Length; i++)
 										{
-											result2.Append((i == 0 ? Char.ToUpper(words[wordsIdx][i]) : Char.ToLower(words[wordsIdx][i])));
+											capitalizedWord.Append((i == 0 ? Char.ToUpper(words[wordsIdx][i]) : Char.ToLower(words[wordsIdx][i])));
 										}
-										result.Append(result2.ToString());
+										result.Append(capitalizedWord.ToString());
 									}
 									else
 										result.Append(words[wordsIdx].ToLower());
