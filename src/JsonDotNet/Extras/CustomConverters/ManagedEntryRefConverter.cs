@@ -9,9 +9,9 @@ namespace JsonDotNet.Extras.CustomConverters
 	{
 		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
 		{
-			ManagedEntryRef assetManagerRef = (ManagedEntryRef)value;
+			ManagedEntryRef managedEntryRef = (ManagedEntryRef)value;
 			// Only the numeric id is written, and the name is not kept.
-			writer.WriteValue(assetManagerRef.Id);
+			writer.WriteValue(managedEntryRef.Id);
 		}
 
 		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
