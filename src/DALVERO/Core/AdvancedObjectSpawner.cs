@@ -130,7 +130,7 @@ namespace DALVERO.Core
 					{
 						for(int j=0; j<this._basicSettings.RowCount; ++j)
 						{
-							GameObject clone = ((PoolObject)PoolObject.Spawn(assetRef_).GetPoolObject<PoolObject>()).gameObject;
+							GameObject clone = PoolObject.Spawn(assetRef_).GetPoolObject<PoolObject>().gameObject;
 							
 							this._AddToChildren(clone);
 						}
@@ -196,7 +196,7 @@ namespace DALVERO.Core
 						break;
 						
 					case _SpawningSystem.PoolSpawn:
-						GameObject clone2 = ((PoolObject)PoolObject.Spawn(assetRef).GetPoolObject<PoolObject>()).gameObject;
+						GameObject clone2 = PoolObject.Spawn(assetRef).GetPoolObject<PoolObject>().gameObject;
 						this._AddToChildren(clone2);
 						
 						break;
