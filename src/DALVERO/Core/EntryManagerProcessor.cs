@@ -272,7 +272,7 @@ namespace DALVERO.Core
 			foreach( var entry in masterLookup.Values )
 			{
 				// Null placeholders fail this test, so they never reach the results.
-				if ((object)entry is T)
+				if (entry is T)
 					results.Add((T)entry);
 			}
 
