@@ -31,9 +31,8 @@ namespace DALVERO.Core {
         }
         this._target = value;
 
-        // 0 is TargetType.None and is used for any target that is neither a button nor an input
-        // field.
-        var targetType = 0;
+        // TargetType.None is used for any target that is neither a button nor an input field.
+        var targetType = (int)CursorSettingsStorage.TargetType.None;
         if (this._target != null) {
           if (this._target is Button || this._target is UIButton) {
             targetType = (int)CursorSettingsStorage.TargetType.Button;
