@@ -263,13 +263,13 @@ namespace DALVERO.Core {
 			
 #if !(UNITY_ANDROID || UNITY_IOS || UNITY_WP8 || UNITY_BB10) && !UNITY_METRO
 			// For windows only
-			bool decompressMouse = false;
+			bool useTouches = false;
 #else 
-			bool decompressMouse = false;
+			bool useTouches = false;
 #endif
 			
 			// Update touch inputOverride values.
-			if (decompressMouse) {
+			if (useTouches) {
 				for (int i = 0; i < Input.touchCount; i++) {
 					var touch = Input.GetTouch(i);
 
