@@ -247,8 +247,8 @@ namespace DALVERO.Core {
 			if (!isMousePositionFrozen) {
 				if(!isShooterCamera || isCameraTargetLocked) {
 					if (Cursor.lockState == CursorLockMode.Locked) {
-						mousePosition.x = Mathf.Clamp(mousePosition.x + mouseSensitivity * Input.GetAxisRaw("Mouse X"), 0, Screen.width);
-						mousePosition.y = Mathf.Clamp(mousePosition.y + mouseSensitivity * Input.GetAxisRaw("Mouse Y"), 0, Screen.height);
+						mousePosition.x = Mathf.Clamp(mousePosition.x + mouseSensitivity * Input.GetAxisRaw(AXIS_MOUSE_X), 0, Screen.width);
+						mousePosition.y = Mathf.Clamp(mousePosition.y + mouseSensitivity * Input.GetAxisRaw(AXIS_MOUSE_Y), 0, Screen.height);
 					}
 				}
 			}
