@@ -524,7 +524,7 @@ public static class House
             Scenes.Placeholder(room.name, art.transform, room.transform.position).AddComponent<ArtRoom>().gameObject.AddComponent<MeshRenderer>();
     }
 
-    // The monsters' part (issue 8): the other monster types, the cellar below the hall that monsters reach through
+    // The other monster types, the cellar below the hall that monsters reach through
     // its stairs, and the prefab of the page a blue gnome drops.
 
     /// <summary>The page a blue gnome carries; it drops it, spawned through the pool, when it dies.</summary>
