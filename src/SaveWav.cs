@@ -135,8 +135,8 @@ public static class SaveWav
 		stream.Write(subChunk1, 0, 4);
 		
 		// AudioFormat
-		ushort two = 1;
-		var audioFormat = BitConverter.GetBytes(two);
+		ushort pcmFormat = 1;
+		var audioFormat = BitConverter.GetBytes(pcmFormat);
 		stream.Write(audioFormat, 0, 2);
 				
 		// NumChannels
