@@ -136,14 +136,14 @@ namespace Merge {
         /// </summary>
         static void SetViewPortResolutionAndPostionDesktop() {
             viewportHeight = Screen.height;
-            viewportWidth = (int)(Screen.width / 2);
+            viewportWidth = Screen.width / 2;
 
             foreach (Camera cam in camLeft) {
                 cam.pixelRect = new Rect(0, 0, viewportWidth, viewportHeight);
             }
 
             foreach (Camera cam in camRight) {
-                cam.pixelRect = new Rect((int)(Screen.width / 2), 0, viewportWidth, viewportHeight);
+                cam.pixelRect = new Rect(Screen.width / 2, 0, viewportWidth, viewportHeight);
             }
 
             if (camRaycast)
