@@ -106,9 +106,6 @@ public class MergeInputModule : BaseInputModule {
 
         Cursor.visible = false;
 
-        var mode = cursorMode;
-        cursorMode = mode;
-
         // A controller that was connected before this module started never raises
         // OnControllerConnected, so hand mode is switched on here instead.
         if (MSDK.Instance.IsControllerConnected())
