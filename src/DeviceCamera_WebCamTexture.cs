@@ -540,7 +540,7 @@ public class DeviceCamera_WebCamTexture : MonoBehaviour
                 {
                     int index1 = j * width + i;
                     int index2 = j * width + (width - 1 - i);
-                    Color tempPixel = pixels[index1];
+                    Color32 tempPixel = pixels[index1];
                     pixels[index1] = pixels[index2];
                     pixels[index2] = tempPixel;
                 }
@@ -556,7 +556,7 @@ public class DeviceCamera_WebCamTexture : MonoBehaviour
                 {
                     int index1 = j * width + i;
                     int index2 = (height - 1 - j) * width + i;
-                    Color tempPixel = pixels[index1];
+                    Color32 tempPixel = pixels[index1];
                     pixels[index1] = pixels[index2];
                     pixels[index2] = tempPixel;
                 }
