@@ -115,7 +115,7 @@ namespace Prolog
 
         Color originalButtonTextColor;
 
-        AlbumShareState albumSharedState;
+        AlbumShareState albumShareState;
 
         enum FacebookShareState
         {
@@ -195,7 +195,7 @@ namespace Prolog
 		public void Reset()
 		{
             facebookShareState = FacebookShareState.NotShared;
-            albumSharedState = AlbumShareState.NotShared;
+            albumShareState = AlbumShareState.NotShared;
         }
 
 		/// <summary>
@@ -259,11 +259,11 @@ namespace Prolog
             }
 
             text_albumShareInstructions.SetLocalizedText(shareTarget == ShareTarget.Video ? loc_albumShareInstructionsForVideo : loc_albumShareInstructionsForPhoto);
-            button_shareToAlbum.interactable = albumSharedState != AlbumShareState.Shared && albumSharedState != AlbumShareState.Saving;
+            button_shareToAlbum.interactable = albumShareState != AlbumShareState.Shared && albumShareState != AlbumShareState.Saving;
             button_shareToAlbum.GetComponentInChildren<UIText>().color = button_shareToAlbum.interactable ? originalButtonTextColor : Color.grey;
 
-            text_albumShareStatus.gameObject.SetActive(albumSharedState != AlbumShareState.NotShared);
-            switch (albumSharedState)
+            text_albumShareStatus.gameObject.SetActive(albumShareState != AlbumShareState.NotShared);
+            switch (albumShareState)
             {
                 // NotShared reuses Saving's text, but the status object is hidden for it above.
                 case AlbumShareState.NotShared:
@@ -523,7 +523,7 @@ namespace Prolog
                 File.WriteAllBytes(pathToFile, thumbnailTexture.EncodeToJPG());
             }
 
-            albumSharedState = AlbumShareState.Saving;
+            albumShareState = AlbumShareState.Saving;
             ShowSharePanel();
             StartCoroutine(ShareToAlbum_IEnumerator(pathToFile));
         }
@@ -533,7 +533,7 @@ namespace Prolog
             yield return 0;
 
             bool success = DeviceCamera.instance.CopyFileToDeviceAlbum(pathToFile);
-            albumSharedState = success ? AlbumShareState.Shared : AlbumShareState.ShareFailed;
+            albumShareState = success ? AlbumShareState.Shared : AlbumShareState.ShareFailed;
             ShowSharePanel();
         }
 
