@@ -49,11 +49,11 @@ namespace DALVERO.Core.UI
             if (animator != null) {
                 var parsed = ParseKeyValue(values, strs => {
                     if (strs.Length >= 2) {
-                        int valFloat;
+                        int valInt;
                         var valueString = strs[1].Trim();
 
-                        if (Int32.TryParse(valueString, out valFloat))
-                            return valFloat;
+                        if (Int32.TryParse(valueString, out valInt))
+                            return valInt;
                         else
                             return 0;
                     }
@@ -73,11 +73,11 @@ namespace DALVERO.Core.UI
             if (animator != null) {
                 var parsed = ParseKeyValue(values, strs => {
                     if (strs.Length >= 2) {
-                        bool valFloat;
+                        bool valBool;
                         var valueString = strs[1].Trim();
 
-                        if (Boolean.TryParse(valueString, out valFloat))
-                            return valFloat;
+                        if (Boolean.TryParse(valueString, out valBool))
+                            return valBool;
                         else
                             return false;
                     }
