@@ -411,8 +411,7 @@ namespace DALVERO.Core.UI
             }
 
             GameObject.DontDestroyOnLoad(cv);
-            var ret = DebugMenu.Create(cv);
-            return ret;
+            return DebugMenu.Create(cv);
         }
         /// <summary>
         /// Returns null when the canvas is null and leaves any existing instance as it is.
