@@ -403,11 +403,11 @@ namespace DALVERO.Core.UI
                 scaler.referencePixelsPerUnit = 100;
             }
 
-            var grayRaycaster = cv.gameObject.AddComponent<GraphicRaycaster>();
-            if (grayRaycaster != null)
+            var graphicRaycaster = cv.gameObject.AddComponent<GraphicRaycaster>();
+            if (graphicRaycaster != null)
             {
-                grayRaycaster.ignoreReversedGraphics = true;
-                grayRaycaster.blockingObjects = GraphicRaycaster.BlockingObjects.None;
+                graphicRaycaster.ignoreReversedGraphics = true;
+                graphicRaycaster.blockingObjects = GraphicRaycaster.BlockingObjects.None;
             }
 
             GameObject.DontDestroyOnLoad(cv);
