@@ -440,7 +440,7 @@ namespace DALVERO.Core.UI
 		{
 			// The number is zero-padded to numDigits_. For example, 7 with 2 digits gives 1
 			// leading zero and "07". The Max(…,1) makes 0 count as one digit, which gives "00".
-			int numLeadingZeros = numDigits_ - (int)Math.Floor( Math.Log10( (double)Math.Max( number_, 1 ) ) ) - 1;
+			int numLeadingZeros = numDigits_ - (int)Math.Floor( Math.Log10( Math.Max( number_, 1 ) ) ) - 1;
 			
 			String returnString = String.Empty;
 			for (int i = 0; i < numLeadingZeros; i++)
