@@ -62,7 +62,7 @@ namespace DALVERO.Core.UI {
         /// </summary>
         public bool Equals(ButtonSoundEvent btn) {
             return btn.eventType == this.eventType && btn.soundSelectionType == this.soundSelectionType && 
-                ArrayUtil.CompareLists(btn.sounds as IList<string>, this.sounds as IList<string>);
+                ArrayUtil.CompareLists(btn.sounds, this.sounds);
         }
 
 
@@ -80,7 +80,7 @@ namespace DALVERO.Core.UI {
         public static ButtonSoundEvent Copy(ButtonSoundEvent copy_) {
             // The counter is not carried over, so the copy starts its sequence from zero.
             return new ButtonSoundEvent {
-                sounds = ArrayUtil.CopyArray(copy_.sounds as IList<string>),
+                sounds = ArrayUtil.CopyArray(copy_.sounds),
                 soundSelectionType = copy_.soundSelectionType,
                 eventType = copy_.eventType
             };
