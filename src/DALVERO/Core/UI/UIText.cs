@@ -369,10 +369,10 @@ namespace DALVERO.Core.UI {
                 {
                     // An end tag with no open start tag, like a start tag left unclosed, stays as
                     // it is in the text.
-                    StyleInfo startTag = startTagsFound.Pop();
-                    startTag.endTagIdx = i;
+                    StyleInfo openTag = startTagsFound.Pop();
+                    openTag.endTagIdx = i;
 
-                    tagsFound.Add(startTag);
+                    tagsFound.Add(openTag);
                 }
             }
 
