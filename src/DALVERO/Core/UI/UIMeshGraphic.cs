@@ -173,11 +173,11 @@ namespace DALVERO.Core.UI
         /// <summary>
         /// Order matters: rotate first, then offset, then stretch x and y; z is never scaled.
         /// </summary>
-        private Vector3 RotateOffsetAndScale(Vector3 v, Quaternion rot, float x, float y)
+        private Vector3 RotateOffsetAndScale(Vector3 v, Quaternion rot, float scaleX, float scaleY)
         {
             v = (rot * v) + offSet;
-            v.x = v.x * x;
-            v.y = v.y * y;
+            v.x = v.x * scaleX;
+            v.y = v.y * scaleY;
             return v;
         }
     }
