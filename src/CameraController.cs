@@ -709,14 +709,14 @@ public class CameraController : MonoBehaviour
                     // continues from the current offset. For example, 0.1 m with 1000 px width and
                     // 0.2 gives 500 px.
                     Vector3 peekCameraOffsetInPixels = activeCamera.localPosition * Screen.width / screenWidthToCameraMetersMousePeeking;
-                    peekFingerDownPos = (Vector3)Input.mousePosition + peekCameraOffsetInPixels;
+                    peekFingerDownPos = Input.mousePosition + peekCameraOffsetInPixels;
                 }
                 else
                 {
                     peekFingerDownPos = Input.mousePosition;
                 }
             }
-            return peekFingerDownPos - (Vector3)Input.mousePosition;
+            return peekFingerDownPos - Input.mousePosition;
         }
 
         Vector3 positionDeltaFinger = Vector3.zero;
@@ -727,16 +727,16 @@ public class CameraController : MonoBehaviour
                 Vector3 peekCameraOffsetInPixels = activeCamera.localPosition * Screen.width / screenWidthToCameraMetersMousePeeking;
                 // On a device this reads Input.mousePosition, which Unity fills from the primary
                 // touch, not necessarily touch f.
-                peekFingerDownPos = (Vector3)Input.mousePosition + peekCameraOffsetInPixels;
+                peekFingerDownPos = Input.mousePosition + peekCameraOffsetInPixels;
             }
             else
             {
-                peekFingerDownPos = (Vector3)Input.mousePosition;
+                peekFingerDownPos = Input.mousePosition;
             }
         }
         else if (Input.touches[f].phase == TouchPhase.Moved || Input.touches[f].phase == TouchPhase.Stationary)
         {
-            positionDeltaFinger = (Vector3)peekFingerDownPos - (Vector3)Input.mousePosition;
+            positionDeltaFinger = peekFingerDownPos - Input.mousePosition;
         }
 
         return positionDeltaFinger;
@@ -901,7 +901,7 @@ public class CameraController : MonoBehaviour
                 // The nearest on-screen creature within the margin is clicked, once all have
                 // been measured.
                 Vector3 d = activeCamera.GetComponentInChildren<Camera>().WorldToScreenPoint(current.transform.position);
-                rhs = (Vector3)d - fingerPos;
+                rhs = d - fingerPos;
                 rhs.z = 0f;
                 if (rhs.sqrMagnitude < closestDistance)
                 {
