@@ -851,7 +851,7 @@ public class CameraController : MonoBehaviour
             marginDPISquared *= 5;
         }
         Ray rayCam = Camera.main.ScreenPointToRay(fingerPos);
-        RaycastHit rayCast;
+        RaycastHit hit;
         List<LookyLoo> lookyloos = PlayerNodeController.instance.GetActiveNodes();
         // Includes creatures in motion as well as the ones at active nodes.
         lookyloos.AddRange(PlayerNodeController.instance.movingLoos);
@@ -864,7 +864,7 @@ public class CameraController : MonoBehaviour
             {
                 // Hits are tested with a 10 m reach. The first creature hit wins, and the method
                 // returns.
-                if (current.multiCollider.Raycast(rayCam, out rayCast, 10f))
+                if (current.multiCollider.Raycast(rayCam, out hit, 10f))
                 {
                     current.Click(false);
                     return;
@@ -872,7 +872,7 @@ public class CameraController : MonoBehaviour
             }
             else if (current.monsterParent)
             {
-                if (current.monsterParent.childCollider.Raycast(rayCam, out rayCast, 10f))
+                if (current.monsterParent.childCollider.Raycast(rayCam, out hit, 10f))
                 {
                     current.Click(false);
                     return;
@@ -880,7 +880,7 @@ public class CameraController : MonoBehaviour
             }
             else if (current.playerNode && current.playerNode.GhostBoyCollider)
             {
-                if (current.playerNode.GhostBoyCollider.Raycast(rayCam, out rayCast, 10f))
+                if (current.playerNode.GhostBoyCollider.Raycast(rayCam, out hit, 10f))
                 {
                     // Counts as an interruption when the tapped node is on the current node's run
                     // path. This branch does not return, so later creatures can also be clicked.
@@ -890,22 +890,22 @@ public class CameraController : MonoBehaviour
             }
             else
             {
-                Vector3 rhs;
-                rhs = current.transform.position - activeCamera.position;
+                Vector3 offset;
+                offset = current.transform.position - activeCamera.position;
                 // Skips creatures behind the camera. Their screen projection would otherwise
                 // mirror onto the screen.
-                if (Vector3.Dot(rhs, activeCamera.forward) < 0f)
+                if (Vector3.Dot(offset, activeCamera.forward) < 0f)
                 {
                     continue;
                 }
                 // The nearest on-screen creature within the margin is clicked, once all have
                 // been measured.
-                Vector3 d = activeCamera.GetComponentInChildren<Camera>().WorldToScreenPoint(current.transform.position);
-                rhs = d - fingerPos;
-                rhs.z = 0f;
-                if (rhs.sqrMagnitude < closestDistance)
+                Vector3 screenPos = activeCamera.GetComponentInChildren<Camera>().WorldToScreenPoint(current.transform.position);
+                offset = screenPos - fingerPos;
+                offset.z = 0f;
+                if (offset.sqrMagnitude < closestDistance)
                 {
-                    closestDistance = rhs.sqrMagnitude;
+                    closestDistance = offset.sqrMagnitude;
                     closest = lookyloos[i];
                 }
             }
