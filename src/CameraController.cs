@@ -1051,20 +1051,20 @@ public class CameraController : MonoBehaviour
 
     void Caught()
     {
-        Vector3 d = player.catcher.position - transform.position;
-        d.y = 0;
-        Quaternion rot = Quaternion.LookRotation(d);
-        float d2 = Quaternion.Angle(transform.rotation, rot);
+        Vector3 toCatcher = player.catcher.position - transform.position;
+        toCatcher.y = 0;
+        Quaternion rot = Quaternion.LookRotation(toCatcher);
+        float angle = Quaternion.Angle(transform.rotation, rot);
         // Turns toward the catcher at up to 90°/s and snaps once the remaining angle fits within
         // one frame's step.
         float speed = 90f * Time.deltaTime;
-        if (d2 < speed)
+        if (angle < speed)
         {
             transform.rotation = rot;
         }
         else
         {
-            transform.rotation = Quaternion.Lerp(transform.rotation, rot, speed / d2);
+            transform.rotation = Quaternion.Lerp(transform.rotation, rot, speed / angle);
         }
         AlignChairToHeadYaw();
     }
