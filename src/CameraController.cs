@@ -1077,8 +1077,7 @@ public class CameraController : MonoBehaviour
             return headPos;
         }
         // Uses the world-space AABB, so for a rotated box the limit is looser than the box itself.
-        Vector3 goal = peekBox.bounds.ClosestPoint(headPos);
-        return goal;
+        return peekBox.bounds.ClosestPoint(headPos);
     }
 
     Vector3 PeekBoxPoint(Vector3 dir)
