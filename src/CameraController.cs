@@ -921,9 +921,9 @@ public class CameraController : MonoBehaviour
         rot.y += 180;
         Blink(transform.position, Quaternion.Euler(rot), false);
     }
-    public void Blink(Transform t, bool b = false)
+    public void Blink(Transform t, bool start = false)
     {
-        Blink(t.position, t.rotation, b);
+        Blink(t.position, t.rotation, start);
     }
     public void BlinkTurn()
     {
