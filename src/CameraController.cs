@@ -29,7 +29,7 @@ public class CameraController : MonoBehaviour
     Quaternion cameraBase = Quaternion.identity;
     Quaternion calibration = Quaternion.identity;
     Quaternion referenceRotation = Quaternion.identity;
-    Quaternion initialRotaton;
+    Quaternion initialRotation;
     public float touchToTurnSpeed = 60;
     public float blinkTime = 1f;
     /// <summary>
@@ -296,7 +296,7 @@ public class CameraController : MonoBehaviour
     public void ResetForwardDirection()
     {
         DetachGyro();
-        activeCamera.rotation = initialRotaton;
+        activeCamera.rotation = initialRotation;
         AttachGyro();
     }
     public void RotateCamera(Vector3 rotationAmount)
@@ -1012,7 +1012,7 @@ public class CameraController : MonoBehaviour
     {
         transform.position = pos;
         transform.rotation = t.rotation;
-        initialRotaton = t.rotation;
+        initialRotation = t.rotation;
         if (mode == CameraController.Mode.TouchOnly)
         {
             // In touch mode the camera faces straight along the start transform. Gyro modes
