@@ -481,20 +481,20 @@ public class Progression : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A night event's subtitle: shown for num seconds (textTime when 0), and the action completes
+	/// A night event's subtitle: shown for time seconds (textTime when 0), and the action completes
 	/// when it goes.
 	/// </summary>
-	public void SubtitleText(LocalizedStringEntry entry, float num, NightAction action)
+	public void SubtitleText(LocalizedStringEntry entry, float time, NightAction action)
 	{
-		ShowText(entry, null, num > 0 ? num : textTime, action);
+		ShowText(entry, null, time > 0 ? time : textTime, action);
 	}
 
 	/// <summary>
 	/// A victory event's text, shown like SubtitleText.
 	/// </summary>
-	public void VictoryText(LocalizedStringEntry entry, float num, NightAction action)
+	public void VictoryText(LocalizedStringEntry entry, float time, NightAction action)
 	{
-		ShowText(entry, null, num > 0 ? num : textTime, action);
+		ShowText(entry, null, time > 0 ? time : textTime, action);
 	}
 
 	void ShowText(ManagedEntryRef text, string vo)
