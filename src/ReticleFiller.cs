@@ -169,9 +169,9 @@ public class ReticleFiller : MonoBehaviour {
                 // hit is moved back to world space.
                 Ray localRay = new Ray(Camera.main.transform.InverseTransformPoint(ray.origin),
                     Camera.main.transform.InverseTransformDirection(ray.direction));
-                float pointOnRay;
-                if (probePlane.Raycast(localRay, out pointOnRay)) {
-                    Vector3 pointOnPlaneLocal = localRay.GetPoint(pointOnRay);
+                float distance;
+                if (probePlane.Raycast(localRay, out distance)) {
+                    Vector3 pointOnPlaneLocal = localRay.GetPoint(distance);
                     Vector3 pointOnPlaneWorld = Camera.main.transform.TransformPoint(pointOnPlaneLocal);
                     cursor.transform.position = pointOnPlaneWorld;
 
