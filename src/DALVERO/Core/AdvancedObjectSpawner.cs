@@ -118,7 +118,7 @@ namespace DALVERO.Core
 					{
 						for(int j=0; j<this._basicSettings.RowCount; ++j)
 						{
-							GameObject clone = GameObject.Instantiate(source) as GameObject;
+							GameObject clone = GameObject.Instantiate(source);
 							
 							this._AddToChildren(clone);
 						}
@@ -190,7 +190,7 @@ namespace DALVERO.Core
 				{
 					
 					case _SpawningSystem.Instantiate:
-						GameObject clone1 = GameObject.Instantiate(source) as GameObject;
+						GameObject clone1 = GameObject.Instantiate(source);
 						this._AddToChildren(clone1);
 
 						break;
