@@ -622,13 +622,7 @@ namespace DALVERO.Core.UI
 				bool needsInsert = rowList == null;
 				if (rowList == null)
 				{
-					rowList = _CreateElem<PoolListElement_ScrollingPoolList>(null, _elementParentTransform);
-					rowList.ScrollingPoolList.MinimumExpandCount = this._maxElementsPerRow;
-					// A row runs perpendicular to this list, so horizontal scrolling gets vertical
-					// rows and vice versa. MinimumExpandCount makes a partly filled row keep the
-					// width of a full row.
-					rowList.ScrollingPoolList._scrollingDirection = this._scrollingDirection == ScrollingPoolList.ScrollingDirection.Horizontal ? ScrollingDirection.Vertical : ScrollingDirection.Horizontal;
-					rowList.ScrollingPoolList.MaskEnabled = false;
+					rowList = _CreateRow();
 				}
 				element = _CreateElem<ELEM>(asset_, rowList.transform);
 				rowList.Add(element);
@@ -677,10 +671,7 @@ namespace DALVERO.Core.UI
 				int instanceCount = 0;
 				while (instanceCount < count_)
 				{
-					var subList = _CreateElem<PoolListElement_ScrollingPoolList>(null, _elementParentTransform);
-					subList.ScrollingPoolList.MinimumExpandCount = this._maxElementsPerRow;
-					subList.ScrollingPoolList._scrollingDirection = this._scrollingDirection == ScrollingPoolList.ScrollingDirection.Horizontal ? ScrollingDirection.Vertical : ScrollingDirection.Horizontal;
-					subList.ScrollingPoolList.MaskEnabled = false;
+					var subList = _CreateRow();
 					List<ELEM> subElems = new List<ELEM>();
 					// Each pass fills one new row with up to MaxElementsPerRow elements. Example:
 					// count 5 with 2 per row gives rows of 2, 2 and 1, inserted one after another
@@ -1315,10 +1306,7 @@ namespace DALVERO.Core.UI
 				List<IListElement> rows = new List<IListElement>();
 				for (int i = 0; i < elements.Count; i += elementsPerRow_)
 				{
-					var rowList = _CreateElem<PoolListElement_ScrollingPoolList>(null, _elementParentTransform);
-					rowList.ScrollingPoolList.MinimumExpandCount = elementsPerRow_;
-					rowList.ScrollingPoolList._scrollingDirection = this._scrollingDirection == ScrollingPoolList.ScrollingDirection.Horizontal ? ScrollingDirection.Vertical : ScrollingDirection.Horizontal;
-					rowList.ScrollingPoolList.MaskEnabled = false;
+					var rowList = _CreateRow();
 					rowList.Add(elements.GetRange(i, Math.Min(elementsPerRow_, elements.Count - i)));
 					rows.Add(rowList);
 				}
@@ -1326,6 +1314,21 @@ namespace DALVERO.Core.UI
 			}
 			this.SetData(elements);
 			DoUpdate(true);
+		}
+
+		/// <summary>
+		/// Creates an empty row for MaxElementsPerRow elements.
+		/// </summary>
+		private PoolListElement_ScrollingPoolList _CreateRow()
+		{
+			var rowList = _CreateElem<PoolListElement_ScrollingPoolList>(null, _elementParentTransform);
+			rowList.ScrollingPoolList.MinimumExpandCount = this._maxElementsPerRow;
+			// A row runs perpendicular to this list, so horizontal scrolling gets vertical
+			// rows and vice versa. MinimumExpandCount makes a partly filled row keep the
+			// width of a full row.
+			rowList.ScrollingPoolList._scrollingDirection = this._scrollingDirection == ScrollingPoolList.ScrollingDirection.Horizontal ? ScrollingDirection.Vertical : ScrollingDirection.Horizontal;
+			rowList.ScrollingPoolList.MaskEnabled = false;
+			return rowList;
 		}
 
 		private void _RescaleElements(bool forceUpdate_ = false)
